@@ -15,6 +15,7 @@ namespace Host
 				case "0": Splash(); return true;
 				case "title": Title(); return true;
 				case "2": Menu(); return true;
+				case "3": Battle(); return true;
 				case "4": Transfer(); return true;
 				default: return false;
 			}

@@ -563,6 +563,9 @@ public class EffectScript : MonoBehaviour
 		myBoss.motherBrain.dimBackground = false;
 		Time.timeScale = 1f;
 	}
+	// Used only by PartyMember.processSpecialAction: the magnitude is the projectile's damage multiplier.
+	public virtual void updateMagnitude(float newMagnitude) { projectileDamageMod = newMagnitude; }
+	public virtual void logCaster(string casterTag) { print(casterTag); }
 }
 
 [Serializable]

@@ -135,7 +135,7 @@ public partial class EnemyScript : MonoBehaviour
         }
         // Each debuff entry is a remaining duration in seconds, counted down by frame time;
         // entries at 0 or below are inactive.
-        for (i = 0; i < Extensions.get_length((Array) debuffs); i++) if ((debuffs[i] > 0))
+        for (i = 0; i < Extensions.get_length((System.Array) debuffs); i++) if ((debuffs[i] > 0))
         {
             debuffs[i] = (float) (debuffs[i] - Time.deltaTime);
             if (i == 0)
@@ -312,7 +312,7 @@ public partial class EnemyScript : MonoBehaviour
         // reset.
         if (!motherBrain.DB.soundEnabled)
         {
-            for (i = 0; i < Extensions.get_length((Array) mySounds); i++) mySounds[i].volume = (float) 0;
+            for (i = 0; i < Extensions.get_length((System.Array) mySounds); i++) mySounds[i].volume = (float) 0;
         }
     }
     public virtual void targetHighestArmorPlayer()
@@ -350,33 +350,6 @@ public partial class EnemyScript : MonoBehaviour
             meleeSlot = myTargetScript.requestPosition(0, this);
             AIState = 0;
         }
-    }
-    public virtual IEnumerator discharge()
-    {
-        if (myEffects[2].myTransform.localScale.x != 1.4f)
-        {
-            myEffects[2].myTransform.localScale = new Vector3(1.4f, 1.4f, 1.4f);
-            myEffects[3].myTransform.localScale = new Vector3(1.4f, 1.4f, 1.4f);
-        }
-        ignoreDebuffColor = false;
-        // AIState -100 blocks taunts and other actions until the burst ends.
-        AIState = -100;
-        myAnimation.Play("discharge");
-        // Discharge ends invincibility, so the enemy can be hurt again from this point.
-        invincible = false;
-        mySounds[2].Play();
-        myEffects[2].activate(myTransform.position + new Vector3(0, 0, -0.1f), (Transform) null);
-        myEffects[3].activate(myTransform.position + new Vector3(0, 0, -0.1f), (Transform) null);
-        for (i = 0; i < 4; i++) if (motherBrain.playerScripts[i] && motherBrain.playerScripts[i].health > 0 && Vector3.Distance(myTransform.position, motherBrain.playerScripts[i].myTransform.position) <= 2.3f)
-        {
-            bombVector = (motherBrain.playerScripts[i].myTransform.position - myTransform.position).normalized;
-            // Hits every living player within 2.3 units for 4.5x power, pushing them straight away
-            // from the enemy.
-            motherBrain.playerScripts[i].takeDamage((int) (power*4.5f), bombVector*10, this);
-        }
-        yield return new WaitForSeconds(0.7f);
-        myAnimation.CrossFade("idle");
-        AIState = 0;
     }
     public virtual IEnumerator laugh()
     {

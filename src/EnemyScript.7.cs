@@ -7,8 +7,31 @@ public partial class EnemyScript : MonoBehaviour
 {
 	internal sealed partial class av : Boo.Lang.GenericGenerator<WaitForSeconds>
 	{
+		internal EnemyScript gp;
+
+		public av(EnemyScript self_)
+		{
+			gp = self_;
+		}
+
+		public override IEnumerator<WaitForSeconds> GetEnumerator()
+		{
+			return new aw(gp);
+		}
+
 		internal sealed partial class aw : Boo.Lang.GenericGeneratorEnumerator<WaitForSeconds>, IEnumerator
 		{
+			internal int gq, gs, gu, gw, gy, ha, hc, he, hg, hi, hk, hm, ho, hq, hs;
+
+			internal Vector3 gr, gt, gv, gx, gz, hb, hd, hf, hh, hj, hl, hn, hp, hr, ht;
+
+			internal EnemyScript hu;
+
+			public aw(EnemyScript self_)
+			{
+				hu = self_;
+			}
+
 			/// <summary>
 			/// Resuming dispatches on _state. Each Yield(n, ...) stores n as the step to run after
 			/// the wait. State 1 is the finished state, reached through YieldDefault(1), so every

@@ -37,6 +37,7 @@ public partial class EnemyScript : MonoBehaviour
 	public float myWeight;
 	public float conflagScaleFactor;
 	public float aoeRadiusBonus;
+	public int avoidChance;
 	public int spawningStyle;
 	public PartyMember myTargetScript;
 	public Transform myTarget;

@@ -145,6 +145,7 @@ public class MotherBrain : MonoBehaviour
     public int fadeStatus = 1;
     public bool levelComplete;
     public bool disableSpecials;
+    public bool charSwitchAuthorized = true;
     public bool disableInput = true;
     public string[] tutorialStrings;
     private int tutorialReleaseCheck;
@@ -3013,5 +3014,25 @@ public class MotherBrain : MonoBehaviour
                 flee = 0f;
             }
         }
+    }
+
+    /// <summary>
+    /// The buffs slot of a buff named in code: 12 is the heal-over-time that handleBuffs applies,
+    /// 13 the damage bonus, 6 and 7 the two stances of class 1 (6 also raises its direct heals),
+    /// 16 the speed buff.
+    /// </summary>
+    public virtual int getBuffIndex(string buffName)
+    {
+        if (buffName == "Esther - Heal 'Effective' Heal/HOT")
+            return 12;
+        if (buffName == "Esther - Heal 'Effective' Spirit")
+            return 13;
+        if (buffName == "Piety")
+            return 6;
+        if (buffName == "Purity")
+            return 7;
+        if (buffName == "Adrenal Rush")
+            return 16;
+        return -1;
     }
 }

@@ -647,7 +647,7 @@ public partial class PartyMember : MonoBehaviour
                     }
                     else if (!(actionTimer < primaryActionCooldown))
                     {
-                        StartCoroutine_Auto(meleeAttack());
+                        StartCoroutine_Auto(processAction());
                     }
                     else if (!(run.weight <= 0))
                     {

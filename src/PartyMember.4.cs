@@ -444,7 +444,7 @@ public partial class PartyMember : MonoBehaviour {
   public virtual void Main() {
   }
   
-  IEnumerator defeatFade() {
+  IEnumerator die() {
     bool areAllMembersDead = true;
     
     for (int i = 0; i < motherBrain.playerScripts.Length; i++) {
@@ -547,7 +547,7 @@ public partial class PartyMember : MonoBehaviour {
   }
   
   // This coroutine is for displaying the spell effect that Esther has plus enabling it to show a spell cast animation and stuff
-  public System.Collections.IEnumerator congratsHeal(Transform healTarget) {
+  public System.Collections.IEnumerator castHeal(Transform healTarget) {
     tempAllyScript = healTarget.GetComponent("PartyMember") as PartyMember;
     if (tempAllyScript) {
       if (tempAllyScript.health > 0) {

@@ -572,7 +572,7 @@ public partial class PartyMember : MonoBehaviour
 	/// and 1.2 in z of the caster (plus each enemy's aoeRadiusBonus) takes 2.5 × power. The
 	/// passives[3] variants are the same as for the other area specials.
 	/// </summary>
-	public virtual IEnumerator returnToNormalFromPounce()
+	public virtual IEnumerator pounceAttack()
 	{
 		int i;
 		Vector3 targetDirection;
@@ -643,6 +643,19 @@ public partial class PartyMember : MonoBehaviour
 		noHitReact = false;
 		returnToNormalFromPounce();
 	}
+	
+	// Members that only processSpecialAction uses. A projectile is fired from the shooter's
+	// position plus the given offset, toward the target if there is one.
+	public EffectScript projectile1;
+	public EffectScript rangedProjectile1;
+	public EffectScript wizardFire;
+	public RangedWeapon rangedWeapon;
+	public float rangeOffset;
+	public float rangedDamageCoefficient;
+	public bool facingRight { get { return myTransform.localScale.x > 0; } }
+	public virtual void projectile(EffectScript whichProjectile, PartyMember shooter, Transform target, Vector3 offset) { whichProjectile.activate(shooter.myTransform.position + offset, target); }
+	[Serializable]
+	public class RangedWeapon { public float weaponForce; }
 	
 	/// <summary>
 	/// Runs a class's special ability by slot. Each branch sets midAction for its duration and then
@@ -986,11 +999,11 @@ public partial class PartyMember : MonoBehaviour
 									a = 0;
 									// Acts only if some other party member has more health than
 									// the caster.
-									for (a = 0; a < motherBrain.partyMembers.Length; a++)
+									for (a = 0; a < motherBrain.playerScripts.Length; a++)
 									{
-										if ((motherBrain.partyMembers[a]) != (this))
+										if ((motherBrain.playerScripts[a]) != (this))
 										{
-											if (((motherBrain.partyMembers[a].health) > (health)))
+											if (((motherBrain.playerScripts[a].health) > (health)))
 											{
 												foundMax = true;
 											}
@@ -1004,11 +1017,11 @@ public partial class PartyMember : MonoBehaviour
 									if (foundMax)
 									{
 										a = 0;
-										for (a = 0; a < motherBrain.partyMembers.Length; a++)
+										for (a = 0; a < motherBrain.playerScripts.Length; a++)
 										{
-											if ((motherBrain.partyMembers[a]) != (this))
+											if ((motherBrain.playerScripts[a]) != (this))
 											{
-												if (((motherBrain.partyMembers[a].health) > (health)))
+												if (((motherBrain.playerScripts[a].health) > (health)))
 												{
 													hitCtr = 0;
 													effectChoice = new Vector3();
@@ -1024,9 +1037,9 @@ public partial class PartyMember : MonoBehaviour
 															hitVector[0] = 0;
 															hitVector[1] = 0;
 															hitVector[2] = 0;
-															if (!((Mathf.Abs((motherBrain.enemyScripts[b].myTransform.position.x) - (motherBrain.partyMembers[a].myTransform.position.x))) >= (1.6 + (motherBrain.enemyScripts[b].aoeRadiusBonus))))
+															if (!((Mathf.Abs((motherBrain.enemyScripts[b].myTransform.position.x) - (motherBrain.playerScripts[a].myTransform.position.x))) >= (1.6 + (motherBrain.enemyScripts[b].aoeRadiusBonus))))
 															{
-																if (!((Mathf.Abs((motherBrain.enemyScripts[b].myTransform.position.z) - (motherBrain.partyMembers[a].myTransform.position.z))) >= (1.2 + (motherBrain.enemyScripts[b].aoeRadiusBonus))))
+																if (!((Mathf.Abs((motherBrain.enemyScripts[b].myTransform.position.z) - (motherBrain.playerScripts[a].myTransform.position.z))) >= (1.2 + (motherBrain.enemyScripts[b].aoeRadiusBonus))))
 																{
 																	if (!((motherBrain.enemyScripts[b].health) <= 0) && motherBrain.enemyScripts[b].myRenderer.enabled)
 																	{
@@ -1088,7 +1101,7 @@ public partial class PartyMember : MonoBehaviour
 													}
 													
 													yield return new WaitForSeconds(0.16f);
-													a = motherBrain.partyMembers.Length;
+													a = motherBrain.playerScripts.Length;
 													if (hitAMember)
 													{
 														// Holds the caster for an extra 3 s only when

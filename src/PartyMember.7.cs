@@ -9,8 +9,33 @@ public partial class PartyMember : MonoBehaviour
 {
 	internal sealed partial class dv : GenericGenerator<WaitForSeconds>
 	{
+		internal int zu;
+
+		internal PartyMember zv;
+
+		public dv(int whichSpecial, PartyMember self_)
+		{
+			zu = whichSpecial;
+			zv = self_;
+		}
+
+		public override IEnumerator<WaitForSeconds> GetEnumerator()
+		{
+			return new dw(zu, zv);
+		}
+
 		internal sealed partial class dw : GenericGeneratorEnumerator<WaitForSeconds>, System.Collections.IEnumerator
 		{
+			internal int zw;
+
+			internal PartyMember zx;
+
+			public dw(int whichSpecial, PartyMember self_)
+			{
+				zw = whichSpecial;
+				zx = self_;
+			}
+
 			[NonSerialized]
 			private IEnumerator<WaitForSeconds> specialSteps;
 
@@ -1989,4 +2014,5 @@ public partial class PartyMember : MonoBehaviour
 			}
 		}
 	}
+	public virtual IEnumerator performSpecial(int whichSpecial) { return new dv(whichSpecial, this).GetEnumerator(); }
 }

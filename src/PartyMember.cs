@@ -394,3 +394,16 @@ public partial class PartyMember : MonoBehaviour
 		if(petScript) petScript.RemoteUpdate();
 	}
 }
+
+public class CharClass
+{
+	public const int CLERIC = 1;
+	public const int FIGHTER = 2;
+	public const int ROGUE = 3;
+	public const int MAGE = 4;
+	public const int RATMAN = 5;
+	public const int BARD = 6;
+	public const int RANGER = 7;
+	public const int NECROMANCER = 9;
+	public const int PALADIN = 10;
+}
