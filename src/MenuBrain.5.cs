@@ -4,10 +4,10 @@ using UnityEngine;
 public partial class MenuBrain : MonoBehaviour {
 
 	/// <summary>
-	/// Update is a coroutine, so a yield inside it pauses this frame's pass; avoidDoubleTap is set
+	/// This is a coroutine, so a yield inside it pauses this frame's pass; avoidDoubleTap is set
 	/// before each wait so taps during the pause are ignored until it clears.
 	/// </summary>
-	public IEnumerator Update () {
+	public IEnumerator inventoryInput () {
 	///////////// ITEMS
 		
 		//Check 0 - screen touch is released, or no buttons are currently being held down

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 
-[System.Serializable]
 public partial class MenuBrain : MonoBehaviour
 {
 	[System.Serializable]
@@ -430,6 +429,8 @@ public partial class MenuBrain : MonoBehaviour
 			public MenuEnumerator(MenuBrain self_) {
 				this.owner = self_;
 			}
+			// The merchant screen's steps live in storeInput; this copy keeps only their fields.
+			public override bool MoveNext() { return false; }
 		}
 	}
 }

@@ -3,7 +3,7 @@ using System.Collections;
 
 public partial class MenuBrain : MonoBehaviour
 {
-	IEnumerator FakeMobileInput()
+	IEnumerator skillsInput()
 	{
 		touchReleaseCheck = 0;
 		totalTouches = Mathf.Clamp(Input.touchCount,0,5);
@@ -228,12 +228,12 @@ public partial class MenuBrain : MonoBehaviour
 		}
 
 
-	} //end fakemobileinput
+	} //end skillsinput
 
 	/// <summary>
-	/// Same input scheme as FakeMobileInput, for the hire screen.
+	/// Same input scheme as skillsInput, for the hire screen.
 	/// </summary>
-	IEnumerator HireMenuInput()
+	IEnumerator tavernInput()
 	{
 		touchReleaseCheck = 0;
 		totalTouches = Mathf.Clamp(Input.touchCount,0,5);

@@ -6,10 +6,42 @@ using Boo.Lang;
 
 public partial class MenuBrain : MonoBehaviour
 {
+    public virtual IEnumerator mapInput() { return new cc(this).GetEnumerator(); }
     internal sealed partial class cc : GenericGenerator<WaitForSeconds>
     {
+        internal MenuBrain oa;
+        public cc(MenuBrain self_)
+        {
+            oa = self_;
+        }
+        public override System.Collections.Generic.IEnumerator<WaitForSeconds> GetEnumerator()
+        {
+            return new MenuBrain.cc.cd(oa);
+        }
         internal sealed partial class cd : GenericGeneratorEnumerator<WaitForSeconds>, System.Collections.IEnumerator
         {
+            internal int ob;
+            internal int oc;
+            internal Vector3 od;
+            internal int oe;
+            internal Vector3 of;
+            internal int og;
+            internal Vector3 oh;
+            internal int oi;
+            internal Vector3 oj;
+            internal float ok;
+            internal Vector3 ol;
+            internal int om;
+            internal Vector3 oo;
+            internal int op;
+            internal Vector3 oq;
+            internal int os;
+            internal Vector3 ot;
+            internal MenuBrain ou;
+            public cd(MenuBrain self_)
+            {
+                ou = self_;
+            }
             public override bool MoveNext()
             {
                 switch (_state)
@@ -300,6 +332,7 @@ public partial class MenuBrain : MonoBehaviour
             }
         }
     }
+    public virtual IEnumerator keepInput() { return new ce(this).GetEnumerator(); }
     /// <summary>
     /// Coroutine driving the party screen: heroes move between the party and the reserves.
     /// </summary>
@@ -529,6 +562,7 @@ public partial class MenuBrain : MonoBehaviour
             }
         }
     }
+    public virtual IEnumerator loadInput() { return new cg(this).GetEnumerator(); }
     [Serializable()]
     internal sealed partial class cg : GenericGenerator<WaitForSeconds>
     {

@@ -4,10 +4,10 @@ using System.Collections;
 public partial class MenuBrain : MonoBehaviour 
 {
 	/// <summary>
-	/// Start runs once as a coroutine and ends with a single yield, so it handles one frame of
+	/// Each pass runs as a coroutine and ends with a single yield, so it handles one frame of
 	/// input; the yields inside let exit and vendor-window animations finish before state changes.
 	/// </summary>
-	IEnumerator Start ()
+	IEnumerator storeInput ()
 	{
 		touchReleaseCheck = 0;
 		// At most five touches are counted, and only the first touch is ever read below.
