@@ -73,7 +73,10 @@ namespace UnityEngine
 		{
 			foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
 			{
-				Type t = a.GetTypes().FirstOrDefault(x => x.Name == name && typeof(Component).IsAssignableFrom(x));
+				Type[] types;
+				try { types = a.GetTypes(); }
+				catch (ReflectionTypeLoadException e) { types = e.Types.Where(x => x != null).ToArray(); }
+				Type t = types.FirstOrDefault(x => x.Name == name && typeof(Component).IsAssignableFrom(x));
 				if (t != null) return t;
 			}
 			throw new ArgumentException("AddComponent: no component type " + name);
