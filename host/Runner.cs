@@ -62,7 +62,12 @@ namespace Host
 					Drag(ends[0], ends[1]);
 					break;
 				case "key": Input.PressKey(arg); Frame(); break;
-				case "type": iPhoneKeyboard.Type(arg); Frame(); break;
+				case "type":
+					iPhoneKeyboard.Type(arg);
+					Frame();
+					iPhoneKeyboard.Close();
+					Frame();
+					break;
 				case "state": PrintState(); break;
 				default: output.WriteLine("unknown command: " + line); break;
 			}

@@ -368,13 +368,16 @@ namespace UnityEngine
 			return Current;
 		}
 
-		/// <summary>The host's typing: sets the open keyboard's text and closes it.</summary>
-		public static bool Type(string typed)
+		/// <summary>The host's typing: sets the open keyboard's text.</summary>
+		public static void Type(string typed)
 		{
-			if (Current == null || Current.done) return false;
-			Current.text = typed;
-			Current.done = true;
-			return true;
+			if (Current != null && !Current.done) Current.text = typed;
+		}
+
+		/// <summary>The host's return key: closes the open keyboard.</summary>
+		public static void Close()
+		{
+			if (Current != null) Current.done = true;
 		}
 	}
 
