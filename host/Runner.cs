@@ -52,7 +52,13 @@ namespace Host
 			string[] words = line.Trim().Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
 			if (words.Length == 0 || words[0].StartsWith("#")) return;
 			string arg = words.Length > 1 ? words[1].Trim() : "";
-			switch (words[0])
+			try { Command(words[0], arg, line); }
+			catch (ArgumentException e) { output.WriteLine(e.Message); }
+		}
+
+		void Command(string command, string arg, string line)
+		{
+			switch (command)
 			{
 				case "wait": Wait(float.Parse(arg, CultureInfo.InvariantCulture)); break;
 				case "tap": Tap(arg); break;
