@@ -93,6 +93,7 @@ namespace Host
 			mb.debuffMagnitudes = Enumerable.Repeat(0.5f, 19).ToArray();
 			Blanks(mb);
 			foreach (Transform t in mb.flashers) t.parent = bar;
+			for (int i = 0; i < 3; i++) mb.shades[i].SetParentLocal(buttons[i]);
 			// Set after Blanks: these start empty and are filled by the code.
 			mb.leader = null;
 			mb.currentIcons = new Transform[3];

@@ -20,11 +20,14 @@ namespace Host
 			(3, 3, "attack shieldRush charge"),
 		};
 
-		/// <summary>Enemy sets: the AIType of each type n (Enemies/SETn), with its inspector values.</summary>
-		public static readonly Dictionary<string, int[]> EnemySets = new Dictionary<string, int[]>
+		/// <summary>Enemy sets: per type n (Enemies/SETn) its AIType, spawningStyle, maxHealth and specialDeath
+		/// (1 goblin boss, 2 spider, 3 ooze split, 4 lich); a type with a special death is a boss.
+		/// The ooze's second type waits hidden (style 8) until the boss splits.</summary>
+		public static readonly Dictionary<string, (int ai, int style, int health, int death)[]> EnemySets = new Dictionary<string, (int, int, int, int)[]>
 		{
-			{ "Goblin", new[] { 1, 2, 5 } }, { "Beast", new[] { 6, 7, 1 } },
-			{ "GoblinBoss", new[] { 3, 1, 2 } }, { "Spider", new[] { 4, 1, 2 } }, { "Ooze", new[] { 8, 1, 2 } }, { "Lich", new[] { 9, 1, 2 } },
+			{ "Goblin", new[] { (1, 1, 40, 0), (2, 3, 40, 0), (5, 3, 40, 0) } }, { "Beast", new[] { (6, 3, 40, 0), (7, 1, 40, 0), (1, 1, 40, 0) } },
+			{ "GoblinBoss", new[] { (3, 1, 400, 1), (1, 1, 40, 0), (2, 3, 40, 0) } }, { "Spider", new[] { (4, 1, 400, 2), (1, 1, 40, 0), (2, 3, 40, 0) } },
+			{ "Ooze", new[] { (8, 1, 400, 3), (1, 8, 40, 0), (2, 3, 40, 0) } }, { "Lich", new[] { (9, 9, 400, 4), (1, 1, 40, 0), (2, 3, 40, 0) } },
 		};
 
 		const string HeroClips = "select hitReact showHealth hideHealth powerUp stun enrage intimidate throw death";
@@ -48,8 +51,14 @@ namespace Host
 						foreach (JsonElement level in map.GetProperty("whichLevel").EnumerateArray())
 							Textures("Battlefields/" + level.GetProperty("whichMap").GetString());
 				}
-				foreach (KeyValuePair<string, int[]> set in EnemySets)
-					for (int n = 1; n <= set.Value.Length; n++) Enemy(set.Key + n, set.Value[n - 1]);
+				foreach (var set in EnemySets)
+					for (int n = 1; n <= set.Value.Length; n++) Resources.Register("Enemies/" + set.Key + n, Enemy(set.Key + n, set.Value[n - 1]));
+				GameObject dummy = Enemy("dummy", (0, 1, 40, 0));
+				dummy.layer = EnemyLayer;
+				dummy.GetComponent<EnemyScript>().health = 40f;
+				Resources.Register("dummy", dummy);
+				Dog();
+				Tutorial();
 				Textures("DynamicTextures/Interface");
 			});
 		}
@@ -110,9 +119,9 @@ namespace Host
 			pm.remainingCooldowns = new float[3];
 			pm.meleePositions = MeleePositions();
 			pm.meleeOccupants = new EnemyScript[6];
-			pm.myEffectNames = Enumerable.Range(0, 18).Select(i => i == 0 && c.ai == 2 ? "Effects/bolt" : "Effects/spark").ToArray();
-			pm.myEffectPrereqs = new int[18];
-			pm.myEffects = new EffectScript[18];
+			pm.myEffectNames = Enumerable.Range(0, 21).Select(i => i == 0 && c.ai == 2 || i >= 18 ? "Effects/bolt" : "Effects/spark").ToArray();
+			pm.myEffectPrereqs = new int[21];
+			pm.myEffects = new EffectScript[21];
 			pm.mySounds = Sounds(go, 14);
 			Resources.Register("Allies/" + name, go);
 		}
@@ -122,17 +131,21 @@ namespace Host
 			return Enumerable.Range(0, count).Select(i => Scenes.Obj("sound" + i, go.transform, Vector3.zero, typeof(AudioSource)).GetComponent<AudioSource>()).ToArray();
 		}
 
-		static void Enemy(string name, int aiType)
+		static GameObject Enemy(string name, (int ai, int style, int health, int death) t)
 		{
+			int aiType = t.ai;
 			GameObject go = Model(name, "geometry life/bar_greenLeft life/bar_redLeft life/bar_greenRight life/bar_redRight", "idle run paralyzed fear " + EnemyClips);
 			go.transform.localPosition = new Vector3(10f, 0f, 0f);
 			Box(go, DeadLayer);
 			EnemyScript es = go.AddComponent<EnemyScript>();
 			es.AIType = aiType;
 			es.isMelee = aiType != 2 && aiType != 5 && aiType != 6;
-			es.spawningStyle = es.isMelee ? 1 : 3;
+			es.spawningStyle = t.style;
 			es.health = 0f;
-			es.maxHealth = 40;
+			es.maxHealth = t.health;
+			es.specialDeath = t.death;
+			es.likeABoss = es.immuneToDeath = t.death > 0;
+			es.oozeBoss = t.death == 3;
 			es.power = 6;
 			es.debuffs = new float[19];
 			es.specialMoves = Enumerable.Range(0, 6).Select(i => new SpecialMove { moveName = "move" + i, timer = 4f, cooldownMin = 4f, cooldownMax = 6f }).ToArray();
@@ -141,7 +154,30 @@ namespace Host
 			es.mySounds = Sounds(go, 12);
 			es.meleePositions = MeleePositions();
 			es.meleeOccupants = new PartyMember[6];
-			Resources.Register("Enemies/" + name, go);
+			return go;
+		}
+
+		/// <summary>Allies/Dog, the necromancer's pet.</summary>
+		static void Dog()
+		{
+			GameObject go = Model("Dog", "geometry", "idle run attack");
+			go.AddComponent<PetScript>();
+			Resources.Register("Allies/Dog", go);
+		}
+
+		/// <summary>The tutorial's window (the two speakers' icons and the dialogue), its arrow, and the tapping hand.</summary>
+		static void Tutorial()
+		{
+			GameObject window = new GameObject("TutorialWindow");
+			window.transform.localPosition = new Vector3(0f, 2f, 3.3f);
+			foreach (string icon in new[] { "lucille", "shepherd" }) Scenes.Obj(icon, window.transform, Vector3.zero, typeof(Renderer));
+			Scenes.Obj("Dialog", window.transform, Vector3.zero, typeof(TextMesh), typeof(TextPrint));
+			Resources.Register("TutorialWindow", window);
+			Resources.Register("TutorialArrow", new GameObject("TutorialArrow"));
+			GameObject hand = Model("TutorialHand", "", "tap release");
+			hand.transform.localPosition = new Vector3(0f, -20f, 0f);
+			hand.AddComponent<HandScript>();
+			Resources.Register("TutorialHand", hand);
 		}
 
 		/// <summary>An effect: EffectScript with its "effect" clip, an opacity control and geometry; a projectile flies to its target and follows up with effect 1.</summary>

@@ -17,6 +17,7 @@ namespace Host
 				case "2": Menu(); return true;
 				case "3": Battle(); return true;
 				case "4": Transfer(); return true;
+				case "5": Congrats(); return true;
 				default: return false;
 			}
 		}

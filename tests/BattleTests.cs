@@ -7,22 +7,23 @@ namespace Tests
 	/// <summary>The battle (scene 3) as the host builds it, entered with a loaded save's Database.</summary>
 	public class BattleTests
 	{
-		static Game Battle(int map = 0, int level = 0)
+		internal static Game Battle(int map = 0, int level = 0, System.Action<Database> save = null)
 		{
 			Game game = new Game();
 			game.DB.freshBoot = false;
 			game.DB.currentMap = map;
 			game.DB.whichLevel = level;
+			if (save != null) save(game.DB);
 			Engine.LoadNow(3);
 			return game;
 		}
 
-		static MotherBrain Brain { get { return (MotherBrain)GameObject.Find("**MOTHERBRAIN").GetComponent("MotherBrain"); } }
+		internal static MotherBrain Brain { get { return (MotherBrain)GameObject.Find("**MOTHERBRAIN").GetComponent("MotherBrain"); } }
 
-		static EnemyScript[] Alive { get { return Brain.enemyScripts.Where(e => e.health > 0).ToArray(); } }
+		internal static EnemyScript[] Alive { get { return Brain.enemyScripts.Where(e => e.health > 0).ToArray(); } }
 
 		/// <summary>Runs frames until the condition holds; false past the limit.</summary>
-		static bool Until(System.Func<bool> done, float limit = 20f)
+		internal static bool Until(System.Func<bool> done, float limit = 20f)
 		{
 			for (int i = 0; i < limit * 60 && !done(); i++) Engine.Step();
 			return done();
@@ -65,7 +66,7 @@ namespace Tests
 			}
 		}
 
-		static void KillAll(PartyMember by)
+		internal static void KillAll(PartyMember by)
 		{
 			foreach (EnemyScript e in Alive) e.takeDamage(1000, Vector3.zero, by);
 		}
