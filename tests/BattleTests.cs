@@ -13,6 +13,7 @@ namespace Tests
 			game.DB.freshBoot = false;
 			game.DB.currentMap = map;
 			game.DB.whichLevel = level;
+			game.DB.party = new[] { 0, 1, 2, 3 };
 			if (save != null) save(game.DB);
 			Engine.LoadNow(3);
 			return game;
@@ -162,6 +163,7 @@ namespace Tests
 				EnemyScript enemy = mb.enemyScripts[0];
 				enemy.spawn();
 				hero.defense = 5f;
+				hero.health = 30f;
 				hero.takeDamage(25, Vector3.zero, enemy);
 				Assert.Equal(30f - 20f, hero.health);
 				hero.takeDamage(6, Vector3.zero, enemy);
@@ -188,7 +190,7 @@ namespace Tests
 				PartyMember hero = Brain.playerScripts[1];
 				hero.wardChance = 100;
 				hero.takeDamage(25, Vector3.zero, Brain.enemyScripts[0]);
-				Assert.Equal(30f, hero.health);
+				Assert.Equal(hero.maxHealth, hero.health);
 				Assert.Equal(1, hero.calculateCrit());
 				hero.critChance = 99;
 				Assert.Equal(2, hero.calculateCrit());

@@ -23,6 +23,8 @@ namespace Tests
 			game.Run("wait 0.05", "tap menu_saveslot1", "wait 2.1");
 			Database db = game.DB;
 			db.armoryFirstVisit = db.merchantFirstVisit = db.academyFirstVisit = db.keepFirstVisit = 0;
+			db.party = new[] { 0, 1, 2, 3 };
+			db.reserves[0] = db.reserves[1] = -1;
 			if (set != null) set(db);
 			return game.Run("tap " + screen, "wait 0.3");
 		}
