@@ -69,7 +69,7 @@ namespace Host
 			Resources.Register(path + "Lo", new Texture(path + "Lo"));
 		}
 
-		/// <summary>A model: empty bones (paths, each with its parents), a renderer on "geometry", and an Animation with the clips (idle and run loop).</summary>
+		/// <summary>A model: empty bones (paths, each with its parents; the eyes' blink bone open), a renderer on "geometry", and an Animation with the clips (idle and run loop).</summary>
 		static GameObject Model(string name, string bones, string clips)
 		{
 			GameObject go = new GameObject(name);
@@ -79,6 +79,7 @@ namespace Host
 				foreach (string part in path.Split('/'))
 					t = t.Find(part) ?? Scenes.Obj(part, t, Vector3.zero).transform;
 				if (t.name.StartsWith("geometry")) t.gameObject.AddComponent<Renderer>();
+				if (t.name == "blink") t.localScale = new Vector3(1f, 0f, 1f);
 			}
 			Animation anim = go.AddComponent<Animation>();
 			foreach (string clip in clips.Split(' ').Where(c => c != ""))

@@ -124,7 +124,7 @@ namespace Host
 			m.speechText = Printer("speechText", intro);
 			m.speechTextTransform = m.speechText.transform;
 
-			// The party's models: a portrait row, and close-ups whose bones hold the weapons.
+			// The party's models: a portrait row, and close-ups whose bones hold the weapons; both blink.
 			m.closeupGroup = Obj("closeupGroup", null, Vector3.zero).transform;
 			m.portraitModels = new Transform[db.partyDB.Length];
 			m.characterSheetModels = new Transform[db.partyDB.Length];
@@ -135,6 +135,11 @@ namespace Host
 				Obj("weapon", Obj("arm_l", model, Vector3.zero).transform, Vector3.zero);
 				Obj("weapon2", Obj("arm_r", model, Vector3.zero).transform, Vector3.zero);
 				Obj("shield", model, Vector3.zero);
+				foreach (Transform hero in new[] { m.portraitModels[i], model })
+				{
+					Obj("blink", Obj("head", hero, Vector3.zero).transform, Vector3.zero).transform.localScale = new Vector3(1f, 0f, 1f);
+					hero.gameObject.AddComponent<Blinker>();
+				}
 			}
 
 			m.select = Obj("select", null, new Vector3(0f, 5f, 0f)).transform;

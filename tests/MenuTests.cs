@@ -230,5 +230,23 @@ namespace Tests
 				Assert.Equal(9, M.activeMenu);
 			}
 		}
+
+		[Fact]
+		public void TheHeroModelsBlinkShortlyThenOpenTheirEyesAgain()
+		{
+			using (Game game = Menu())
+			{
+				Transform eyes = M.characterSheetModels[1].Find("head/blink");
+				int closedFrames = 0;
+				for (int frame = 0; frame < 6 * 60; frame++)
+				{
+					game.Run("wait 0.0167");
+					if (eyes.localScale.y == 1f) closedFrames++;
+					else if (closedFrames > 0) break;
+				}
+				Assert.InRange(closedFrames, 9, 12);
+				Assert.Equal(0f, eyes.localScale.y);
+			}
+		}
 	}
 }
