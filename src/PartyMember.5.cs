@@ -416,25 +416,8 @@ public partial class PartyMember : MonoBehaviour
 
 			internal PartyMember yf;
 
-			[System.NonSerialized]
-			private IEnumerator deathSteps;
-
-			/// <summary>
-			/// Steps through die(), passing on each of its pauses, and ends when it does.
-			/// </summary>
-			public override bool MoveNext()
-			{
-				if (deathSteps == null)
-				{
-					deathSteps = yf.die();
-				}
-				if (deathSteps.MoveNext())
-				{
-					return Yield(2, (WaitForSeconds)deathSteps.Current);
-				}
-				YieldDefault(1);
-				return false;
-			}
+			// A party member's death runs as die(); this copy keeps only its fields.
+			public override bool MoveNext() { return false; }
 		}
 
 		internal PartyMember ya;
