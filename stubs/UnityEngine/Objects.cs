@@ -361,7 +361,7 @@ namespace UnityEngine
 				return a;
 			}
 			Type type = value.GetType();
-			if (!type.IsSerializable || type.GetConstructor(Type.EmptyTypes) == null) return value;
+			if (!type.IsDefined(typeof(SerializableAttribute), false) || type.GetConstructor(Type.EmptyTypes) == null) return value;
 			object clone = Activator.CreateInstance(type);
 			foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public))
 				if (!f.IsInitOnly) f.SetValue(clone, CopyValue(f.GetValue(value)));
