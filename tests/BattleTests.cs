@@ -92,6 +92,21 @@ namespace Tests
 		}
 
 		[Fact]
+		public void AHealingEnemyMendsAHurtAllyAndHarmsNoOne()
+		{
+			using (Game game = Battle(save: db => db.levelDB[0].whichLevel[0].waves[0].enemies = new[] { 1, 3 }))
+			{
+				MotherBrain mb = Brain;
+				Assert.True(Until(() => mb.activeEnemies == 2));
+				EnemyScript hurt = Alive.First(e => e.AIType != 5);
+				hurt.health = 1f;
+				Assert.True(Until(() => hurt.health > 1f, 30f));
+				game.Run("wait 3");
+				Assert.DoesNotContain("error:", game.Text);
+			}
+		}
+
+		[Fact]
 		public void VictoryRewardsTheSurvivorsAndReturnsToTheMenu()
 		{
 			using (Game game = Battle())
