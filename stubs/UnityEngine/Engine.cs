@@ -288,7 +288,6 @@ namespace UnityEngine
 	{
 		public static float deltaTime = Engine.FrameTime;
 		public static float timeScale = 1f;
-		public static float time { get { return (float)Engine.scaledTime; } }
 	}
 
 	public struct Touch
@@ -461,7 +460,6 @@ namespace UnityEngine
 	public static class Resources
 	{
 		static readonly Dictionary<string, Object> registered = new Dictionary<string, Object>();
-		public static Func<string, Object> Fallback = path => null;
 
 		/// <summary>Registers a placeholder; a GameObject is taken out of the world to serve as a prefab.</summary>
 		public static void Register(string path, Object asset)
@@ -473,7 +471,7 @@ namespace UnityEngine
 		public static Object Load(string path)
 		{
 			Object o;
-			return registered.TryGetValue(path, out o) ? o : Fallback(path);
+			return registered.TryGetValue(path, out o) ? o : null;
 		}
 
 		internal static void Clear() { registered.Clear(); }

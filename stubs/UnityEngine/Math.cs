@@ -30,7 +30,6 @@ namespace UnityEngine
 		public float z;
 
 		public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-		public Vector3(float x, float y) { this.x = x; this.y = y; z = 0f; }
 
 		public static Vector3 zero { get { return new Vector3(0f, 0f, 0f); } }
 		public static Vector3 right { get { return new Vector3(1f, 0f, 0f); } }
@@ -107,8 +106,6 @@ namespace UnityEngine
 		{
 			return Axis(new Vector3(0f, 1f, 0f), e.y) * Axis(new Vector3(1f, 0f, 0f), e.x) * Axis(new Vector3(0f, 0f, 1f), e.z);
 		}
-
-		public static Quaternion Euler(float x, float y, float z) { return Euler(new Vector3(x, y, z)); }
 
 		static Quaternion Axis(Vector3 axis, float degrees)
 		{

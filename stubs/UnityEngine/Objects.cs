@@ -195,7 +195,7 @@ namespace UnityEngine
 		public Coroutine StartCoroutine_Auto(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
 	}
 
-	public sealed class Transform : Component, IEnumerable
+	public sealed class Transform : Component
 	{
 		Transform parentTransform;
 		internal readonly List<Transform> children = new List<Transform>();
@@ -226,7 +226,6 @@ namespace UnityEngine
 		}
 
 		public Transform root { get { Transform t = this; while (t.parentTransform != null) t = t.parentTransform; return t; } }
-		public int childCount { get { return children.Count(c => !c.destroyed); } }
 
 		public Vector3 localPosition { get { return local; } set { local = value; } }
 		public Vector3 localScale { get { return scale; } set { scale = value; } }
@@ -258,8 +257,6 @@ namespace UnityEngine
 			set { localRot = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
 		}
 
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-
 		/// <summary>Moves in the object's own space.</summary>
 		public void Translate(float x, float y, float z) { position = position + rotation * new Vector3(x, y, z); }
 
@@ -276,8 +273,6 @@ namespace UnityEngine
 			}
 			return t;
 		}
-
-		public IEnumerator GetEnumerator() { return children.Where(c => !c.destroyed).ToList().GetEnumerator(); }
 
 		internal override void CopyTo(Component copy, Cloner cloner)
 		{
