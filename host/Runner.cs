@@ -7,7 +7,7 @@ using UnityEngine;
 
 namespace Host
 {
-	/// <summary>Starts the game at scene 0 and runs the input commands: wait, tap, touch, drag, key, type, state.</summary>
+	/// <summary>Starts the game at scene 0 and runs the input commands: wait, tap, touch, drag, key, type, background, foreground, state.</summary>
 	public sealed class Runner
 	{
 		readonly TextWriter output;
@@ -74,6 +74,7 @@ namespace Host
 					iPhoneKeyboard.Close();
 					Frame();
 					break;
+				case "background": case "foreground": Engine.Pause(command == "background"); break;
 				case "state": PrintState(); break;
 				default: output.WriteLine("unknown command: " + line); break;
 			}
@@ -90,13 +91,17 @@ namespace Host
 			for (int i = 0; i < frames && !Quitting; i++) Frame();
 		}
 
-		/// <summary>The screen point of the object that GameObject.Find(name) returns, through the scene's camera.</summary>
-		Vector3 ScreenPoint(string name)
+		/// <summary>The screen point, through the scene's camera, of the first object of the name that lies on the screen; NAME#N names the N-th.</summary>
+		Vector3 ScreenPoint(string arg)
 		{
-			GameObject go = GameObject.Find(name);
-			if (go == null) throw new ArgumentException("no object named " + name);
-			Vector3 p = Camera.main.WorldToScreenPoint(go.transform.position);
-			return new Vector3(p.x, p.y, 0f);
+			string[] parts = arg.Split('#');
+			int n = parts.Length > 1 ? int.Parse(parts[1], CultureInfo.InvariantCulture) : 1;
+			GameObject[] named = Engine.LiveObjects().Where(go => go.name == parts[0]).ToArray();
+			if (named.Length == 0) throw new ArgumentException("no object named " + parts[0]);
+			Vector3[] onScreen = named.Select(go => Camera.main.WorldToScreenPoint(go.transform.position))
+				.Where(p => p.z > 0f && p.x >= 0f && p.x < Screen.width && p.y >= 0f && p.y < Screen.height).ToArray();
+			if (onScreen.Length < n) throw new ArgumentException(arg + " is not on the screen");
+			return new Vector3(onScreen[n - 1].x, onScreen[n - 1].y, 0f);
 		}
 
 		public void Tap(string name)

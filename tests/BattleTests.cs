@@ -67,6 +67,21 @@ namespace Tests
 			}
 		}
 
+		[Fact]
+		public void InputReachesOnlyWhatIsOnTheScreenAndHashNPicksTheNthOfAName()
+		{
+			using (Game game = Battle())
+			{
+				MotherBrain mb = Brain;
+				game.Run("tap okay");
+				Assert.Contains("okay is not on the screen", game.Text);
+				Assert.Equal(1f, Time.timeScale);
+				Assert.True(Until(() => Alive.Length == 2 && Alive.All(e => e.transform.position.x < 5f)));
+				game.Run("drag Shepherd(Clone) Goblin1(Clone)#2");
+				Assert.Same(mb.enemyScripts[1], mb.playerScripts[1].myTargetEnemyScript);
+			}
+		}
+
 		internal static void KillAll(PartyMember by)
 		{
 			foreach (EnemyScript e in Alive) e.takeDamage(1000, Vector3.zero, by);

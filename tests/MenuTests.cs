@@ -92,6 +92,17 @@ namespace Tests
 		}
 
 		[Fact]
+		public void SendingTheAppToTheBackgroundSavesAPlayedSlot()
+		{
+			using (Game game = Menu().Run("tap menu_saveslot1", "wait 0.5"))
+			{
+				Assert.Equal(0, PlayerPrefs.GetInt("1saveExists"));
+				game.Run("background");
+				Assert.Equal(1, PlayerPrefs.GetInt("1saveExists"));
+			}
+		}
+
+		[Fact]
 		public void ContinueLoadsTheSlotAndShowsTheHub()
 		{
 			using (Game game = Menu())

@@ -8,12 +8,12 @@ namespace Tests
 	/// <summary>The battle's second part: specials, the pet, the tutorial, the arena, the bosses and the congrats scene.</summary>
 	public class SpecialsTests
 	{
-		/// <summary>A battle with hero HERO (a partyDB index) first in the party, its abilities set; the hero, once it has walked in and an enemy is up.</summary>
+		/// <summary>A battle with hero HERO (a partyDB index) first in the party, its abilities set; the hero, once it has walked in and an enemy is on the screen.</summary>
 		static PartyMember Hero(Game game, int hero, params int[] abilities)
 		{
 			game.DB.partyDB[hero].abilities = abilities;
 			MotherBrain mb = Brain;
-			Assert.True(Until(() => Alive.Length > 0 && mb.playerScripts[0].AIState == 0));
+			Assert.True(Until(() => Alive.Length > 0 && Alive[0].transform.position.x < 5f && mb.playerScripts[0].AIState == 0));
 			return mb.playerScripts[0];
 		}
 
@@ -117,13 +117,11 @@ namespace Tests
 				MotherBrain mb = Brain;
 				var gates = new System.Collections.Generic.Dictionary<int, string>
 				{
-					{ 7, "drag Shepherd(Clone) arrow1" }, { 11, "drag Shepherd(Clone) arrow1;drag Esther(Clone) arrow2;wait 4;drag Shepherd(Clone) arrow1;drag Esther(Clone) arrow2" },
+					{ 7, "drag Shepherd(Clone) TutorialArrow(Clone)" },
+					{ 11, "drag Shepherd(Clone) TutorialArrow(Clone)#1;drag Esther(Clone) TutorialArrow(Clone)#2;wait 4;drag Shepherd(Clone) TutorialArrow(Clone)#1;drag Esther(Clone) TutorialArrow(Clone)#2" },
 					{ 14, "drag Shepherd(Clone) dummy(Clone)" }, { 19, "tap Shepherd(Clone)" }, { 22, "drag Esther(Clone) Shepherd(Clone)" },
-					{ 28, "tap Dialog" }, { 31, "drag Shepherd(Clone) fighter;wait 3" }, { 37, "tap Esther(Clone)" }, { 40, "tap backdrop1" },
+					{ 28, "tap Dialog" }, { 31, "drag Shepherd(Clone) Goblin2(Clone);wait 3" }, { 37, "tap Esther(Clone)" }, { 40, "tap backdrop1" },
 				};
-				foreach (string arrow in new[] { "tutorialArrow", "tutorialArrow2" })
-					((Transform)typeof(MotherBrain).GetField(arrow, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(mb)).name = arrow == "tutorialArrow" ? "arrow1" : "arrow2";
-				mb.enemyScripts[7].name = "fighter";
 				Transform hand = GameObject.Find("TutorialHand(Clone)").transform;
 				TextMesh dialog = GameObject.Find("Dialog").GetComponent<TextMesh>();
 				for (int state = 1; state < 47; state = mb.tutorialState)

@@ -65,7 +65,7 @@ namespace UnityEngine
 
 		internal static void Register(GameObject go) { objects.Add(go); }
 
-		internal static IEnumerable<GameObject> LiveObjects() { return objects.Where(o => !o.destroyed && o.inScene).ToList(); }
+		public static IEnumerable<GameObject> LiveObjects() { return objects.Where(o => !o.destroyed && o.inScene).ToList(); }
 
 		internal static void Print(object message) { Log(message == null ? "Null" : message.ToString()); }
 
