@@ -88,6 +88,7 @@ namespace Host
 			mb.classIcons = new Transform[51];
 			mb.tutorialStrings = Enumerable.Range(0, 35).Select(i => "tutorial " + i).ToArray();
 			mb.buffDurations = Enumerable.Repeat(5f, 31).ToArray();
+			mb.buffDurations[0] = 10f;    // Shield Wall: its passive moves it 5 s either way
 			mb.buffMagnitudes = Enumerable.Range(0, 31).Select(BuffMagnitude).ToArray();
 			mb.debuffDurations = Enumerable.Repeat(4f, 19).ToArray();
 			mb.debuffMagnitudes = Enumerable.Repeat(0.5f, 19).ToArray();
