@@ -965,6 +965,7 @@ public class MotherBrain : MonoBehaviour
     /// </summary>
     public virtual void pauseInput()
     {
+        handleBackButton();
         if (Input.GetMouseButton(0))
         {
             if (Input.GetMouseButton(0) && (Input.touchCount == 0))
