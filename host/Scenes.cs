@@ -106,14 +106,14 @@ namespace Host
 			logo.renderer.enabled = false;
 			logo.AddComponent<DynamicTexture>().textureName = "title";
 
-			TitleAnimation fade = Add<TitleAnimation>("fader");
-			fade.myRenderer = fade.gameObject.AddComponent<Renderer>();
-			fade.myRenderer.enabled = false;
-			fade.myRenderer.material.color = new Color(0f, 0f, 0f, 0f);
-			fade.idleTime = 3f;
-			fade.fadeType = true;
-			fade.startingAlpha = 0f;
-			fade.loadSandbox = true;
+			FadeToMenu(3f);
+		}
+
+		/// <summary>A fade to black after idle seconds, which then loads the menu.</summary>
+		static void FadeToMenu(float idle)
+		{
+			TitleAnimation fade = Fade("fader", null, true, idle);
+			fade.loadSandbox = fade.enabled = true;
 		}
 
 		/// <summary>Scene 4: hands on to the level that the Database names.</summary>
