@@ -184,6 +184,18 @@ namespace Tests
 		}
 
 		[Fact]
+		public void EscapePressedAgainWhilePausedFlees()
+		{
+			using (Game game = Battle())
+			{
+				game.Run("wait 1", "key escape", "key escape");
+				Assert.Equal(1f, Time.timeScale);
+				Assert.True(Brain.playerScripts.All(p => p.flee));
+				Assert.True(game.WaitForLevel(2, 5f) > 0);
+			}
+		}
+
+		[Fact]
 		public void DamageOnBothSidesTakesDefenceBuffsAndDebuffs()
 		{
 			using (Game game = Battle())

@@ -66,6 +66,17 @@ namespace Tests
 		}
 
 		[Fact]
+		public void TheFightersShieldWallHoldsAfterItsCast()
+		{
+			using (Game game = Party(1, new[] { 1, 0, 0 }))
+			{
+				PartyMember fighter = Hero(game, 1, 1, 0, 0);
+				Special(game, fighter, 0);
+				Assert.True(fighter.buffs[0] > 3f);
+			}
+		}
+
+		[Fact]
 		public void ASpecialOnCooldownOrOfADeadHeroDoesNotStart()
 		{
 			using (Game game = Party(0, new[] { 1, 0, 0 }))
@@ -222,6 +233,7 @@ namespace Tests
 				Assert.All(party, p => Assert.Equal("weapon", p.myWeapon.parent.name));
 				Assert.Equal("shield", party[1].myOffhand.parent.name);
 				Assert.All(party, p => Assert.True(p.myAnimation.IsPlaying("run")));
+				Assert.InRange(game.WaitForLevel(2, 20f), 10f, 12f);
 				Assert.DoesNotContain("error", game.Text);
 			}
 		}
