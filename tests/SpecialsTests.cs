@@ -193,7 +193,8 @@ namespace Tests
 			}
 		}
 
-		/// <summary>Each boss level: the boss's moves (adds summoned, the ooze's rage), then its death through its own sequence.</summary>
+		/// <summary>Each boss level: the boss's moves (adds summoned, the ooze's rage, its souls parked), then its death through its own
+		/// sequence; the ooze's souls, thrown out, walk back to its centre and it re-forms.</summary>
 		[Fact]
 		public void BossesUseTheirMovesAndDieThroughTheirOwnSequences()
 		{
@@ -206,13 +207,21 @@ namespace Tests
 					Assert.True(Until(() => map == 3 && level == 5 ? boss.AIState == 3 : mb.enemyScripts[6].health > 0 || mb.enemyScripts[12].health > 0, 30f));
 					EnemyScript[] minions = mb.enemyScripts.Skip(6).Take(6).Where(e => e.health > 0).ToArray();
 					Assert.True(Until(() => !boss.invincible && boss.AIState >= 0));
+					if (boss.oozeBoss)
+					{
+						Assert.True(minions.All(e => e.transform.position.x == 12f && e.invincible));
+						foreach (EnemyScript e in minions) e.health = 10000f;
+					}
 					boss.takeDamage(100000, Vector3.zero, mb.playerScripts[1]);
 					Assert.True(boss.health <= 0f);
 					game.Runner.Wait(seconds * 0.9f);
 					Assert.True(boss.transform.position.x != 10f && (!boss.oozeBoss || minions.All(e => e.invincible)), "map " + map);
 					game.Runner.Wait(seconds * 0.25f);
 					if (boss.oozeBoss)
+					{
 						Assert.True(!boss.myRenderer.enabled && boss.transform.position.x != 10f && minions.Length == 4 && minions.All(e => e.gameObject.layer == 10 && !e.invincible && e.transform.position.x != 12f));
+						Assert.True(Until(() => boss.myRenderer.enabled && minions.All(e => e.AIState == 100 && !e.myRenderer.enabled), 25f));
+					}
 					else
 						Assert.True(10f == boss.transform.position.x, map + " " + boss.transform.position.x);
 					Assert.DoesNotContain("error", game.Text);
