@@ -25,7 +25,7 @@ namespace Host
 		/// The ooze's second type, its souls (AIType 7), waits hidden (style 8) until the boss splits, then walks back to re-form it.</summary>
 		public static readonly Dictionary<string, (int ai, int style, int health, int death)[]> EnemySets = new Dictionary<string, (int, int, int, int)[]>
 		{
-			{ "Goblin", new[] { (1, 1, 40, 0), (2, 3, 40, 0), (5, 3, 40, 0) } }, { "Beast", new[] { (6, 3, 40, 0), (7, 1, 40, 0), (1, 1, 40, 0) } },
+			{ "Goblin", new[] { (1, 1, 40, 0), (2, 3, 40, 0), (5, 3, 40, 0) } }, { "Beast", new[] { (6, 3, 40, 0), (1, 3, 40, 0), (1, 1, 40, 0) } },
 			{ "GoblinBoss", new[] { (3, 1, 400, 1), (1, 1, 40, 0), (2, 3, 40, 0) } }, { "Spider", new[] { (4, 1, 400, 2), (1, 1, 40, 0), (2, 3, 40, 0) } },
 			{ "Ooze", new[] { (8, 1, 400, 3), (7, 8, 40, 0), (2, 3, 40, 0) } }, { "Lich", new[] { (9, 9, 400, 4), (1, 1, 40, 0), (2, 3, 40, 0) } },
 		};

@@ -143,8 +143,6 @@ namespace Tests
 						Assert.Equal(state, mb.tutorialState);
 						Assert.Equal(state != 11 && state != 28, hand.position.y != -20f);
 						foreach (string c in gates[state].Split(';')) game.Run(c);
-						if (state == 28)
-							while (mb.enemyScripts[7].myTargetScript != mb.playerScripts[1]) mb.enemyScripts[7].acquireRandomTarget();
 					}
 					Assert.True(Until(() => { game.Run("wait 0.2"); if (mb.tutorialState == state) game.Run("tap Dialog"); return mb.tutorialState != state; }, 40f), "state " + state);
 					Assert.Equal(state == 40 ? 42 : state + 1, mb.tutorialState);
