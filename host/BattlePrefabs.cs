@@ -25,7 +25,7 @@ namespace Host
 		/// The ooze's second type, its souls (AIType 7), waits hidden (style 8) until the boss splits, then walks back to re-form it.</summary>
 		public static readonly Dictionary<string, (int ai, int style, int health, int death)[]> EnemySets = new Dictionary<string, (int, int, int, int)[]>
 		{
-			{ "Goblin", new[] { (1, 1, 40, 0), (2, 3, 40, 0), (5, 3, 40, 0) } }, { "Beast", new[] { (6, 3, 40, 0), (1, 3, 40, 0), (1, 1, 40, 0) } },
+			{ "Goblin", new[] { (1, 1, 40, 0), (2, 3, 40, 0), (5, 3, 40, 0) } }, { "Beast", new[] { (6, 1, 40, 0), (1, 3, 40, 0), (5, 3, 40, 0) } },
 			{ "GoblinBoss", new[] { (3, 1, 400, 1), (1, 1, 40, 0), (2, 3, 40, 0) } }, { "Spider", new[] { (4, 1, 400, 2), (1, 1, 40, 0), (2, 3, 40, 0) } },
 			{ "Ooze", new[] { (8, 1, 400, 3), (7, 8, 40, 0), (2, 3, 40, 0) } }, { "Lich", new[] { (9, 9, 400, 4), (1, 1, 40, 0), (2, 3, 40, 0) } },
 		};
@@ -140,7 +140,7 @@ namespace Host
 			Box(go, DeadLayer);
 			EnemyScript es = go.AddComponent<EnemyScript>();
 			es.AIType = aiType;
-			es.isMelee = aiType != 2 && aiType != 5 && aiType != 6;
+			es.isMelee = aiType != 2 && aiType != 5;
 			es.spawningStyle = t.style;
 			es.health = 0f;
 			es.maxHealth = t.health;
@@ -150,7 +150,7 @@ namespace Host
 			es.power = 6;
 			es.debuffs = new float[19];
 			es.specialMoves = Enumerable.Range(0, 6).Select(i => new SpecialMove { moveName = "move" + i, timer = 4f, cooldownMin = 4f, cooldownMax = 6f }).ToArray();
-			es.myEffectsPrefabs = Enumerable.Range(0, 13).Select(i => ((GameObject)Resources.Load(i == 0 && !es.isMelee && aiType != 5 ? "Effects/bolt" : "Effects/spark")).transform).ToArray();
+			es.myEffectsPrefabs = Enumerable.Range(0, 13).Select(i => ((GameObject)Resources.Load(i == 0 && !es.isMelee && aiType != 5 || i == 1 && aiType == 6 ? "Effects/bolt" : "Effects/spark")).transform).ToArray();
 			es.myEffects = new EffectScript[13];
 			es.mySounds = Sounds(go, 12);
 			es.meleePositions = MeleePositions();

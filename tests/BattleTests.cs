@@ -109,15 +109,33 @@ namespace Tests
 		[Fact]
 		public void AHealingEnemyMendsAHurtAllyAndHarmsNoOne()
 		{
-			using (Game game = Battle(save: db => db.levelDB[0].whichLevel[0].waves[0].enemies = new[] { 1, 3 }))
+			using (Game game = Battle(3, 2))
 			{
 				MotherBrain mb = Brain;
-				Assert.True(Until(() => mb.activeEnemies == 2));
+				Assert.True(Until(() => mb.activeEnemies == 3));
 				EnemyScript hurt = Alive.First(e => e.AIType != 5);
 				hurt.health = 1f;
 				Assert.True(Until(() => hurt.health > 1f, 30f));
 				game.Run("wait 3");
 				Assert.DoesNotContain("error:", game.Text);
+			}
+		}
+
+		[Fact]
+		public void TheSpitterHoldsAMeleeSlotAndSpitsAtAnotherHero()
+		{
+			using (Game game = Battle(3, 2, db => db.levelDB[3].whichLevel[2].waves[0].enemies = new[] { 1 }))
+			{
+				EnemyScript spitter = Brain.enemyScripts[0];
+				EffectScript spit = spitter.myEffects[1];
+				foreach (PartyMember p in Brain.playerScripts) p.wardChance = 0;
+				Assert.True(Until(() => spit.enabled && spit.myParent != null, 30f));
+				PartyMember hit = spit.myParent.GetComponent<PartyMember>();
+				float health = hit.health;
+				Assert.NotSame(spitter.myTargetScript, hit);
+				Assert.Contains(spitter, spitter.myTargetScript.meleeOccupants);
+				Assert.True(Until(() => !spit.enabled, 2f) && hit.health < health);
+				Assert.DoesNotContain("error", game.Text);
 			}
 		}
 
