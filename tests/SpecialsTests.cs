@@ -131,7 +131,7 @@ namespace Tests
 					{ 7, "drag Shepherd(Clone) TutorialArrow(Clone)" },
 					{ 11, "drag Shepherd(Clone) TutorialArrow(Clone)#1;drag Esther(Clone) TutorialArrow(Clone)#2;wait 4;drag Shepherd(Clone) TutorialArrow(Clone)#1;drag Esther(Clone) TutorialArrow(Clone)#2" },
 					{ 14, "drag Shepherd(Clone) dummy(Clone)" }, { 19, "tap Shepherd(Clone)" }, { 22, "drag Esther(Clone) Shepherd(Clone)" },
-					{ 28, "tap Dialog" }, { 31, "drag Shepherd(Clone) Goblin2(Clone);wait 3" }, { 37, "tap Esther(Clone)" }, { 40, "tap backdrop1" },
+					{ 28, "tap Dialog" }, { 31, "drag Shepherd(Clone) Beast2(Clone);wait 3" }, { 37, "tap Esther(Clone)" }, { 40, "tap backdrop1" },
 				};
 				Transform hand = GameObject.Find("TutorialHand(Clone)").transform;
 				TextMesh dialog = GameObject.Find("Dialog").GetComponent<TextMesh>();
