@@ -6,7 +6,7 @@ using UnityEngine;
 
 namespace Host
 {
-	/// <summary>The battle's placeholders: heroes (Allies/NAME), enemies (Enemies/SETn), effects, weapons and textures.</summary>
+	/// <summary>The battle's placeholders: heroes (Allies/NAME), enemies (Enemies/SETn), effects, weapons, textures and music.</summary>
 	public static class BattlePrefabs
 	{
 		public const int GroundLayer = 8, PartyLayer = 9, EnemyLayer = 10, DeadLayer = 11, BarLayer = 12, OkayLayer = 13, CancelLayer = 14;
@@ -49,7 +49,11 @@ namespace Host
 						Resources.Register(path, Model(path, "", "cast"));
 					foreach (JsonElement map in root.GetProperty("levelDB").EnumerateArray())
 						foreach (JsonElement level in map.GetProperty("whichLevel").EnumerateArray())
+						{
 							Textures("Battlefields/" + level.GetProperty("whichMap").GetString());
+							JsonElement music;
+							if (level.TryGetProperty("music", out music)) Resources.Register(music.GetString(), new AudioClip(music.GetString()));
+						}
 				}
 				foreach (var set in EnemySets)
 					for (int n = 1; n <= set.Value.Length; n++) Resources.Register("Enemies/" + set.Key + n, Enemy(set.Key + n, set.Value[n - 1]));
