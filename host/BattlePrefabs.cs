@@ -154,7 +154,7 @@ namespace Host
 			es.power = 6;
 			es.debuffs = new float[19];
 			es.specialMoves = Enumerable.Range(0, 6).Select(i => new SpecialMove { moveName = "move" + i, timer = 4f, cooldownMin = 4f, cooldownMax = 6f }).ToArray();
-			es.myEffectsPrefabs = Enumerable.Range(0, 13).Select(i => ((GameObject)Resources.Load(i == 0 && !es.isMelee && aiType != 5 || i == 1 && aiType == 6 ? "Effects/bolt" : "Effects/spark")).transform).ToArray();
+			es.myEffectsPrefabs = Enumerable.Range(0, 13).Select(i => ((GameObject)Resources.Load(i == 0 && !es.isMelee && aiType != 5 || i == 1 && aiType == 6 || i == 6 && aiType == 4 ? "Effects/bolt" : "Effects/spark")).transform).ToArray();
 			es.myEffects = new EffectScript[13];
 			es.mySounds = Sounds(go, 12);
 			es.meleePositions = MeleePositions();

@@ -191,7 +191,7 @@ namespace Tests
 			}
 		}
 
-		/// <summary>Each boss level: the boss's moves (adds summoned, the ooze's rage, its souls parked), then its death through its own
+		/// <summary>Each boss level: the boss's moves (adds summoned, the spider's web hitting its hero, the ooze's rage, its souls parked), then its death through its own
 		/// sequence; the ooze's souls, thrown out, walk back to its centre and it re-forms.</summary>
 		[Fact]
 		public void BossesUseTheirMovesAndDieThroughTheirOwnSequences()
@@ -205,6 +205,17 @@ namespace Tests
 					Assert.True(Until(() => map == 3 && level == 5 ? boss.AIState == 3 : mb.enemyScripts[6].health > 0 || mb.enemyScripts[12].health > 0, 30f));
 					EnemyScript[] minions = mb.enemyScripts.Skip(6).Take(6).Where(e => e.health > 0).ToArray();
 					Assert.True(Until(() => !boss.invincible && boss.AIState >= 0));
+					if (boss.AIType == 4)
+					{
+						EffectScript web = boss.myEffects[6];
+						Assert.True(Until(() => web.enabled && web.myParent != null, 30f));
+						PartyMember hero = web.myParent.GetComponent<PartyMember>();
+						float last = hero.health;
+						bool hit = false;
+						hero.wardChance = 0;
+						Until(() => { hit |= !web.enabled && hero.health < last; last = hero.health; return !web.enabled; });
+						Assert.True(hit);
+					}
 					if (boss.oozeBoss)
 					{
 						Assert.True(minions.All(e => e.transform.position.x == 12f && e.invincible));
