@@ -426,9 +426,10 @@ public class EffectScript : MonoBehaviour
 				myBoss.mySounds[impactSound].Play();
 			}
 		}
-		// This runs unconditionally, so a hitting projectile needs followupEffect set to a valid
-		// index, not -1.
-		myBoss.myEffects[followupEffect].activate(myParent.position, null);
+		if (followupEffect != -1)
+		{
+			myBoss.myEffects[followupEffect].activate(myParent.position, null);
+		}
 		if (followupEffect2 != -1 && !apollo)
 		{
 			myBoss.myEffects[followupEffect2].activate(myParent.position, myParent);
@@ -480,7 +481,10 @@ public class EffectScript : MonoBehaviour
 			myEnemyBoss.mySounds[impactSound].Play();
 		}
 		// The small negative z offset places the hit effect slightly in front of the target.
-		myEnemyBoss.myEffects[followupEffect].activate(myParent.position + new Vector3((float) 0, (float) 0, -0.05f), null);
+		if (followupEffect != -1)
+		{
+			myEnemyBoss.myEffects[followupEffect].activate(myParent.position + new Vector3((float) 0, (float) 0, -0.05f), null);
+		}
 		if (followupEffect2 != -1)
 		{
 			myEnemyBoss.myEffects[followupEffect2].activate(myParent.position + new Vector3((float) 0, -0.4f, (float) 1), null);
@@ -502,7 +506,10 @@ public class EffectScript : MonoBehaviour
 		{
 			myBoss.mySounds[impactSound].Play();
 		}
-		myBoss.myEffects[followupEffect].activate(myParent.position + new Vector3((float) 0, (float) 0, -0.05f), null);
+		if (followupEffect != -1)
+		{
+			myBoss.myEffects[followupEffect].activate(myParent.position + new Vector3((float) 0, (float) 0, -0.05f), null);
+		}
 		if (followupEffect2 != -1)
 		{
 			myBoss.myEffects[followupEffect2].activate(myParent.position, myParent);

@@ -849,7 +849,7 @@ public virtual void AI ()
 					// reuses i and hits every living player within 1.3, then leaves i at 4, so the
 					// outer loop ends and the landing hits each player once.
 					for( i = 0; i < 4; i++ )
-						if( motherBrain.playerScripts[i].health > 0 && Vector3.Distance( motherBrain.playerScripts[i].myTransform.position, myTransform.position ) < 1.2f )
+						if( motherBrain.playerScripts[i] != null && motherBrain.playerScripts[i].health > 0 && Vector3.Distance( motherBrain.playerScripts[i].myTransform.position, myTransform.position ) < 1.2f )
 						{
 							i = 0;
 							for( ; i < 4; i++ )
@@ -1426,7 +1426,7 @@ public virtual void AI ()
 				if( basicAction.normalizedTime >= 0.85f )
 					myAnimation.CrossFade( "idle", 0.15f );
 			}
-			else if( (AIState == 0 && myTargetScript != null && myTargetScript.health <= 0) || (AIState == 3 && myTargetScript != null && myTargetScript.health <= 0 || myTargetScript == null && AIState == 0) )
+			else if( (AIState == 0 && myTargetScript != null && myTargetScript.health <= 0) || (AIState == 3 && myTargetScript != null && myTargetScript.health <= 0 || AIState == 4 && myTargetScript != null && myTargetScript.health <= 0 || myTargetScript == null && AIState == 0) )
 				acquireRandomTarget();
 		}
 		else if( AIType == 9 )

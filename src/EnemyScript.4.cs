@@ -118,7 +118,7 @@ public partial class EnemyScript : MonoBehaviour
 					// Killing this enemy lowers another enemy's maximum health and current health
 					// by 1500 each.
 					motherBrain.enemyScripts[0].maxHealth -= 1500;
-					motherBrain.enemyScripts[1].health -= 1500;
+					motherBrain.enemyScripts[0].health -= 1500;
 					StartCoroutine(die());
 				}
 				else {
@@ -185,6 +185,9 @@ public partial class EnemyScript : MonoBehaviour
 		}
 		if(whoHitMe.buffs[21] > 0) {
 			damageAmount = (int)(damageAmount + tempDamage * motherBrain.buffMagnitudes[21]);
+		}
+		if(whoHitMe.buffs[27] > 0) {
+			damageAmount = (int)(damageAmount + tempDamage * motherBrain.buffMagnitudes[27]);
 		}
 		if(debuffs[13] > 0) {
 			damageAmount = (int)(damageAmount + tempDamage * motherBrain.debuffMagnitudes[13]);

@@ -92,9 +92,7 @@ public partial class EnemyScript : MonoBehaviour
         if ((myHealTarget && AIState == 0 && (myHealTarget.health > 0) && basicAction.weight == 1 && health > 0 && basicAction.speed != 0))
         {
             myHealTarget.heal(power, this);
-            // The effect is placed on myTarget, not myHealTarget, so myTarget must be non-null
-            // here or this line throws.
-            myEffects[0].activate(myTarget.position, myTarget);
+            myEffects[0].activate(myHealTarget.myTransform.position, myHealTarget.myTransform);
             mySounds[0].Play();
         }
     }

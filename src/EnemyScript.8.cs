@@ -427,10 +427,10 @@ public partial class EnemyScript : MonoBehaviour {
 					return false;
 				case 2:
 					// Heal succeeds only if both the healer and the heal target are alive, checked
-					// after the cast delay. The effect is placed on myTarget, not on myHealTarget.
+					// after the cast delay. The effect is placed on myHealTarget.
 					if ((bool)owner.myHealTarget && owner.AIState == 0 && owner.myHealTarget.health > 0 && owner.basicAction.weight == 1 && owner.health > 0 && owner.basicAction.speed != 0f) {
 						owner.myHealTarget.heal(owner.power, owner);
-						owner.myEffects[0].activate(owner.myTarget.position, owner.myTarget);
+						owner.myEffects[0].activate(owner.myHealTarget.myTransform.position, owner.myHealTarget.myTransform);
 						owner.mySounds[0].Play();
 					}
 					YieldDefault(1);

@@ -468,9 +468,8 @@ public partial class MenuBrain : MonoBehaviour {
 			}
 		} else if (activeMenu == 5) { // MAP
 			// Every icon and stick from the previous map draw is destroyed before the map is
-			// rebuilt. Destroy only takes effect at the end of the frame, and the slots keep their
-			// old references until they are overwritten. mapJunk slots are not cleared here, so
-			// the gap search below can find no free slot.
+			// rebuilt. Destroy only takes effect at the end of the frame, so the mapJunk slots are
+			// emptied here for the gap search below.
 			for(loopItz = 0; loopItz < mapIcons.Length; loopItz++) {
 				if(mapIcons[loopItz] != null) {
 					Destroy(mapIcons[loopItz].gameObject);
@@ -479,6 +478,7 @@ public partial class MenuBrain : MonoBehaviour {
 			for(loopItz = 0; loopItz < mapJunk.Length; loopItz++) {
 				if(mapJunk[loopItz] != null) {
 					Destroy(mapJunk[loopItz].gameObject);
+					mapJunk[loopItz] = null;
 				}
 			}
 			

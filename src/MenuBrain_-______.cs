@@ -358,7 +358,7 @@ public partial class MenuBrain : MonoBehaviour
 					select.position = tempTransform.position;
 					
 					oldSlot = whichSlotSelected;
-					whichSlotSelected = whichSlotToDrop;
+					whichSlotSelected = pickedUpSlot;
 				}
 				
 				touchState = 0;

@@ -91,10 +91,14 @@ public partial class PartyMember : MonoBehaviour
 				damageAmount = (int)(damageAmount * motherBrain.debuffMagnitudes[14]);
 			}
 			// The minimum of 3 applies unless buffs[5] is active, so only that buff can push a hit
-			// below 3. The cancels that follow can still bring it to 0.
+			// below 3, and then no lower than 0. The cancels that follow can still bring it to 0.
 			if (damageAmount < 3 && buffs[5] <= 0)
 			{
 				damageAmount = 3;
+			}
+			else if (damageAmount < 0)
+			{
+				damageAmount = 0;
 			}
 			// Random.Range with int arguments excludes the upper bound, so this draws 0 to 99.
 			// With wardChance 10, the values 0 to 10 pass, which is 11 in 100.

@@ -186,6 +186,7 @@ public partial class PartyMember : MonoBehaviour
 			}
 			
 			motherBrain.dimBackground = false;
+			noHitReact = false;
 			// Applies the slow only when its remaining time is not already above 1.7, so a longer
 			// slow is never shortened.
 			if (myTargetEnemyScript && !((myTargetEnemyScript.debuffs[3]) > 1.7f))
@@ -204,6 +205,7 @@ public partial class PartyMember : MonoBehaviour
 			if (((buffs[1]) > 0) && !tempBool && ((AIState) == 3) && ((characterClass) == 8) && !((health) <= 0))
 			{
 				AIState = 2;
+				noHitReact = false;
 			}
 			else
 			{
@@ -565,6 +567,8 @@ public partial class PartyMember : MonoBehaviour
 			
 		}
 		
+		// A buffed opening's finisher has run by here.
+		midAction = false;
 	}
 	
 	/// <summary>
@@ -704,9 +708,13 @@ public partial class PartyMember : MonoBehaviour
 					basicAction.speed = 1;
 					mySounds[2].Play();
 					yield return new WaitForSeconds(0.393f);
-					// The direction is zero here, so the first projectile gets a zero vector, and
-					// the other two are offset by -1 in x and ±0.5 in z.
+					// The direction points at the target (zero with none), and the other two are
+					// offset from it by -1 in x and ±0.5 in z.
 					targetDirection = new Vector3();
+					if (myTarget)
+					{
+						targetDirection = (myTarget.position - myTransform.position).normalized;
+					}
 					projectile(projectile1, this, null, (targetDirection) * (5));
 					mySounds[1].pitch = UnityEngine.Random.Range(0.85f, 1.15f);
 					mySounds[1].Play();
@@ -1234,8 +1242,9 @@ public partial class PartyMember : MonoBehaviour
 							// Uses the direction toward the last enemy scanned. If none was in
 							// range, this is the direction from the start of the method.
 							projectile(wizardFire, this, null, (targetDirection) * (1));
-							mySounds[UnityEngine.Random.Range(4, 11)].pitch = UnityEngine.Random.Range(0.85f, 1.15f);
-							mySounds[UnityEngine.Random.Range(4, 11)].Play();
+							int soundIndex = UnityEngine.Random.Range(4, 11);
+							mySounds[soundIndex].pitch = UnityEngine.Random.Range(0.85f, 1.15f);
+							mySounds[soundIndex].Play();
 							if (hitAMember)
 							{
 								yield return new WaitForSeconds(3f);
@@ -1324,8 +1333,9 @@ public partial class PartyMember : MonoBehaviour
 															hitVector[2] = (motherBrain.enemyScripts[b].myTransform.position.z) - 0.05f;
 															random = new Vector3((motherBrain.enemyScripts[b].myTransform.position.x) + (UnityEngine.Random.Range(-0.4f, 0.4f)), (motherBrain.enemyScripts[b].myTransform.position.y) + (UnityEngine.Random.Range(0.5f, 0.7f)), 0);
 															myEffects[10].activate(random, motherBrain.enemyScripts[b].myTransform);
-															mySounds[UnityEngine.Random.Range(0, 4)].pitch = UnityEngine.Random.Range(1.5f, 1.6f);
-															mySounds[UnityEngine.Random.Range(0, 4)].Play();
+															int soundIndex = UnityEngine.Random.Range(0, 4);
+															mySounds[soundIndex].pitch = UnityEngine.Random.Range(1.5f, 1.6f);
+															mySounds[soundIndex].Play();
 														}
 														else
 														{

@@ -1128,7 +1128,7 @@ public partial class PartyMember : MonoBehaviour
 							}
 							// The effect is placed on the selected target even when the heal was
 							// skipped because that ally is dead.
-							zx.myEffects[1].activate(zx.tempAllyScript.myTransform.position, zx.myTarget);
+							zx.myEffects[1].activate(zx.myTarget.position, zx.myTarget);
 						}
 						else if (!(zx.health <= 0))
 						{

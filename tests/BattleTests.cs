@@ -122,6 +122,41 @@ namespace Tests
 		}
 
 		[Fact]
+		public void ATauntedHealerStillShowsItsHealOnTheAllyItHeals()
+		{
+			using (Game game = Battle(3, 2, db => { db.partyDB[1].abilities = new[] { 1, 0, 4 }; db.levelDB[3].whichLevel[2].waves[0].initialDelay = 6f; }))
+			{
+				MotherBrain mb = Brain;
+				Assert.True(Until(() => mb.playerScripts.All(p => p.AIState == 0)));
+				game.Run("tap Shepherd(Clone)", "wait 0.2");
+				EnemyScript healer = null;
+				Assert.True(Until(() => (healer = Alive.FirstOrDefault(e => e.AIType == 5)) != null && healer.AIState == 0));
+				game.Run("tap backdrop3", "wait 0.8");
+				Assert.Same(mb.playerScripts[1].transform, healer.myTarget);
+				EffectScript glow = healer.myEffects[0];
+				Assert.True(Until(() => !glow.enabled) && Until(() => glow.enabled, 3f));
+				Assert.NotNull(glow.myParent.GetComponent<EnemyScript>());
+			}
+		}
+
+		[Fact]
+		public void AProjectileWithNoFollowupEffectHitsAndHides()
+		{
+			using (Game game = Battle())
+			{
+				PartyMember mage = Brain.playerScripts[3];
+				EffectScript bolt = mage.myEffects[0];
+				bolt.followupEffect = -1;
+				Assert.True(Until(() => Alive.Length > 0 && Alive[0].transform.position.x < 5f && mage.AIState == 0));
+				game.Run("drag Orrin(Clone) " + Alive[0].name);
+				Assert.True(Until(() => bolt.enabled, 5f));
+				Assert.True(Until(() => !bolt.enabled, 5f));
+				Assert.Equal(50f, bolt.transform.position.z);
+				Assert.DoesNotContain("error", game.Text);
+			}
+		}
+
+		[Fact]
 		public void TheSpitterHoldsAMeleeSlotAndSpitsAtAnotherHero()
 		{
 			using (Game game = Battle(3, 2, db => db.levelDB[3].whichLevel[2].waves[0].enemies = new[] { 1 }))
@@ -239,6 +274,11 @@ namespace Tests
 				enemy.debuffs[2] = 1f;
 				enemy.takeDamage(10, Vector3.zero, hero);
 				Assert.Equal(30f - 10f - 1f - 5f, enemy.health);
+				hero.buffs[0] = hero.buffs[15] = enemy.debuffs[7] = 0f;
+				hero.buffs[5] = 1f;
+				hero.health = 30f;
+				hero.takeDamage(2, Vector3.zero, enemy);
+				Assert.Equal(30f, hero.health);
 			}
 		}
 

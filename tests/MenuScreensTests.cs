@@ -75,6 +75,8 @@ namespace Tests
 				game.Run("tap storeIcon0", "tap vendorButton", "wait 0.1", "tap vendorOkay", "wait 0.3");
 				Assert.Equal(25, db.gold);
 				Assert.Equal(-1, db.inventory[0]);
+				game.Run("drag storeIcon1 stockIcon21", "wait 0.5", "tap vendorButton", "wait 0.1", "tap vendorOkay", "wait 0.3");
+				Assert.Equal(new[] { 40, -1 }, new[] { db.gold, db.inventory[1] });
 			}
 		}
 

@@ -77,6 +77,21 @@ namespace Tests
 		}
 
 		[Fact]
+		public void AChargedAttackEndsItsActionAndItsGuardAgainstHitReactions()
+		{
+			foreach (var (cls, slot) in new[] { (3, 0), (8, 2) })
+				using (Game game = Party(cls - 1, new[] { 1, 0, 4 }))
+				{
+					PartyMember p = Hero(game, cls - 1, 1, 0, 4);
+					Special(game, p, slot);
+					Assert.True(Until(() => p.buffs[1] <= 0f && !p.midAction, 4f), "class " + cls);
+					Assert.True(p.remainingCooldowns[slot] > 0f);
+					game.Run("wait 0.5");
+					Assert.False(p.noHitReact, "class " + cls);
+				}
+		}
+
+		[Fact]
 		public void ASpecialOnCooldownOrOfADeadHeroDoesNotStart()
 		{
 			using (Game game = Party(0, new[] { 1, 0, 0 }))
@@ -235,6 +250,22 @@ namespace Tests
 						Assert.True(10f == boss.transform.position.x, map + " " + boss.transform.position.x);
 					Assert.DoesNotContain("error", game.Text);
 				}
+		}
+
+		[Fact]
+		public void TheSpidersLeapLandsWhenTheHeroItLeapsAtFallsInTheAir()
+		{
+			using (Game game = Battle(1, 1, db => db.party = new[] { 1, -1, -1, -1 }))
+			{
+				EnemyScript spider = Brain.enemyScripts[0];
+				PartyMember hero = Brain.playerScripts[0];
+				hero.wardChance = 101;
+				Assert.True(Until(() => spider.AIState == 3, 60f));
+				hero.wardChance = 0;
+				hero.takeDamage(100000, Vector3.zero, spider);
+				Assert.True(Until(() => spider.AIState == 4, 1f));
+				Assert.DoesNotContain("error", game.Text);
+			}
 		}
 
 		[Fact]
