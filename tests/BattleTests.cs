@@ -131,6 +131,7 @@ namespace Tests
 				game.Run("tap Shepherd(Clone)", "wait 0.2");
 				EnemyScript healer = null;
 				Assert.True(Until(() => (healer = Alive.FirstOrDefault(e => e.AIType == 5)) != null && healer.AIState == 0));
+				healer.health = 1000;
 				game.Run("tap backdrop3", "wait 0.8");
 				Assert.Same(mb.playerScripts[1].transform, healer.myTarget);
 				EffectScript glow = healer.myEffects[0];
