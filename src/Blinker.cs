@@ -21,9 +21,9 @@ public class Blinker : MonoBehaviour
 		{
 			if(blinkingBone.localScale.y < .5f)				//eyes are open
 			{
-				var temp = blinkingBone.localScale;
-				temp.y = 1.0f;								//close the eyes
-				blinkingBone.localScale = temp;
+				var scale = blinkingBone.localScale;
+				scale.y = 1.0f;								//close the eyes
+				blinkingBone.localScale = scale;
 				// The roll is 0.16 to 0.19 seconds once 1 is taken off, so the eyes stay closed
 				// for only a few frames.
 				blinkCooldown = Random.Range(1.16f, 1.19f);	//keep them closed briefly
@@ -35,9 +35,9 @@ public class Blinker : MonoBehaviour
 		// reopens them and rolls the next 1 to 5 second wait.
 		if(blinkCooldown <= 0)
 		{
-			var temp2 = blinkingBone.localScale;
-			temp2.y = 0.0f;
-			blinkingBone.localScale = temp2;
+			var scale = blinkingBone.localScale;
+			scale.y = 0.0f;
+			blinkingBone.localScale = scale;
 			blinkCooldown = Random.Range(1.0f, 5.0f);
 		}
 	}

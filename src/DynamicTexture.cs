@@ -9,8 +9,7 @@ public class DynamicTexture : MonoBehaviour
 	}
 	
 	public virtual void  Awake (){
-		Renderer thisRenderer = null;
-		thisRenderer = (Renderer)gameObject.GetComponent("Renderer");
+		Renderer thisRenderer = (Renderer)gameObject.GetComponent("Renderer");
 		
 		// A screen wider than 500 pixels, or any Android device, gets the full texture; everything
 		// else gets the "Lo" version.

@@ -53,7 +53,7 @@ public virtual void Update () {
 	
 	else if ( timer >= 4 ){
 		
-		if ( !(fader.enabled == true) ){
+		if ( !fader.enabled ){
 			fader.enabled = true;
 		}
 		
