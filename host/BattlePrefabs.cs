@@ -109,7 +109,8 @@ namespace Host
 		{
 			var c = Classes[cls - 1];
 			string bones = "geometry arm_l/weapon head/blink life/bar_greenLeft life/bar_redLeft life/bar_greenRight life/bar_redRight" +
-				(cls == 9 ? " geometry2" : "") + (cls == 2 || cls == 10 ? " shield" : "") + (cls == 7 ? " arm_r/weapon2" : "");
+				(cls == CharClass.NECROMANCER ? " geometry2" : "") + (cls == CharClass.FIGHTER || cls == CharClass.PALADIN ? " shield" : "") +
+				(cls == CharClass.RANGER ? " arm_r/weapon2" : "");
 			GameObject go = Model(name, bones, "idle run " + HeroClips + " " + c.clips);
 			Box(go, PartyLayer);
 			PartyMember pm = go.AddComponent<PartyMember>();

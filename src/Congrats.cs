@@ -40,9 +40,8 @@ public class Congrats : MonoBehaviour
 				{
 					tempGO = (GameObject)Instantiate(Resources.Load(DB.itemDB[DB.partyDB[DB.party[i]].gear[0]].ingameModel));
 					playerScripts[i].myWeapon = (Transform)tempGO.GetComponent(typeof(Transform));
-					// A character class of 7 holds a second copy of the same weapon model as its
-					// offhand.
-					if(playerScripts[i].characterClass == 7)
+					// A ranger holds a second copy of the same weapon model as its offhand.
+					if(playerScripts[i].characterClass == CharClass.RANGER)
 					{
 						tempGO = (GameObject)Instantiate(Resources.Load((DB.itemDB[DB.partyDB[DB.party[i]].gear[0]].ingameModel)));
 						playerScripts[i].myOffhand = (Transform)tempGO.GetComponent(typeof(Transform));
@@ -56,12 +55,12 @@ public class Congrats : MonoBehaviour
 					tempGO = (GameObject)Instantiate(Resources.Load("Weapons/shield1"));
 					playerScripts[i].myOffhand = (Transform)tempGO.GetComponent(typeof(Transform));
 				}
-				else if(DB.partyDB[DB.party[i]].characterClass == 2)
+				else if(DB.partyDB[DB.party[i]].characterClass == CharClass.FIGHTER)
 				{
 					tempGO = (GameObject)Instantiate(Resources.Load("Weapons/shield2"));
 					playerScripts[i].myOffhand = (Transform)tempGO.GetComponent(typeof(Transform));
 				}
-				else if(DB.partyDB[DB.party[i]].characterClass == 10)
+				else if(DB.partyDB[DB.party[i]].characterClass == CharClass.PALADIN)
 				{
 					tempGO = (GameObject)Instantiate(Resources.Load("Weapons/pallyShield"));
 					playerScripts[i].myOffhand = (Transform)tempGO.GetComponent(typeof(Transform));
