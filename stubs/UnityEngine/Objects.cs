@@ -232,21 +232,20 @@ namespace UnityEngine
 		public Quaternion localRotation { get { return localRot; } set { localRot = value; } }
 		public Vector3 localEulerAngles { get { return localRot.eulerAngles; } set { localRot = Quaternion.Euler(value); } }
 
-		Vector3 LossyScale { get { return parentTransform == null ? scale : Vector3.Scale(parentTransform.LossyScale, scale); } }
-		internal Vector3 lossyScale { get { return LossyScale; } }
+		internal Vector3 lossyScale { get { return parentTransform == null ? scale : Vector3.Scale(parentTransform.lossyScale, scale); } }
 
 		public Vector3 position
 		{
 			get
 			{
 				if (parentTransform == null) return local;
-				return parentTransform.position + parentTransform.rotation * Vector3.Scale(parentTransform.LossyScale, local);
+				return parentTransform.position + parentTransform.rotation * Vector3.Scale(parentTransform.lossyScale, local);
 			}
 			set
 			{
 				if (parentTransform == null) { local = value; return; }
 				Vector3 rel = Quaternion.Inverse(parentTransform.rotation) * (value - parentTransform.position);
-				Vector3 s = parentTransform.LossyScale;
+				Vector3 s = parentTransform.lossyScale;
 				local = new Vector3(s.x != 0 ? rel.x / s.x : 0f, s.y != 0 ? rel.y / s.y : 0f, s.z != 0 ? rel.z / s.z : 0f);
 			}
 		}
