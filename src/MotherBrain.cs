@@ -379,13 +379,13 @@ public class MotherBrain : MonoBehaviour
                                                         DB.itemDB[DB.partyDB[DB.party[i]].gear[index]].power;
                     }
                 }
-                // Weapons with model "none" spawn nothing. Class 7 gets a second copy of the
+                // Weapons with model "none" spawn nothing. A ranger gets a second copy of the
                 // weapon as its offhand.
                 if (DB.itemDB[DB.partyDB[DB.party[i]].gear[0]].ingameModel != "none")
                 {
                     tempGO = (GameObject) Instantiate(Resources.Load(DB.itemDB[DB.partyDB[DB.party[i]].gear[0]].ingameModel));
                     playerScripts[i].myWeapon = (Transform) tempGO.GetComponent(typeof (Transform));
-                    if (playerScripts[i].characterClass == 7)
+                    if (playerScripts[i].characterClass == CharClass.RANGER)
                     {
                         tempGO = (GameObject) Instantiate(Resources.Load(DB.itemDB[DB.partyDB[DB.party[i]].gear[0]].ingameModel));
                         playerScripts[i].myOffhand = (Transform) tempGO.GetComponent(typeof (Transform));
@@ -398,12 +398,12 @@ public class MotherBrain : MonoBehaviour
                     tempGO = (GameObject) Instantiate(Resources.Load("Weapons/shield1"));
                     playerScripts[i].myOffhand = (Transform) tempGO.GetComponent(typeof (Transform));
                 }
-                else if (DB.partyDB[DB.party[i]].characterClass == 2)
+                else if (DB.partyDB[DB.party[i]].characterClass == CharClass.FIGHTER)
                 {
                     tempGO = (GameObject) Instantiate(Resources.Load("Weapons/shield2"));
                     playerScripts[i].myOffhand = (Transform) tempGO.GetComponent(typeof (Transform));
                 }
-                else if (DB.partyDB[DB.party[i]].characterClass == 10)
+                else if (DB.partyDB[DB.party[i]].characterClass == CharClass.PALADIN)
                 {
                     tempGO = (GameObject) Instantiate(Resources.Load("Weapons/pallyShield"));
                     playerScripts[i].myOffhand = (Transform) tempGO.GetComponent(typeof (Transform));
@@ -3019,7 +3019,7 @@ public class MotherBrain : MonoBehaviour
 
     /// <summary>
     /// The buffs slot of a buff named in code: 12 is the heal-over-time that handleBuffs applies,
-    /// 13 the damage bonus, 6 and 7 the two stances of class 1 (6 also raises its direct heals),
+    /// 13 the damage bonus, 6 and 7 the two stances of the cleric (6 also raises its direct heals),
     /// 16 the speed buff.
     /// </summary>
     public virtual int getBuffIndex(string buffName)
