@@ -1134,9 +1134,9 @@ public class MotherBrain : MonoBehaviour
     /// Remembers the music position on suspend and resumes there. It does not resume after the
     /// level is complete, since victory music has replaced the battle track.
     /// </summary>
-    public virtual void OnApplicationPause(bool tempBool)
+    public virtual void OnApplicationPause(bool pauseStatus)
     {
-        if (tempBool)
+        if (pauseStatus)
             musicTime = BGMusic.time;
         else if (((BGMusic.clip != null) && !levelComplete) && DB.musicEnabled)
         {
