@@ -380,53 +380,53 @@ public partial class MenuBrain : MonoBehaviour
 	}
 
 	[System.Serializable]
-	internal sealed partial class MenuRoutine : Boo.Lang.GenericGenerator<UnityEngine.WaitForSeconds> {
+	internal sealed partial class StoreRoutine : Boo.Lang.GenericGenerator<UnityEngine.WaitForSeconds> {
 		internal MenuBrain owner;
-		public MenuRoutine(MenuBrain self_) {
+		public StoreRoutine(MenuBrain self_) {
 			this.owner = self_;
 		}
 		public override System.Collections.Generic.IEnumerator<UnityEngine.WaitForSeconds> GetEnumerator() {
-			return new MenuRoutine.MenuEnumerator(this.owner);
+			return new StoreRoutine.StoreEnumerator(this.owner);
 		}
 		[System.Serializable]
-		internal sealed partial class MenuEnumerator : Boo.Lang.GenericGeneratorEnumerator<UnityEngine.WaitForSeconds>, System.Collections.IEnumerator {
-			internal int tempIntA;
-			internal int tempIntB;
-			internal bool tempFlag;
-			internal int tempInt1;
-			internal Vector3 tempVector1;
-			internal float tempFloat2;
-			internal Vector3 tempVector2;
-			internal float tempFloat3;
-			internal Vector3 tempVector3;
-			internal float tempFloat4;
-			internal Vector3 tempVector4;
-			internal int tempInt5;
-			internal Vector3 tempVector5;
-			internal int tempInt6;
-			internal Vector3 tempVector6;
-			internal int tempInt7;
-			internal Vector3 tempVector7;
-			internal int tempInt8;
-			internal Vector3 tempVector8;
-			internal int tempInt9;
-			internal Vector3 tempVector9;
-			internal int tempInt10;
-			internal Vector3 tempVector10;
-			internal int tempInt11;
-			internal Vector3 tempVector11;
-			internal int tempInt12;
-			internal Vector3 tempVector12;
-			internal int tempInt13;
-			internal Vector3 tempVector13;
-			internal int tempInt14;
-			internal Vector3 tempVector14;
-			internal int tempInt15;
-			internal Vector3 tempVector15;
-			internal int tempInt16;
-			internal Vector3 tempVector16;
+		internal sealed partial class StoreEnumerator : Boo.Lang.GenericGeneratorEnumerator<UnityEngine.WaitForSeconds>, System.Collections.IEnumerator {
+			internal int index;
+			internal int itemIndex;
+			internal bool placed;
+			internal int resetHeldIconY;
+			internal Vector3 resetHeldIconPosition;
+			internal float costX;
+			internal Vector3 costPosition;
+			internal float sellButtonY;
+			internal Vector3 sellButtonPosition;
+			internal float buyButtonY;
+			internal Vector3 buyButtonPosition;
+			internal int hiddenArrowY;
+			internal Vector3 hiddenArrowPosition;
+			internal int coverY;
+			internal Vector3 coverPosition;
+			internal int noArmorArrowY;
+			internal Vector3 noArmorArrowPosition;
+			internal int upgradeArrowY;
+			internal Vector3 upgradeArrowPosition;
+			internal int downgradeArrowY;
+			internal Vector3 downgradeArrowPosition;
+			internal int exitCameraX;
+			internal Vector3 exitCameraPosition;
+			internal int cancelWindowY;
+			internal Vector3 cancelWindowPosition;
+			internal int okayWindowY;
+			internal Vector3 okayWindowPosition;
+			internal int dragSelectY;
+			internal Vector3 dragSelectPosition;
+			internal int partyDropIconY;
+			internal Vector3 partyDropIconPosition;
+			internal int glideEndIconY;
+			internal Vector3 glideEndIconPosition;
+			internal int escapeCameraX;
+			internal Vector3 escapeCameraPosition;
 			internal MenuBrain owner;
-			public MenuEnumerator(MenuBrain self_) {
+			public StoreEnumerator(MenuBrain self_) {
 				this.owner = self_;
 			}
 			// The merchant screen's steps live in storeInput; this copy keeps only their fields.
