@@ -76,30 +76,30 @@ public partial class MenuBrain : MonoBehaviour
 						if(tempRenderer == inventoryIcons2[i])
 							whichSlotSelected = i;
 					
-					int tempValue2 = -1;
+					int itemIndex = -1;
 					if(whichSlotSelected <= 19)
 					{
-						tempValue2 = DB.inventory[whichSlotSelected];
+						itemIndex = DB.inventory[whichSlotSelected];
 						// Only inventory items move to touchState 1, which allows dragging;
 						// merchant items can be inspected but not dragged.
 						touchState = 1;
 					}
-					else tempValue2 = DB.merchant[whichSlotSelected-20];
+					else itemIndex = DB.merchant[whichSlotSelected-20];
 					
 					clearDescriptionBox();
-					if(tempValue2 != -1)
+					if(itemIndex != -1)
 					{
-						itemNameText2.Printout(DB.itemDB[tempValue2].itemName);
-						itemDescText2.Printout(DB.itemDB[tempValue2].description);
-						if(DB.itemDB[tempValue2].itemType == "weapon")
+						itemNameText2.Printout(DB.itemDB[itemIndex].itemName);
+						itemDescText2.Printout(DB.itemDB[itemIndex].description);
+						if(DB.itemDB[itemIndex].itemType == "weapon")
 						{
 							powerIcon2.enabled = true;
-							itemPowerText2.Printout(": "+DB.itemDB[tempValue2].power);
+							itemPowerText2.Printout(": "+DB.itemDB[itemIndex].power);
 						}
-						else if(DB.itemDB[tempValue2].itemType == "armor")
+						else if(DB.itemDB[itemIndex].itemType == "armor")
 						{
 							defenseIcon2.enabled = true;
-							itemPowerText2.Printout(": "+DB.itemDB[tempValue2].power);
+							itemPowerText2.Printout(": "+DB.itemDB[itemIndex].power);
 						}
 						else
 						{
@@ -113,20 +113,20 @@ public partial class MenuBrain : MonoBehaviour
 							priceIcon2.enabled = true;
 							// Selling pays half of sellPrice with integer division, so an item
 							// priced 15 sells for 7.
-							priceText2.Printout(": "+(DB.itemDB[tempValue2].sellPrice / 2));
+							priceText2.Printout(": "+(DB.itemDB[itemIndex].sellPrice / 2));
 							vendorButton.position = new Vector3(vendorButton.position.x, -2.168425f, vendorButton.position.z);
 							vendorButtonAnim.Play("sell");
 						}
 						else
 						{
 							priceIcon2.enabled = true;
-							priceText2.Printout(": "+DB.itemDB[tempValue2].sellPrice);
+							priceText2.Printout(": "+DB.itemDB[itemIndex].sellPrice);
 							tempValue = 0;
 							// Buying needs at least one empty inventory slot and enough gold;
 							// otherwise the vendor button is not moved into view and stays
 							// unusable.
 							for(int i=0; i<DB.inventory.Length; i++) if(DB.inventory[i] == -1) tempValue = 1;
-							if(DB.gold >= DB.itemDB[tempValue2].sellPrice && tempValue == 1)
+							if(DB.gold >= DB.itemDB[itemIndex].sellPrice && tempValue == 1)
 							{
 								vendorButton.position = new Vector3(vendorButton.position.x, -2.168425f, vendorButton.position.z);
 								vendorButtonAnim.Play("buy");
@@ -141,7 +141,7 @@ public partial class MenuBrain : MonoBehaviour
 							if(DB.party[i] != -1)
 							{
 								// characterClass is 1-based, so class 1 reads usableBy[0].
-								if(DB.itemDB[tempValue2].usableBy[DB.partyDB[DB.party[i]].characterClass-1] == false)
+								if(DB.itemDB[itemIndex].usableBy[DB.partyDB[DB.party[i]].characterClass-1] == false)
 								{
 									portraitCovers[i].position = new Vector3(portraitCovers[i].position.x, 0, portraitCovers[i].position.z);	// covers over the faces
 								}
@@ -150,17 +150,17 @@ public partial class MenuBrain : MonoBehaviour
 									// A member with no armor (gear[1] is -1) always gets the
 									// upgrade arrow for armor; this check must come before the
 									// power comparison, which would index itemDB with -1.
-									if(DB.itemDB[tempValue2].itemType == "armor" && DB.partyDB[DB.party[i]].gear[1] == -1)
+									if(DB.itemDB[itemIndex].itemType == "armor" && DB.partyDB[DB.party[i]].gear[1] == -1)
 									{
 										merchantArrows[i].position = new Vector3(merchantArrows[i].position.x, 0, merchantArrows[i].position.z);
 									}
-									else if(DB.itemDB[tempValue2].itemType == "weapon" && DB.itemDB[tempValue2].power > DB.itemDB[DB.partyDB[DB.party[i]].gear[0]].power ||
-											DB.itemDB[tempValue2].itemType == "armor" && DB.itemDB[tempValue2].power > DB.itemDB[DB.partyDB[DB.party[i]].gear[1]].power)
+									else if(DB.itemDB[itemIndex].itemType == "weapon" && DB.itemDB[itemIndex].power > DB.itemDB[DB.partyDB[DB.party[i]].gear[0]].power ||
+											DB.itemDB[itemIndex].itemType == "armor" && DB.itemDB[itemIndex].power > DB.itemDB[DB.partyDB[DB.party[i]].gear[1]].power)
 									{
 										merchantArrows[i].position = new Vector3(merchantArrows[i].position.x, 0, merchantArrows[i].position.z);
 									}
-									else if(DB.itemDB[tempValue2].itemType == "weapon" && DB.itemDB[tempValue2].power < DB.itemDB[DB.partyDB[DB.party[i]].gear[0]].power ||
-											DB.itemDB[tempValue2].itemType == "armor" && DB.itemDB[tempValue2].power < DB.itemDB[DB.partyDB[DB.party[i]].gear[1]].power)
+									else if(DB.itemDB[itemIndex].itemType == "weapon" && DB.itemDB[itemIndex].power < DB.itemDB[DB.partyDB[DB.party[i]].gear[0]].power ||
+											DB.itemDB[itemIndex].itemType == "armor" && DB.itemDB[itemIndex].power < DB.itemDB[DB.partyDB[DB.party[i]].gear[1]].power)
 									{
 										merchantArrows[i+4].position = new Vector3(merchantArrows[i+4].position.x, 0, merchantArrows[i+4].position.z);
 									}
@@ -169,7 +169,7 @@ public partial class MenuBrain : MonoBehaviour
 						}
 					}
 					// Tapping an empty slot sends touchState to -1, so no drag starts.
-					if(tempValue2 == -1)touchState = -1;
+					if(itemIndex == -1)touchState = -1;
 				}
 				else if(Physics.Raycast(tempRay, out tempHit, 100, exitMask) && !avoidDoubleTap && vendorWindow.position.y != 0)
 				{

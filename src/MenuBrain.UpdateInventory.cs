@@ -24,14 +24,14 @@ public partial class MenuBrain : MonoBehaviour {
 				// 0 to 19 are the bag. pickedUpSlot values 20 to 23 refer to the gear slots below.
 				if(DB.inventory[loopItz] == -1 || pickedUpSlot == loopItz) {
 					inventoryIcons[loopItz].enabled = false;
-					var oof = 5;
+					var hiddenY = 5;
 					setVector = redSquares[loopItz].position;
-					setVector.y = oof;
+					setVector.y = hiddenY;
 					redSquares[loopItz].position = setVector;
 					
-					var grr = -1.305465f;
+					var hiddenZ = -1.305465f;
 					setVector = redSquares[loopItz].position;
-					setVector.z = grr;
+					setVector.z = hiddenZ;
 					redSquares[loopItz].position = setVector;
 				} else {
 					inventoryIcons[loopItz].enabled = true;
@@ -44,14 +44,14 @@ public partial class MenuBrain : MonoBehaviour {
 						tempTransform = inventoryIcons[loopItz].gameObject.GetComponent<Transform>();
 						redSquares[loopItz].position = tempTransform.position;
 					} else {
-						var okay = 5;
+						var hiddenY = 5;
 						setVector = redSquares[loopItz].position;
-						setVector.y = okay;
+						setVector.y = hiddenY;
 						redSquares[loopItz].position = setVector;
 						
-						var goof = -1.305465f;
+						var hiddenZ = -1.305465f;
 						setVector = redSquares[loopItz].position;
-						setVector.z = goof;
+						setVector.z = hiddenZ;
 						redSquares[loopItz].position = setVector;
 					}
 				}
@@ -131,9 +131,9 @@ public partial class MenuBrain : MonoBehaviour {
 			}
 			
 			for(loopItz = 0; loopItz < 5; loopItz++) {
-				var nah = 5;
+				var hiddenY = 5;
 				setVector = litSticks[loopItz].position;
-				setVector.y = nah;
+				setVector.y = hiddenY;
 				litSticks[loopItz].position = setVector;
 			}
 			
@@ -142,9 +142,9 @@ public partial class MenuBrain : MonoBehaviour {
 			}
 			
 			for(loopItz = 0; loopItz < 10; loopItz++) {
-				var hmm = 5;
+				var hiddenY = 5;
 				setVector = skillGreyouts[loopItz].position;
-				setVector.y = hmm;
+				setVector.y = hiddenY;
 				skillGreyouts[loopItz].position = setVector;
 			}
 			
@@ -166,34 +166,34 @@ public partial class MenuBrain : MonoBehaviour {
 				// abilities[1] with 3 or 2. With no choice made, greyout 0 and greyout 5 both
 				// drop, which greys both options.
 				if(DB.partyDB[selectedPlayer].abilities[1] == 3) {
-					var no1 = 0;
+					var greyoutY = 0;
 					setVector = skillGreyouts[0].position;
-					setVector.y = no1;
+					setVector.y = greyoutY;
 					skillGreyouts[0].position = setVector;
 					
-					var no2 = -.56f;
+					var stickY = -.56f;
 					setVector = litSticks[0].position;
-					setVector.y = no2;
+					setVector.y = stickY;
 					litSticks[0].position = setVector;
 				} else if(DB.partyDB[selectedPlayer].abilities[1] == 2) {
-					var no3 = -.97f;
+					var greyoutY = -.97f;
 					setVector = skillGreyouts[0].position;
-					setVector.y = no3;
+					setVector.y = greyoutY;
 					skillGreyouts[0].position = setVector;
 					
-					var no4 = 0;
+					var stickY = 0;
 					setVector = litSticks[0].position;
-					setVector.y = no4;
+					setVector.y = stickY;
 					litSticks[0].position = setVector;
 				} else {
-					var no5 = 0;
+					var greyoutY = 0;
 					setVector = skillGreyouts[0].position;
-					setVector.y = no5;
+					setVector.y = greyoutY;
 					skillGreyouts[0].position = setVector;
 					
-					var no6 = -.97f;
+					var otherGreyoutY = -.97f;
 					setVector = skillGreyouts[5].position;
-					setVector.y = no6;
+					setVector.y = otherGreyoutY;
 					skillGreyouts[5].position = setVector;
 				}
 			}
@@ -209,34 +209,34 @@ public partial class MenuBrain : MonoBehaviour {
 				// The passive tiers compare with -1 and 1 instead of ability ids. Any other value,
 				// including 0, falls through to the both-greyed case.
 				if(DB.partyDB[selectedPlayer].passives[0] == -1) {
-					var no11 = 0;
+					var greyoutY = 0;
 					setVector = skillGreyouts[1].position;
-					setVector.y = no11;
+					setVector.y = greyoutY;
 					skillGreyouts[1].position = setVector;
 					
-					var no22 = -.56f;
+					var stickY = -.56f;
 					setVector = litSticks[1].position;
-					setVector.y = no22;
+					setVector.y = stickY;
 					litSticks[1].position = setVector;
 				} else if(DB.partyDB[selectedPlayer].passives[0] == 1) {
-					var no33 = -.97f;
+					var greyoutY = -.97f;
 					setVector = skillGreyouts[1].position;
-					setVector.y = no33;
+					setVector.y = greyoutY;
 					skillGreyouts[1].position = setVector;
 					
-					var no44 = 0;
+					var stickY = 0;
 					setVector = litSticks[1].position;
-					setVector.y = no44;
+					setVector.y = stickY;
 					litSticks[1].position = setVector;
 				} else {
-					var no55 = 0;
+					var greyoutY = 0;
 					setVector = skillGreyouts[1].position;
-					setVector.y = no55;
+					setVector.y = greyoutY;
 					skillGreyouts[1].position = setVector;
 					
-					var no66 = -.97f;
+					var otherGreyoutY = -.97f;
 					setVector = skillGreyouts[6].position;
-					setVector.y = no66;
+					setVector.y = otherGreyoutY;
 					skillGreyouts[6].position = setVector;
 				}
 			}
@@ -250,34 +250,34 @@ public partial class MenuBrain : MonoBehaviour {
 				skillIcons[6].material.mainTexture = (Texture)Resources.Load(DB.powerDB[DB.partyDB[selectedPlayer].characterClass - 1].whichPower[6].icon);
 				
 				if(DB.partyDB[selectedPlayer].abilities[2] == 5) {
-					var nah1 = 0;
+					var greyoutY = 0;
 					setVector = skillGreyouts[2].position;
-					setVector.y = nah1;
+					setVector.y = greyoutY;
 					skillGreyouts[2].position = setVector;
 					
-					var nah2 = -.56f;
+					var stickY = -.56f;
 					setVector = litSticks[2].position;
-					setVector.y = nah2;
+					setVector.y = stickY;
 					litSticks[2].position = setVector;
 				} else if(DB.partyDB[selectedPlayer].abilities[2] == 4) {
-					var nah3 = -.97f;
+					var greyoutY = -.97f;
 					setVector = skillGreyouts[2].position;
-					setVector.y = nah3;
+					setVector.y = greyoutY;
 					skillGreyouts[2].position = setVector;
 					
-					var nah4 = 0;
+					var stickY = 0;
 					setVector = litSticks[2].position;
-					setVector.y = nah4;
+					setVector.y = stickY;
 					litSticks[2].position = setVector;
 				} else {
-					var nah5 = 0;
+					var greyoutY = 0;
 					setVector = skillGreyouts[2].position;
-					setVector.y = nah5;
+					setVector.y = greyoutY;
 					skillGreyouts[2].position = setVector;
 					
-					var nah6 = -.97f;
+					var otherGreyoutY = -.97f;
 					setVector = skillGreyouts[7].position;
-					setVector.y = nah6;
+					setVector.y = otherGreyoutY;
 					skillGreyouts[7].position = setVector;
 				}
 			}
@@ -291,34 +291,34 @@ public partial class MenuBrain : MonoBehaviour {
 				skillIcons[8].material.mainTexture = (Texture)Resources.Load(DB.powerDB[DB.partyDB[selectedPlayer].characterClass - 1].whichPower[8].icon);
 				
 				if(DB.partyDB[selectedPlayer].passives[1] == -1) {
-					var puh1 = 0;
+					var greyoutY = 0;
 					setVector = skillGreyouts[3].position;
-					setVector.y = puh1;
+					setVector.y = greyoutY;
 					skillGreyouts[3].position = setVector;
 					
-					var puh2 = -.56f;
+					var stickY = -.56f;
 					setVector = litSticks[3].position;
-					setVector.y = puh2;
+					setVector.y = stickY;
 					litSticks[3].position = setVector;
 				} else if(DB.partyDB[selectedPlayer].passives[1] == 1) {
-					var puh3 = -.97f;
+					var greyoutY = -.97f;
 					setVector = skillGreyouts[3].position;
-					setVector.y = puh3;
+					setVector.y = greyoutY;
 					skillGreyouts[3].position = setVector;
 					
-					var puh4 = 0;
+					var stickY = 0;
 					setVector = litSticks[3].position;
-					setVector.y = puh4;
+					setVector.y = stickY;
 					litSticks[3].position = setVector;
 				} else {
-					var puh5 = 0;
+					var greyoutY = 0;
 					setVector = skillGreyouts[3].position;
-					setVector.y = puh5;
+					setVector.y = greyoutY;
 					skillGreyouts[3].position = setVector;
 					
-					var puh6 = -.97f;
+					var otherGreyoutY = -.97f;
 					setVector = skillGreyouts[8].position;
-					setVector.y = puh6;
+					setVector.y = otherGreyoutY;
 					skillGreyouts[8].position = setVector;
 				}
 			}
@@ -338,34 +338,34 @@ public partial class MenuBrain : MonoBehaviour {
 				
 				// The level 30 tier reads passives[3], while the level 20 tier reads passives[1].
 				if(DB.partyDB[selectedPlayer].passives[3] == -1) {
-					var suh1 = 0;
+					var greyoutY = 0;
 					setVector = skillGreyouts[4].position;
-					setVector.y = suh1;
+					setVector.y = greyoutY;
 					skillGreyouts[4].position = setVector;
 					
-					var suh2 = -.56f;
+					var stickY = -.56f;
 					setVector = litSticks[4].position;
-					setVector.y = suh2;
+					setVector.y = stickY;
 					litSticks[4].position = setVector;
 				} else if(DB.partyDB[selectedPlayer].passives[3] == 1) {
-					var suh3 = -.97f;
+					var greyoutY = -.97f;
 					setVector = skillGreyouts[4].position;
-					setVector.y = suh3;
+					setVector.y = greyoutY;
 					skillGreyouts[4].position = setVector;
 					
-					var suh4 = 0;
+					var stickY = 0;
 					setVector = litSticks[4].position;
-					setVector.y = suh4;
+					setVector.y = stickY;
 					litSticks[4].position = setVector;
 				} else {
-					var suh5 = 0;
+					var greyoutY = 0;
 					setVector = skillGreyouts[4].position;
-					setVector.y = suh5;
+					setVector.y = greyoutY;
 					skillGreyouts[4].position = setVector;
 					
-					var suh6 = -.97f;
+					var otherGreyoutY = -.97f;
 					setVector = skillGreyouts[9].position;
-					setVector.y = suh6;
+					setVector.y = otherGreyoutY;
 					skillGreyouts[9].position = setVector;
 				}
 			}
@@ -423,21 +423,21 @@ public partial class MenuBrain : MonoBehaviour {
 				for(loopItz = 0; loopItz < characterSheetModels.Length; loopItz++) {
 					// All showcase models are parked at y 5 first, so only the selected recruit's
 					// model, lowered to -.57 and indexed by selectedPlayer, stays visible.
-					var schminehimmel = 5;
+					var hiddenY = 5;
 					setVector = characterSheetModels[loopItz].position;
-					setVector.y = schminehimmel;
+					setVector.y = hiddenY;
 					characterSheetModels[loopItz].position = setVector;
 				}
 				
 				if (selectedPlayer != -1) {
-					var abr = -80;
+					var groupX = -80;
 					setVector = closeupGroup.position;
-					setVector.x = abr;
+					setVector.x = groupX;
 					closeupGroup.position = setVector;
 					
-					var abz = -.57f;
+					var modelY = -.57f;
 					setVector = characterSheetModels[selectedPlayer].position;
-					setVector.y = abz;
+					setVector.y = modelY;
 					characterSheetModels[selectedPlayer].position = setVector;
 					
 					updateWeapons();
@@ -460,9 +460,9 @@ public partial class MenuBrain : MonoBehaviour {
 				
 				// SHOWCASE
 				for(loopItz = 0; loopItz < characterSheetModels.Length; loopItz++) {
-					var schminehimmel2 = 5;
+					var hiddenY = 5;
 					setVector = characterSheetModels[loopItz].position;
-					setVector.y = schminehimmel2;
+					setVector.y = hiddenY;
 					characterSheetModels[loopItz].position = setVector;
 				}
 			}
@@ -654,13 +654,13 @@ public partial class MenuBrain : MonoBehaviour {
 					// whichLevel.Length slots.
 					mapIcons[loopItz] = tempTransform;
 				
-					var kk = 0;
+					var junkSlot = 0;
 					
 					// GET FIRST GAP
-					for(kk = 0; kk < mapJunk.Length; kk++) {
-						if(mapJunk[kk] == null) {
-							mapJunk[kk] = tempTransform2;
-							kk = mapJunk.Length;
+					for(junkSlot = 0; junkSlot < mapJunk.Length; junkSlot++) {
+						if(mapJunk[junkSlot] == null) {
+							mapJunk[junkSlot] = tempTransform2;
+							junkSlot = mapJunk.Length;
 						}
 					}
 				}
