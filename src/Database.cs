@@ -477,8 +477,8 @@ public class Database : MonoBehaviour
 		timePlayed					= PlayerPrefs.GetFloat(whichSaveSlot + "timePlayed");
 	}
 	
-	public virtual void  OnApplicationPause (bool tempBool){
-		if (tempBool) {
+	public virtual void  OnApplicationPause (bool paused){
+		if (paused) {
 			// Saving on pause or quit is skipped on a fresh boot and for slot 0.
 			if (freshBoot == false && whichSaveSlot != 0)
 			{
@@ -527,16 +527,16 @@ public class Database : MonoBehaviour
 		// The int overload excludes the upper bound, so 3 to 8 items are rolled, and merchant
 		// needs at least 8 slots.
 		var numItems = Random.Range(3, 9);
-		var tempTable = 0;			//which loot table is being read from
-		var tempItem = 0;			//which item on that table
+		var table = 0;			//which loot table is being read from
+		var item = 0;			//which item on that table
 		for (i = 0; i < numItems; i++)
 		{
 			//finds a table to read from
-			tempTable = (int)(validTables[Random.Range(0, validTables.length)]);
+			table = (int)(validTables[Random.Range(0, validTables.length)]);
 			//randomly picks an item on the table
-			tempItem = lootTables[tempTable].tableContents[Random.Range(0, lootTables[tempTable].tableContents.Length)];
+			item = lootTables[table].tableContents[Random.Range(0, lootTables[table].tableContents.Length)];
 			//puts it in the merchant inventory
-			merchant[i] = tempItem;
+			merchant[i] = item;
 		}
 	}
 }

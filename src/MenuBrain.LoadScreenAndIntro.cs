@@ -24,10 +24,10 @@ public partial class MenuBrain : MonoBehaviour {
 			{Color temp = color; deleteRenderers [0].material.color = temp; color =temp;}
 		}
 		else {
-			int s = 1;
+			int fullAlpha = 1;
 			Color color = deleteRenderers [0].material.color;
 			float assigned;
-			color.a = assigned = s;
+			color.a = assigned = fullAlpha;
 			{Color temp = color; deleteRenderers [0].material.color = temp; color =temp;}
 			newGame1.enabled = false;
 			save1Name.enabled = true;
@@ -65,10 +65,10 @@ public partial class MenuBrain : MonoBehaviour {
 			{Color temp = color; deleteRenderers [1].material.color = temp; color =temp;}
 		}
 		else {
-			int s = 1;
+			int fullAlpha = 1;
 			Color color = deleteRenderers [1].material.color;
 			float assigned;
-			color.a = assigned = s;
+			color.a = assigned = fullAlpha;
 			{Color temp = color; deleteRenderers [1].material.color = temp; color =temp;}
 			newGame2.enabled = false;
 			save2Name.enabled = true;
@@ -101,10 +101,10 @@ public partial class MenuBrain : MonoBehaviour {
 			{Color temp = color; deleteRenderers [2].material.color = temp; color =temp;}
 		}
 		else {
-			int s = 1;
+			int fullAlpha = 1;
 			Color color = deleteRenderers [2].material.color;
 			float assigned;
-			color.a = assigned = s;
+			color.a = assigned = fullAlpha;
 			{Color temp = color; deleteRenderers [2].material.color = temp; color =temp;}
 			newGame3.enabled = false;
 			save3Name.enabled = true;

@@ -326,8 +326,8 @@ public partial class MenuBrain : MonoBehaviour
 		return bonus;
 	}
 
-	public  virtual void OnApplicationPause(bool tempBool) {
-		if (tempBool) {
+	public  virtual void OnApplicationPause(bool paused) {
+		if (paused) {
 			// Saves the playback position while paused so that resuming continues from the same
 			// point.
 			musicTime = BGMusic .time;

@@ -69,9 +69,9 @@ public partial class MenuBrain : MonoBehaviour
 					activeMenu = 0;
 					// The camera is moved to x = -20 while the wipe covers the screen, so the
 					// switch is not seen.
-					Vector3 avoidCamera = cameraTransform.position;
-					avoidCamera.x = -20;
-					cameraTransform.position = avoidCamera;
+					Vector3 cameraPosition = cameraTransform.position;
+					cameraPosition.x = -20;
+					cameraTransform.position = cameraPosition;
 					wiperAnim.Play("exit");
 				}
 				else if (Physics.Raycast(tempRay, out tempHit, 100, partyMask) //check to see if the ray hits one of the party buttons
@@ -111,25 +111,25 @@ public partial class MenuBrain : MonoBehaviour
 
 						// Every sheet model is parked at y 5 and then only the selected one is
 						// brought down to -0.66.
-						int checkpen = 5;
-						Vector3 tempVector = select.position;
-						tempVector.y = checkpen;
-						select.position = tempVector;
+						int hiddenY = 5;
+						Vector3 position = select.position;
+						position.y = hiddenY;
+						select.position = position;
 						clearDescriptionBox();
 
 						UpdateInventory();
 						for (c=0; c<characterSheetModels.Length; c++)
 						{
-							checkpen = 5;
-							tempVector = characterSheetModels[c].position;
-							tempVector.y = checkpen;
-							characterSheetModels[c].position = tempVector;
+							hiddenY = 5;
+							position = characterSheetModels[c].position;
+							position.y = hiddenY;
+							characterSheetModels[c].position = position;
 						}
 
-						float temppy = -0.66f;
-						tempVector = characterSheetModels[selectedPlayer].position;
-						tempVector.y = temppy;
-						characterSheetModels[selectedPlayer].position = tempVector;
+						float modelY = -0.66f;
+						position = characterSheetModels[selectedPlayer].position;
+						position.y = modelY;
+						characterSheetModels[selectedPlayer].position = position;
 						// characterClass starts at 1 while powerDB starts at 0, so class 1 reads
 						// powerDB[0].
 						classText.Printout(DB.partyDB[selectedPlayer].playerName + " - Level " + DB.partyDB[selectedPlayer].level.ToString() + " " + DB.powerDB[DB.partyDB[selectedPlayer].characterClass-1].whichClass);
@@ -221,9 +221,9 @@ public partial class MenuBrain : MonoBehaviour
 			yield return new WaitForSeconds(0.22f);
 			avoidDoubleTap = false;
 			activeMenu = 0;
-			Vector3 avoidCamera2 = cameraTransform.position;
-			avoidCamera2.x = -20;
-			cameraTransform.position = avoidCamera2;
+			Vector3 escapeCameraPosition = cameraTransform.position;
+			escapeCameraPosition.x = -20;
+			cameraTransform.position = escapeCameraPosition;
 			wiperAnim.Play("exit");
 		}
 
@@ -285,9 +285,9 @@ public partial class MenuBrain : MonoBehaviour
 					yield return new WaitForSeconds(0.22f);
 					avoidDoubleTap = false;
 					activeMenu = 0;
-					Vector3 avoidCamera = cameraTransform.position;
-					avoidCamera.x = -20;
-					cameraTransform.position = avoidCamera;
+					Vector3 cameraPosition = cameraTransform.position;
+					cameraPosition.x = -20;
+					cameraTransform.position = cameraPosition;
 					wiperAnim.Play("exit");
 				}
 				//== ARROWS AND HIRE BUTTON ==//
@@ -348,9 +348,9 @@ public partial class MenuBrain : MonoBehaviour
 							avoidDoubleTap = true;
 							yield return new WaitForSeconds(0.2f);
 							avoidDoubleTap = false;
-							Vector3 tempVector = hireScreen.position;
-							tempVector.y = 0;
-							hireScreen.position = tempVector;
+							Vector3 hireScreenPosition = hireScreen.position;
+							hireScreenPosition.y = 0;
+							hireScreen.position = hireScreenPosition;
 							hireScreenAnim.Play("enter");
 							// The dialog shows the current gold over the price.
 							hireScreenText.text = DB.gold + "\n" + (DB.partyDB[selectedPlayer].level * 10);
@@ -367,10 +367,10 @@ public partial class MenuBrain : MonoBehaviour
 					hireScreenAnim.Play("okay");
 					yield return new WaitForSeconds(0.2f);
 					avoidDoubleTap = false;
-					Vector3 tempVector = hireScreen.position;
+					Vector3 hireScreenPosition = hireScreen.position;
 					// y 7 hides the dialog again.
-					tempVector.y = 7;
-					hireScreen.position = tempVector;
+					hireScreenPosition.y = 7;
+					hireScreen.position = hireScreenPosition;
 
 					// Gold is taken here, once, after confirmation. The counter below then
 					// animates down to the new balance.
@@ -412,9 +412,9 @@ public partial class MenuBrain : MonoBehaviour
 					hireScreenAnim.Play("cancel");
 					yield return new WaitForSeconds(0.2f);
 					avoidDoubleTap = false;
-					Vector3 tempVector = hireScreen.position;
-					tempVector.y = 7;
-					hireScreen.position = tempVector;
+					Vector3 hireScreenPosition = hireScreen.position;
+					hireScreenPosition.y = 7;
+					hireScreen.position = hireScreenPosition;
 				}
 
 			} //end touchstate == 0
@@ -449,9 +449,9 @@ public partial class MenuBrain : MonoBehaviour
 			yield return new WaitForSeconds(0.22f);
 			avoidDoubleTap = false;
 			activeMenu = 0;
-			Vector3 avoidCamera2 = cameraTransform.position;
-			avoidCamera2.x = -20;
-			cameraTransform.position = avoidCamera2;
+			Vector3 escapeCameraPosition = cameraTransform.position;
+			escapeCameraPosition.x = -20;
+			cameraTransform.position = escapeCameraPosition;
 			wiperAnim.Play("exit");
 		}
 	}

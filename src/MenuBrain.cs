@@ -155,9 +155,9 @@ public void Awake () {
 			DB.currentMap = 0;
 			whichTutorial = 0;
 			var newY = 0.7f;
-			var tempLocation = tutorialText.localPosition;
-			tempLocation.y = newY;
-			tutorialText.localPosition = tempLocation;
+			var tutorialPosition = tutorialText.localPosition;
+			tutorialPosition.y = newY;
+			tutorialText.localPosition = tutorialPosition;
 			tutorialTextBG.enabled = true;
 			tutorialTextText.text = tutorialStrings[0];
 			activeMenu = 9;
@@ -177,10 +177,10 @@ public void Awake () {
 				// once per save.
 				DB.level5reminder = 0;
 				whichTutorial = 13;
-				var newY2 = 0.7f;
-				var tempLocation2 = tutorialText.localPosition;
-				tempLocation2.y = newY2;
-				tutorialText.localPosition = tempLocation2;
+				var newY = 0.7f;
+				var tutorialPosition = tutorialText.localPosition;
+				tutorialPosition.y = newY;
+				tutorialText.localPosition = tutorialPosition;
 				tutorialTextBG.enabled = true;
 				tutorialTextText.text = tutorialStrings[13];
 				activeMenu = 9;
@@ -195,26 +195,26 @@ public void Awake () {
 		DB.save();
 	}
 	
-	BoxCollider tempBC;
+	BoxCollider iconCollider;
 	// The loop counts 24, 28, 12 and 12 must not exceed the lengths of the matching arrays, or
 	// AddComponent runs past the end. The colliders are what the raycasts in the input handlers
 	// hit.
 	for (int i = 0; i < 24; i++) {
-		tempBC = inventoryIcons[i].gameObject.AddComponent<BoxCollider>();
-		tempBC.size = new Vector3(1.3f, 1.3f, 0.1f);
+		iconCollider = inventoryIcons[i].gameObject.AddComponent<BoxCollider>();
+		iconCollider.size = new Vector3(1.3f, 1.3f, 0.1f);
 	}
 	for (int i = 0; i < 28; i++) {
-		tempBC = inventoryIcons2[i].gameObject.AddComponent<BoxCollider>();
-		tempBC.size = new Vector3(1.3f, 1.3f, 0.1f);
+		iconCollider = inventoryIcons2[i].gameObject.AddComponent<BoxCollider>();
+		iconCollider.size = new Vector3(1.3f, 1.3f, 0.1f);
 	}
 	for (int i = 0; i < 12; i++) {
-		tempBC = skillIcons[i].gameObject.AddComponent<BoxCollider>();
-		tempBC.size = new Vector3(1.3f, 1.3f, 0.1f);
+		iconCollider = skillIcons[i].gameObject.AddComponent<BoxCollider>();
+		iconCollider.size = new Vector3(1.3f, 1.3f, 0.1f);
 	}
 	for (int i = 0; i < 12; i++) {
-		tempBC = keepIcons[i].gameObject.AddComponent<BoxCollider>();
+		iconCollider = keepIcons[i].gameObject.AddComponent<BoxCollider>();
 		// Keep icons get a slightly smaller 1.1 box than the 1.3 used for item and skill icons.
-		tempBC.size = new Vector3(1.1f, 1.1f, 0.1f);
+		iconCollider.size = new Vector3(1.1f, 1.1f, 0.1f);
 	}
 	
 	// The select clip is put on layer 1 and blended additively, so it plays over the narrator's
@@ -230,16 +230,16 @@ public void Awake () {
 	} else {
 		// An alpha of 0.3 dims the music toggle to show it is off. The sound toggle below uses the
 		// same value.
-		var tempAlpha = 0.3f;
-		var tempColor = musicRenderer.material.color;
-		tempColor.a = tempAlpha;
-		musicRenderer.material.color = tempColor;
+		var offAlpha = 0.3f;
+		var musicColor = musicRenderer.material.color;
+		musicColor.a = offAlpha;
+		musicRenderer.material.color = musicColor;
 	}
 	if (DB.soundEnabled == false) {
-		var tempSoundAlpha = 0.3f;
-		var tempSoundColor = soundRenderer.material.color;
-		tempSoundColor.a = tempSoundAlpha;
-		soundRenderer.material.color = tempSoundColor;
+		var offAlpha = 0.3f;
+		var soundColor = soundRenderer.material.color;
+		soundColor.a = offAlpha;
+		soundRenderer.material.color = soundColor;
 	}
 }
 
@@ -300,24 +300,24 @@ public void updateEquipArrows (int whichItem) {
 			} else {
 					//show arrows if the gear is better
 					if (DB.itemDB[whichItem].itemType == "armor" && DB.partyDB[DB.party[i]].gear[1] == -1) {
-						var floatHolder = 0;
-						var vect3 = merchantArrows[i].position;
-						vect3.y = floatHolder;
-						merchantArrows[i].position = vect3;
+						var arrowY = 0;
+						var arrowPosition = merchantArrows[i].position;
+						arrowPosition.y = arrowY;
+						merchantArrows[i].position = arrowPosition;
 					}
 					else if ( (DB.itemDB[whichItem].itemType == "weapon" && DB.itemDB[whichItem].power > DB.itemDB[ DB.partyDB[ DB.party[i] ].gear[0] ].power) 
 						|| (DB.itemDB[whichItem].itemType == "armor" && DB.itemDB[whichItem].power > DB.itemDB[ DB.partyDB[ DB.party[i] ].gear[1] ].power) ) {
-						var floatHolder = 0;
-						var vect3 = merchantArrows[i].position;
-						vect3.y = floatHolder;
-						merchantArrows[i].position = vect3;
+						var arrowY = 0;
+						var arrowPosition = merchantArrows[i].position;
+						arrowPosition.y = arrowY;
+						merchantArrows[i].position = arrowPosition;
 					//if the gear is worse
 					} else if ( (DB.itemDB[whichItem].itemType == "weapon" && DB.itemDB[whichItem].power < DB.itemDB[ DB.partyDB[ DB.party[i] ].gear[0] ].power)
 						|| (DB.itemDB[whichItem].itemType == "armor" && DB.itemDB[whichItem].power < DB.itemDB[ DB.partyDB[ DB.party[i] ].gear[1] ].power) ) {
-						var floatHolder = 0;
-						var vect3 = merchantArrows[i + 4].position;
-						vect3.y = floatHolder;
-						merchantArrows[i+4].position = vect3;
+						var arrowY = 0;
+						var arrowPosition = merchantArrows[i + 4].position;
+						arrowPosition.y = arrowY;
+						merchantArrows[i+4].position = arrowPosition;
 					}
 			}
 		}
@@ -369,14 +369,14 @@ public IEnumerator mainInput () {
 				
 				if (tempTransform.name == "armory") {
 					activeMenu = 1;
-					var tempFloat1 = 0;
-					var tempPosition = new Vector3(tempFloat1, cameraTransform.position.y, cameraTransform.position.z);
-					cameraTransform.position = tempPosition;
-					var tempFloat2 = 0;
+					var cameraX = 0;
+					var cameraPosition = new Vector3(cameraX, cameraTransform.position.y, cameraTransform.position.z);
+					cameraTransform.position = cameraPosition;
+					var arrowsX = 0;
 					// The merchant arrows follow the camera, so the same arrows serve both the
 					// armory and the merchant.
-					var tempPosition2 = new Vector3(tempFloat2, merchantArrowsRoot.position.y, merchantArrowsRoot.position.z);
-					merchantArrowsRoot.position = tempPosition2;
+					var arrowsPosition = new Vector3(arrowsX, merchantArrowsRoot.position.y, merchantArrowsRoot.position.z);
+					merchantArrowsRoot.position = arrowsPosition;
 					resetMenus();
 					// A first-visit flag equal to 1 opens the matching tutorial chain once and
 					// clears the flag. It stays cleared when the save is written.
@@ -385,46 +385,46 @@ public IEnumerator mainInput () {
 						activeMenu = 9;
 						whichTutorial = 4;
 						var newY = 0.7f;
-						var tempLocation = tutorialText.localPosition;
-						tempLocation.y = newY;
-						tutorialText.localPosition = tempLocation;
+						var tutorialPosition = tutorialText.localPosition;
+						tutorialPosition.y = newY;
+						tutorialText.localPosition = tutorialPosition;
 						tutorialTextText.text = tutorialStrings[4];
 						tutorialTextBG.enabled = true;
 					}
 				} else if (tempTransform.name == "merchant") {
 					activeMenu = 2;
-					var tempFloat1 = -40;
-					var tempPosition = new Vector3(tempFloat1, cameraTransform.position.y, cameraTransform.position.z);
-					cameraTransform.position = tempPosition;
-					var tempFloat2 = -40;
-					var tempPosition2 = new Vector3(tempFloat2, merchantArrowsRoot.position.y, merchantArrowsRoot.position.z);
-					merchantArrowsRoot.position = tempPosition2;
+					var cameraX = -40;
+					var cameraPosition = new Vector3(cameraX, cameraTransform.position.y, cameraTransform.position.z);
+					cameraTransform.position = cameraPosition;
+					var arrowsX = -40;
+					var arrowsPosition = new Vector3(arrowsX, merchantArrowsRoot.position.y, merchantArrowsRoot.position.z);
+					merchantArrowsRoot.position = arrowsPosition;
 					resetMenus();
 					if (DB.merchantFirstVisit == 1) {
 						DB.merchantFirstVisit = 0;
 						activeMenu = 9;
 						whichTutorial = 8;
 						var newY = 0.7f;
-						var tempLocation = tutorialText.localPosition;
-						tempLocation.y = newY;
-						tutorialText.localPosition = tempLocation;
+						var tutorialPosition = tutorialText.localPosition;
+						tutorialPosition.y = newY;
+						tutorialText.localPosition = tutorialPosition;
 						tutorialTextText.text = tutorialStrings[8];
 						tutorialTextBG.enabled = true;
 					}
 				} else if (tempTransform.name == "academy") {
 					activeMenu = 3;
-					var tempFloat1 = -60;
-					var tempPosition = new Vector3(tempFloat1, cameraTransform.position.y, cameraTransform.position.z);
-					cameraTransform.position = tempPosition;
+					var cameraX = -60;
+					var cameraPosition = new Vector3(cameraX, cameraTransform.position.y, cameraTransform.position.z);
+					cameraTransform.position = cameraPosition;
 					resetMenus();
 					if (DB.academyFirstVisit == 1) {
 						DB.academyFirstVisit = 0;
 						activeMenu = 9;
 						whichTutorial = 2;
 						var newY = 0.7f;
-						var tempLocation = tutorialText.localPosition;
-						tempLocation.y = newY;
-						tutorialText.localPosition = tempLocation;
+						var tutorialPosition = tutorialText.localPosition;
+						tutorialPosition.y = newY;
+						tutorialText.localPosition = tutorialPosition;
 						tutorialTextText.text = tutorialStrings[2];
 						tutorialTextBG.enabled = true;
 					}
@@ -433,43 +433,43 @@ public IEnumerator mainInput () {
 					// slots reflect the current progress.
 					unlockPlayableCharacters();
 					activeMenu = 4;
-					var tempFloat1 = -80;
-					var tempPosition = new Vector3(tempFloat1, cameraTransform.position.y, cameraTransform.position.z);
-					cameraTransform.position = tempPosition;
+					var cameraX = -80;
+					var cameraPosition = new Vector3(cameraX, cameraTransform.position.y, cameraTransform.position.z);
+					cameraTransform.position = cameraPosition;
 					resetMenus();
 				} else if (tempTransform.name == "battle") {
-					var tempFloat1 = 8;
+					var target = 8;
 					// The battle button is lifted to y = 8 when the map opens.
-					var tempPosition = new Vector3(battleButton.position.x, tempFloat1, battleButton.position.z);
-					battleButton.position = tempPosition;
+					var targetPosition = new Vector3(battleButton.position.x, target, battleButton.position.z);
+					battleButton.position = targetPosition;
 					activeMenu = 5;
-					tempFloat1 = 20;
-					tempPosition = new Vector3(tempFloat1, cameraTransform.position.y, cameraTransform.position.z);
-					cameraTransform.position = tempPosition;
+					target = 20;
+					targetPosition = new Vector3(target, cameraTransform.position.y, cameraTransform.position.z);
+					cameraTransform.position = targetPosition;
 					resetMenus();
 				} else if (tempTransform.name == "keep") {
 					activeMenu = 8;
-					var tempFloat1 = -100;
-					var tempPosition = new Vector3(tempFloat1, cameraTransform.position.y, cameraTransform.position.z);
-					cameraTransform.position = tempPosition;
+					var cameraX = -100;
+					var cameraPosition = new Vector3(cameraX, cameraTransform.position.y, cameraTransform.position.z);
+					cameraTransform.position = cameraPosition;
 					resetMenus();
 					if (DB.keepFirstVisit == 1) {
 						DB.keepFirstVisit = 0;
 						activeMenu = 9;
 						whichTutorial = 11;
 						var newY = 0.7f;
-						var tempLocation = tutorialText.localPosition;
-						tempLocation.y = newY;
-						tutorialText.localPosition = tempLocation;
+						var tutorialPosition = tutorialText.localPosition;
+						tutorialPosition.y = newY;
+						tutorialText.localPosition = tutorialPosition;
 						tutorialTextText.text = tutorialStrings[11];
 						tutorialTextBG.enabled = true;
 					}
 				} else if (tempTransform.name == "home") {
 					activeMenu = 6;
 					currentMap = 0;
-					var tempFloat1 = 40;
-					var tempPosition = new Vector3(tempFloat1, cameraTransform.position.y, cameraTransform.position.z);
-					cameraTransform.position = tempPosition;
+					var cameraX = 40;
+					var cameraPosition = new Vector3(cameraX, cameraTransform.position.y, cameraTransform.position.z);
+					cameraTransform.position = cameraPosition;
 					// The slot being played is remembered, saved, and then slot 4 is loaded as the
 					// load-screen state. whichSaveSlot is then set to 0 and freshBoot to true, so
 					// the load screen treats this like a new boot. The back button there uses
@@ -507,9 +507,9 @@ public IEnumerator mainInput () {
 		avoidDoubleTap = false;
 		activeMenu = 6;
 		currentMap = 0;
-		var tempFloat1 = 40;
-		var tempPosition = new Vector3(tempFloat1, cameraTransform.position.y, cameraTransform.position.z);
-		cameraTransform.position = tempPosition;
+		var cameraX = 40;
+		var cameraPosition = new Vector3(cameraX, cameraTransform.position.y, cameraTransform.position.z);
+		cameraTransform.position = cameraPosition;
 		saveWeJustQuit = DB.whichSaveSlot;
 		DB.save();
 		DB.whichSaveSlot = 4;
@@ -612,9 +612,9 @@ public void tutorialInput () {
 				// A y of 10 parks the tutorial text off screen. 0.7 is the on-screen height the
 				// openers use.
 				var newY = 10;
-				var tempLocation = tutorialText.localPosition;
-				tempLocation.y = newY;
-				tutorialText.localPosition = tempLocation;
+				var tutorialPosition = tutorialText.localPosition;
+				tutorialPosition.y = newY;
+				tutorialText.localPosition = tutorialPosition;
 				tutorialTextBG.enabled = false;
 				activeMenu = 0;
 			} else if (whichTutorial == 2) {
@@ -624,9 +624,9 @@ public void tutorialInput () {
 			} else if (whichTutorial == 3) {
 				sounds[3].Play ();
 				var newY = 10;
-				var tempLocation = tutorialText.localPosition;
-				tempLocation.y = newY;
-				tutorialText.localPosition = tempLocation;
+				var tutorialPosition = tutorialText.localPosition;
+				tutorialPosition.y = newY;
+				tutorialText.localPosition = tutorialPosition;
 				tutorialTextBG.enabled = false;
 				activeMenu = 3;
 			} else if (whichTutorial == 4) {
@@ -644,9 +644,9 @@ public void tutorialInput () {
 			} else if (whichTutorial == 7) {
 				sounds[3].Play ();
 				var newY = 10;
-				var tempLocation = tutorialText.localPosition;
-				tempLocation.y = newY;
-				tutorialText.localPosition = tempLocation;
+				var tutorialPosition = tutorialText.localPosition;
+				tutorialPosition.y = newY;
+				tutorialText.localPosition = tutorialPosition;
 				tutorialTextBG.enabled = false;
 				activeMenu = 1;
 			} else if (whichTutorial == 8) {
@@ -660,9 +660,9 @@ public void tutorialInput () {
 			} else if (whichTutorial == 10) {
 				sounds[3].Play ();
 				var newY = 10;
-				var tempLocation = tutorialText.localPosition;
-				tempLocation.y = newY;
-				tutorialText.localPosition = tempLocation;
+				var tutorialPosition = tutorialText.localPosition;
+				tutorialPosition.y = newY;
+				tutorialText.localPosition = tutorialPosition;
 				tutorialTextBG.enabled = false;
 				activeMenu = 2;
 			} else if (whichTutorial == 11) {
@@ -672,17 +672,17 @@ public void tutorialInput () {
 			} else if (whichTutorial == 12) {
 				sounds[3].Play ();
 				var newY = 10;
-				var tempLocation = tutorialText.localPosition;
-				tempLocation.y = newY;
-				tutorialText.localPosition = tempLocation;
+				var tutorialPosition = tutorialText.localPosition;
+				tutorialPosition.y = newY;
+				tutorialText.localPosition = tutorialPosition;
 				tutorialTextBG.enabled = false;
 				activeMenu = 8;
 			} else if (whichTutorial == 13) {
 				sounds[3].Play ();
 				var newY = 10;
-				var tempLocation = tutorialText.localPosition;
-				tempLocation.y = newY;
-				tutorialText.localPosition = tempLocation;
+				var tutorialPosition = tutorialText.localPosition;
+				tutorialPosition.y = newY;
+				tutorialText.localPosition = tutorialPosition;
 				tutorialTextBG.enabled = false;
 				activeMenu = 0;
 			} else if (whichTutorial == 14) {
@@ -696,9 +696,9 @@ public void tutorialInput () {
 			} else if (whichTutorial == 16) {
 				sounds[3].Play ();
 				var newY = 10;
-				var tempLocation = tutorialText.localPosition;
-				tempLocation.y = newY;
-				tutorialText.localPosition = tempLocation;
+				var tutorialPosition = tutorialText.localPosition;
+				tutorialPosition.y = newY;
+				tutorialText.localPosition = tutorialPosition;
 				tutorialTextBG.enabled = false;
 				activeMenu = 5;
 			}
