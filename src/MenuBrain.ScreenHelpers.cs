@@ -151,8 +151,8 @@ public partial class MenuBrain : MonoBehaviour
 			characterSheetWeapons[0].transform.localPosition = new Vector3(0, 0, 0);
 			characterSheetWeapons[0].transform.localEulerAngles = new Vector3(0, 0, 0);
 			characterSheetWeapons[0].transform.localScale = new Vector3(1, 1, 1);
-			// Class 7 carries a second copy of the same weapon in the right hand, in slot 1.
-			if (DB.partyDB[selectedPlayer].characterClass == 7) {
+			// A ranger carries a second copy of the same weapon in the right hand, in slot 1.
+			if (DB.partyDB[selectedPlayer].characterClass == CharClass.RANGER) {
 				characterSheetWeapons[1] = (GameObject)Instantiate(Resources.Load(DB.itemDB[DB.partyDB[selectedPlayer].gear[0]].ingameModel));
 				characterSheetWeapons[1].transform.parent = characterSheetModels[selectedPlayer].Find("arm_r/weapon2");
 				characterSheetWeapons[1].transform.localPosition = new Vector3(0, 0, 0);
@@ -160,21 +160,21 @@ public partial class MenuBrain : MonoBehaviour
 				characterSheetWeapons[1].transform.localScale = new Vector3(1, 1, 1);
 			}
 		}
-		// Class 2 and class 10 overwrite slot 1 with a shield. If class 7 ever also met one of
+		// Fighters and paladins overwrite slot 1 with a shield. If a ranger ever also met one of
 		// these checks, the second weapon would no longer be tracked.
-		if (DB.partyDB[selectedPlayer].characterClass == 2 && DB.partyDB[selectedPlayer].playerName == "Shepherd") {
+		if (DB.partyDB[selectedPlayer].characterClass == CharClass.FIGHTER && DB.partyDB[selectedPlayer].playerName == "Shepherd") {
 			characterSheetWeapons[1] = (GameObject)Instantiate(Resources.Load("Weapons/shield1"));
 			characterSheetWeapons[1].transform.parent = characterSheetModels[selectedPlayer].Find("shield");
 			characterSheetWeapons[1].transform.localPosition = new Vector3(0, 0, 0);
 			characterSheetWeapons[1].transform.localEulerAngles = new Vector3(0, 0, 0);
 			characterSheetWeapons[1].transform.localScale = new Vector3(1, 1, 1);
-		} else if (DB.partyDB[selectedPlayer].characterClass == 2) {
+		} else if (DB.partyDB[selectedPlayer].characterClass == CharClass.FIGHTER) {
 			characterSheetWeapons[1] = (GameObject)Instantiate(Resources.Load("Weapons/shield2"));
 			characterSheetWeapons[1].transform.parent = characterSheetModels[selectedPlayer].Find("shield");
 			characterSheetWeapons[1].transform.localPosition = new Vector3(0, 0, 0);
 			characterSheetWeapons[1].transform.localEulerAngles = new Vector3(0, 0, 0);
 			characterSheetWeapons[1].transform.localScale = new Vector3(1, 1, 1);
-		} else if (DB.partyDB[selectedPlayer].characterClass == 10) {
+		} else if (DB.partyDB[selectedPlayer].characterClass == CharClass.PALADIN) {
 			characterSheetWeapons[1] = (GameObject)Instantiate(Resources.Load("Weapons/pallyShield"));
 			characterSheetWeapons[1].transform.parent = characterSheetModels[selectedPlayer].Find("shield");
 			characterSheetWeapons[1].transform.localPosition = new Vector3(0, 0, 0);

@@ -73,12 +73,12 @@ public partial class MenuBrain : MonoBehaviour {
 			
 			// POWER/ARMOR
 			power = 0;
-			// Class 1 divides the sum of scaled level and base power by 5 before adding the weapon
+			// A cleric divides the sum of scaled level and base power by 5 before adding the weapon
 			// and bonus. Example: powerScale 2, level 10 and power 5 give (20 + 5) / 5 = 5. Other
 			// classes add the scaled level in full. gear[0] is looked up without a -1 check,
 			// unlike gear[1] below, so a character with no weapon depends on how itemDB handles
 			// that index.
-			if(DB.partyDB[selectedPlayer].characterClass == 1) {
+			if(DB.partyDB[selectedPlayer].characterClass == CharClass.CLERIC) {
 				power = (int)(((DB.powerDB[DB.partyDB[selectedPlayer].characterClass - 1].powerScale * DB.partyDB[selectedPlayer].level) + DB.partyDB[selectedPlayer].power) / 5);
 				power = power + DB.itemDB[DB.partyDB[selectedPlayer].gear[0]].power;
 				power = power + calculatePowerBonus();
@@ -396,7 +396,7 @@ public partial class MenuBrain : MonoBehaviour {
 				
 				// POWER/ARMOR
 				power = 0;
-				if(DB.partyDB[selectedPlayer].characterClass == 1) {
+				if(DB.partyDB[selectedPlayer].characterClass == CharClass.CLERIC) {
 					power = (int)(((DB.powerDB[DB.partyDB[selectedPlayer].characterClass - 1].powerScale * DB.partyDB[selectedPlayer].level) + DB.partyDB[selectedPlayer].power) / 5);
 					power = power + DB.itemDB[DB.partyDB[selectedPlayer].gear[0]].power;
 					power = power + calculatePowerBonus();
