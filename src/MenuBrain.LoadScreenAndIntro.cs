@@ -44,8 +44,8 @@ public partial class MenuBrain : MonoBehaviour {
 			seconds = Mathf.RoundToInt (seconds);
 			minutes = seconds/60;
 			hours = minutes/60;
-			seconds = seconds - (int)(minutes*60);
-			minutes = minutes - (int)(hours*60);
+			seconds = seconds - minutes*60;
+			minutes = minutes - hours*60;
 			// Hours are not padded or capped, while minutes and seconds are padded to two digits.
 			save1TimeText.text = hours + ":";
 			if (minutes < 10) save1TimeText.text = save1TimeText.text+"0"+minutes+":";
@@ -81,8 +81,8 @@ public partial class MenuBrain : MonoBehaviour {
 			seconds = Mathf.RoundToInt (seconds);
 			minutes = seconds/60;
 			hours = minutes/60;
-			seconds = seconds - (int)(minutes*60);
-			minutes = minutes - (int)(hours*60);
+			seconds = seconds - minutes*60;
+			minutes = minutes - hours*60;
 			save2TimeText.text = hours + ":";
 			if (minutes < 10) save2TimeText.text = save2TimeText.text+"0"+minutes+":";
 			else save2TimeText.text = save2TimeText.text+minutes+":";
@@ -117,8 +117,8 @@ public partial class MenuBrain : MonoBehaviour {
 			seconds = Mathf.RoundToInt (seconds);
 			minutes = seconds/60;
 			hours = minutes/60;
-			seconds = seconds - (int)(minutes*60);
-			minutes = minutes - (int)(hours*60);
+			seconds = seconds - minutes*60;
+			minutes = minutes - hours*60;
 			save3TimeText.text = hours + ":";
 			if (minutes < 10) save3TimeText.text = save3TimeText.text+"0"+minutes+":";
 			else save3TimeText.text = save3TimeText.text+minutes+":";
