@@ -19,16 +19,14 @@ public partial class MenuBrain : MonoBehaviour {
 			save1Time.enabled = false;
 			float alpha = 0.3f;
 			Color color = deleteRenderers [0].material.color;
-			float assigned;
-			color.a = assigned = alpha;
-			{Color temp = color; deleteRenderers [0].material.color = temp; color =temp;}
+			color.a = alpha;
+			deleteRenderers [0].material.color = color;
 		}
 		else {
 			int fullAlpha = 1;
 			Color color = deleteRenderers [0].material.color;
-			float assigned;
-			color.a = assigned = fullAlpha;
-			{Color temp = color; deleteRenderers [0].material.color = temp; color =temp;}
+			color.a = fullAlpha;
+			deleteRenderers [0].material.color = color;
 			newGame1.enabled = false;
 			save1Name.enabled = true;
 			save1NameText.text = PlayerPrefs.GetString ("1PlayerName");
@@ -60,16 +58,14 @@ public partial class MenuBrain : MonoBehaviour {
 			save2Time.enabled = false;
 			float alpha = 0.3f;
 			Color color = deleteRenderers [1].material.color;
-			float assigned;
-			color.a = assigned = alpha;
-			{Color temp = color; deleteRenderers [1].material.color = temp; color =temp;}
+			color.a = alpha;
+			deleteRenderers [1].material.color = color;
 		}
 		else {
 			int fullAlpha = 1;
 			Color color = deleteRenderers [1].material.color;
-			float assigned;
-			color.a = assigned = fullAlpha;
-			{Color temp = color; deleteRenderers [1].material.color = temp; color =temp;}
+			color.a = fullAlpha;
+			deleteRenderers [1].material.color = color;
 			newGame2.enabled = false;
 			save2Name.enabled = true;
 			save2NameText.text = PlayerPrefs.GetString ("2PlayerName");
@@ -96,16 +92,14 @@ public partial class MenuBrain : MonoBehaviour {
 			save3Time.enabled = false;
 			float alpha = 0.3f;
 			Color color = deleteRenderers [2].material.color;
-			float assigned;
-			color.a = assigned = alpha;
-			{Color temp = color; deleteRenderers [2].material.color = temp; color =temp;}
+			color.a = alpha;
+			deleteRenderers [2].material.color = color;
 		}
 		else {
 			int fullAlpha = 1;
 			Color color = deleteRenderers [2].material.color;
-			float assigned;
-			color.a = assigned = fullAlpha;
-			{Color temp = color; deleteRenderers [2].material.color = temp; color =temp;}
+			color.a = fullAlpha;
+			deleteRenderers [2].material.color = color;
 			newGame3.enabled = false;
 			save3Name.enabled = true;
 			save3NameText.text = PlayerPrefs.GetString ("3PlayerName");
@@ -139,9 +133,8 @@ public partial class MenuBrain : MonoBehaviour {
 		activeMenu = 7;
 		Vector3 cameraPosition = cameraTransform.position;
 		float newX = 60;
-		float assignedX;
-		cameraPosition.x = assignedX = newX;
-		{Vector3 temp = cameraPosition; cameraTransform.position = temp; cameraPosition =temp;}
+		cameraPosition.x = newX;
+		cameraTransform.position = cameraPosition;
 		intro = 1;
 	}
 	/// <summary>
@@ -163,9 +156,8 @@ public partial class MenuBrain : MonoBehaviour {
 			if (narrator.position.x < 60) {
 				float newX = narrator.position.x+Time.deltaTime*1.7f;
 				Vector3 narratorPosition = narrator.position;
-				float assignedX;
-				narratorPosition.x = assignedX = newX;
-				{Vector3 temp = narratorPosition; narrator.position = temp; narratorPosition =temp;}
+				narratorPosition.x = newX;
+				narrator.position = narratorPosition;
 				narratorAnim.Play ("run");
 			}
 			else {
@@ -182,9 +174,8 @@ public partial class MenuBrain : MonoBehaviour {
 			if (narrator.position.x < 80) {
 				float newX = narrator.position.x+Time.deltaTime*1.7f;
 				Vector3 narratorPosition = narrator.position;
-				float assignedX;
-				narratorPosition.x = assignedX = newX;
-				{Vector3 temp = narratorPosition; narrator.position = temp; narratorPosition =temp;}
+				narratorPosition.x = newX;
+				narrator.position = narratorPosition;
 				narratorAnim.Play ("run");
 			}
 			// The fade starts once the narrator passes x = 60.5 and runs at 0.25 per second per
@@ -192,19 +183,16 @@ public partial class MenuBrain : MonoBehaviour {
 			if (narrator.position.x > 60.5f) {
 				float newRed = narratorRenderer [0].material.color.r-Time.deltaTime*0.25f;
 				Color redColor = narratorRenderer [0].material.color;
-				float assignedRed;
-				redColor.r = assignedRed = newRed;
-				{Color temp = redColor; narratorRenderer [0].material.color = temp; redColor =temp;}
+				redColor.r = newRed;
+				narratorRenderer [0].material.color = redColor;
 				float newGreen = narratorRenderer [0].material.color.g-Time.deltaTime*0.25f;
 				Color greenColor = narratorRenderer [0].material.color;
-				float assignedGreen;
-				greenColor.g = assignedGreen = newGreen;
-				{Color temp = greenColor; narratorRenderer [0].material.color = temp; greenColor =temp;}
+				greenColor.g = newGreen;
+				narratorRenderer [0].material.color = greenColor;
 				float newBlue = narratorRenderer [0].material.color.b-Time.deltaTime*0.25f;
 				Color blueColor = narratorRenderer [0].material.color;
-				float assignedBlue;
-				blueColor.b = assignedBlue = newBlue;
-				{Color temp = blueColor; narratorRenderer [0].material.color = temp; blueColor =temp;}
+				blueColor.b = newBlue;
+				narratorRenderer [0].material.color = blueColor;
 				narratorRenderer [1].material.color = narratorRenderer [0].material.color;
 			}
 			// The tutorial level loads only once red drops to 0 or below. A narrator whose red
@@ -296,24 +284,20 @@ public partial class MenuBrain : MonoBehaviour {
 	public virtual void applyCorners (float leftSide, float rightSide, float topSide){
 		float newLeft = leftSide;
 		Vector3 leftCorner = corners [0].localPosition;
-		float assignedLeft;
-		leftCorner.x = assignedLeft = newLeft;
-		{Vector3 temp = leftCorner; corners [0].localPosition = temp; leftCorner =temp;}
+		leftCorner.x = newLeft;
+		corners [0].localPosition = leftCorner;
 		float newRight = rightSide;
 		Vector3 rightCorner = corners [1].localPosition;
-		float assignedRight;
-		rightCorner.x = assignedRight = newRight;
-		{Vector3 temp = rightCorner; corners [1].localPosition = temp; rightCorner =temp;}
+		rightCorner.x = newRight;
+		corners [1].localPosition = rightCorner;
 		float newTopA = topSide;
 		Vector3 topCornerA = corners [2].localPosition;
-		float assignedTopA;
-		topCornerA.y = assignedTopA = newTopA;
-		{Vector3 temp = topCornerA; corners [2].localPosition = temp; topCornerA =temp;}
+		topCornerA.y = newTopA;
+		corners [2].localPosition = topCornerA;
 		float newTopB = topSide;
 		Vector3 topCornerB = corners [3].localPosition;
-		float assignedTopB;
-		topCornerB.y = assignedTopB = newTopB;
-		{Vector3 temp = topCornerB; corners [3].localPosition = temp; topCornerB =temp;}
+		topCornerB.y = newTopB;
+		corners [3].localPosition = topCornerB;
 		speechTextTransform.position = corners [2].position + new Vector3 (0.2f,-0.2f,1.5f);
 	}
 	/// <summary>
@@ -334,9 +318,8 @@ public partial class MenuBrain : MonoBehaviour {
 		activeMenu = 0;
 		Vector3 cameraPosition = cameraTransform.position;
 		float newX = -20;
-		float assignedX;
-		cameraPosition.x = assignedX = newX;
-		{Vector3 temp = cameraPosition; cameraTransform.position = temp; cameraPosition =temp;}	
+		cameraPosition.x = newX;
+		cameraTransform.position = cameraPosition;	
 		fadeInMainMenu.idleTime = 0.1f;
 		fadeInMainMenu.enabled = true;
 		fadeInMainMenu.myRenderer.enabled = true;
@@ -344,8 +327,7 @@ public partial class MenuBrain : MonoBehaviour {
 		// fadeInMainMenu runs.
 		int fullAlpha = 1;
 		Color fadeColor = fadeInMainMenu.myRenderer.material.color;
-		float assignedAlpha;
-		fadeColor.a = assignedAlpha = fullAlpha;
-		{Color temp = fadeColor; fadeInMainMenu.myRenderer.material.color = temp; fadeColor =temp;}
+		fadeColor.a = fullAlpha;
+		fadeInMainMenu.myRenderer.material.color = fadeColor;
 	}	
 }
