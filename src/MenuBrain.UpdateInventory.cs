@@ -492,20 +492,20 @@ public partial class MenuBrain : MonoBehaviour {
 				if(DB.levelDB[currentMap].whichLevel[loopItz].prereq == -1) {
 					if(DB.levelDB[currentMap].whichLevel[loopItz].transition != -1) {
 						if(DB.levelDB[currentMap].whichLevel[loopItz].transitionDirection == 2) {
-							tempGO = (GameObject)Instantiate(Resources.Load("MapElements/ArrowRight"));
+							mapElement = (GameObject)Instantiate(Resources.Load("MapElements/ArrowRight"));
 						} else {
-							tempGO = (GameObject)Instantiate(Resources.Load("MapElements/ArrowLeft"));
+							mapElement = (GameObject)Instantiate(Resources.Load("MapElements/ArrowLeft"));
 						}
 					} else {
 						if(DB.levelDB[currentMap].whichLevel[loopItz].arena) {
-							tempGO = (GameObject)Instantiate(Resources.Load("MapElements/Crown"));
+							mapElement = (GameObject)Instantiate(Resources.Load("MapElements/Crown"));
 						} else if (DB.levelDB[currentMap].whichLevel[loopItz].complete) {
-							tempGO = (GameObject)Instantiate(Resources.Load("MapElements/Checkbox"));
+							mapElement = (GameObject)Instantiate(Resources.Load("MapElements/Checkbox"));
 						} else {
-							tempGO = (GameObject)Instantiate(Resources.Load("MapElements/Skullface"));
+							mapElement = (GameObject)Instantiate(Resources.Load("MapElements/Skullface"));
 						}
 					}
-					tempTransform = tempGO.GetComponent<Transform>();
+					tempTransform = mapElement.GetComponent<Transform>();
 					tempTransform.parent = mapGeo;
 					tempTransform.localPosition = new Vector3(DB.levelDB[currentMap].whichLevel[loopItz].myPosition.x, DB.levelDB[currentMap].whichLevel[loopItz].myPosition.y, .5f);
 					mapIcons[loopItz] = tempTransform;
@@ -517,12 +517,12 @@ public partial class MenuBrain : MonoBehaviour {
 					// the same map.
 					if(DB.levelDB[currentMap].whichLevel[loopItz].transition != -1 && DB.levelDB[currentMap].whichLevel[DB.levelDB[currentMap].whichLevel[loopItz].prereq].complete) {
 						if(DB.levelDB[currentMap].whichLevel[loopItz].transitionDirection == 2) {
-							tempGO = (GameObject)Instantiate(Resources.Load("MapElements/ArrowRight"));
+							mapElement = (GameObject)Instantiate(Resources.Load("MapElements/ArrowRight"));
 						} else {
-							tempGO = (GameObject)Instantiate(Resources.Load("MapElements/ArrowLeft"));
+							mapElement = (GameObject)Instantiate(Resources.Load("MapElements/ArrowLeft"));
 						}
 						
-						tempTransform = tempGO.GetComponent<Transform>();
+						tempTransform = mapElement.GetComponent<Transform>();
 						tempTransform.parent = mapGeo;
 						
 						if(DB.levelDB[currentMap].whichLevel[loopItz].prereqLoc == 0) {
@@ -532,121 +532,121 @@ public partial class MenuBrain : MonoBehaviour {
 							// pass. A later or missing prereq index would read a destroyed or null
 							// Transform.
 							tempTransform.position = mapIcons[DB.levelDB[currentMap].whichLevel[loopItz].prereq].position + new Vector3(0, -DB.levelDB[currentMap].mapScale, 0);
-							tempGO = (GameObject)Instantiate(Resources.Load("MapElements/darkStick0"));
-							tempTransform2 = tempGO.GetComponent<Transform>();
-							tempTransform2.position = tempTransform.position;
+							mapElement = (GameObject)Instantiate(Resources.Load("MapElements/darkStick0"));
+							mapStick = mapElement.GetComponent<Transform>();
+							mapStick.position = tempTransform.position;
 						} else if(DB.levelDB[currentMap].whichLevel[loopItz].prereqLoc == 1) {
 							tempTransform.position = mapIcons[DB.levelDB[currentMap].whichLevel[loopItz].prereq].position + new Vector3(0, DB.levelDB[currentMap].mapScale, 0);
-							tempGO = (GameObject)Instantiate(Resources.Load("MapElements/darkStick1"));
-							tempTransform2 = tempGO.GetComponent<Transform>();
-							tempTransform2.position = tempTransform.position;
+							mapElement = (GameObject)Instantiate(Resources.Load("MapElements/darkStick1"));
+							mapStick = mapElement.GetComponent<Transform>();
+							mapStick.position = tempTransform.position;
 						} else if(DB.levelDB[currentMap].whichLevel[loopItz].prereqLoc == 2) {
 							tempTransform.position = mapIcons[DB.levelDB[currentMap].whichLevel[loopItz].prereq].position + new Vector3(-DB.levelDB[currentMap].mapScale, 0, 0);
-							tempGO = (GameObject)Instantiate(Resources.Load("MapElements/darkStick2"));
-							tempTransform2 = tempGO.GetComponent<Transform>();
-							tempTransform2.position = tempTransform.position;
+							mapElement = (GameObject)Instantiate(Resources.Load("MapElements/darkStick2"));
+							mapStick = mapElement.GetComponent<Transform>();
+							mapStick.position = tempTransform.position;
 						} else if(DB.levelDB[currentMap].whichLevel[loopItz].prereqLoc == 3) {
 							tempTransform.position = mapIcons[DB.levelDB[currentMap].whichLevel[loopItz].prereq].position + new Vector3(DB.levelDB[currentMap].mapScale, 0, 0);
-							tempGO = (GameObject)Instantiate(Resources.Load("MapElements/darkStick3"));
-							tempTransform2 = tempGO.GetComponent<Transform>();
-							tempTransform2.position = tempTransform.position;
+							mapElement = (GameObject)Instantiate(Resources.Load("MapElements/darkStick3"));
+							mapStick = mapElement.GetComponent<Transform>();
+							mapStick.position = tempTransform.position;
 						}
-						// tempTransform2 is only assigned when prereqLoc is 0 to 3. With any other
+						// mapStick is only assigned when prereqLoc is 0 to 3. With any other
 						// value it still holds the stick from an earlier entry, which then gets
 						// reparented here and stored twice in mapJunk.
-						tempTransform2.parent = mapGeo;
+						mapStick.parent = mapGeo;
 					} else if(DB.levelDB[currentMap].whichLevel[loopItz].complete) {
 						if(DB.levelDB[currentMap].whichLevel[loopItz].arena) {
-							tempGO = (GameObject)Instantiate(Resources.Load("MapElements/Crown"));
+							mapElement = (GameObject)Instantiate(Resources.Load("MapElements/Crown"));
 						} else {
-							tempGO = (GameObject)Instantiate(Resources.Load("MapElements/Checkbox"));
+							mapElement = (GameObject)Instantiate(Resources.Load("MapElements/Checkbox"));
 						}
 						
-						tempTransform = tempGO.GetComponent<Transform>();
+						tempTransform = mapElement.GetComponent<Transform>();
 						tempTransform.parent = mapGeo;
 					
 						if(DB.levelDB[currentMap].whichLevel[loopItz].prereqLoc == 0) {
 							tempTransform.position = mapIcons[DB.levelDB[currentMap].whichLevel[loopItz].prereq].position + new Vector3(0, -DB.levelDB[currentMap].mapScale, 0);
-							tempGO = (GameObject)Instantiate(Resources.Load("MapElements/darkStick0"));
-							tempTransform2 = tempGO.GetComponent<Transform>();
-							tempTransform2.position = tempTransform.position;
+							mapElement = (GameObject)Instantiate(Resources.Load("MapElements/darkStick0"));
+							mapStick = mapElement.GetComponent<Transform>();
+							mapStick.position = tempTransform.position;
 						} else if(DB.levelDB[currentMap].whichLevel[loopItz].prereqLoc == 1) {
 							tempTransform.position = mapIcons[DB.levelDB[currentMap].whichLevel[loopItz].prereq].position + new Vector3(0, DB.levelDB[currentMap].mapScale, 0);
-							tempGO = (GameObject)Instantiate(Resources.Load("MapElements/darkStick1"));
-							tempTransform2 = tempGO.GetComponent<Transform>();
-							tempTransform2.position = tempTransform.position;
+							mapElement = (GameObject)Instantiate(Resources.Load("MapElements/darkStick1"));
+							mapStick = mapElement.GetComponent<Transform>();
+							mapStick.position = tempTransform.position;
 						} else if(DB.levelDB[currentMap].whichLevel[loopItz].prereqLoc == 2) {
 							tempTransform.position = mapIcons[DB.levelDB[currentMap].whichLevel[loopItz].prereq].position + new Vector3(-DB.levelDB[currentMap].mapScale, 0, 0);
-							tempGO = (GameObject)Instantiate(Resources.Load("MapElements/darkStick2"));
-							tempTransform2 = tempGO.GetComponent<Transform>();
-							tempTransform2.position = tempTransform.position;
+							mapElement = (GameObject)Instantiate(Resources.Load("MapElements/darkStick2"));
+							mapStick = mapElement.GetComponent<Transform>();
+							mapStick.position = tempTransform.position;
 						} else if(DB.levelDB[currentMap].whichLevel[loopItz].prereqLoc == 3) {
 							tempTransform.position = mapIcons[DB.levelDB[currentMap].whichLevel[loopItz].prereq].position + new Vector3(DB.levelDB[currentMap].mapScale, 0, 0);
-							tempGO = (GameObject)Instantiate(Resources.Load("MapElements/darkStick3"));
-							tempTransform2 = tempGO.GetComponent<Transform>();
-							tempTransform2.position = tempTransform.position;
+							mapElement = (GameObject)Instantiate(Resources.Load("MapElements/darkStick3"));
+							mapStick = mapElement.GetComponent<Transform>();
+							mapStick.position = tempTransform.position;
 						}
-						tempTransform2.parent = mapGeo;
+						mapStick.parent = mapGeo;
 					} else if(DB.levelDB[currentMap].whichLevel[DB.levelDB[currentMap].whichLevel[loopItz].prereq].complete) {
 						if(DB.levelDB[currentMap].whichLevel[loopItz].arena) {
-							tempGO = (GameObject)Instantiate(Resources.Load("MapElements/Crown"));
+							mapElement = (GameObject)Instantiate(Resources.Load("MapElements/Crown"));
 						} else {
-							tempGO = (GameObject)Instantiate(Resources.Load("MapElements/Skullface"));
+							mapElement = (GameObject)Instantiate(Resources.Load("MapElements/Skullface"));
 						}
 						
-						tempTransform = tempGO.GetComponent<Transform>();
+						tempTransform = mapElement.GetComponent<Transform>();
 						tempTransform.parent = mapGeo;
 					
 						if(DB.levelDB[currentMap].whichLevel[loopItz].prereqLoc == 0) {
 							tempTransform.position = mapIcons[DB.levelDB[currentMap].whichLevel[loopItz].prereq].position + new Vector3(0, -DB.levelDB[currentMap].mapScale, 0);
-							tempGO = (GameObject)Instantiate(Resources.Load("MapElements/darkStick0"));
-							tempTransform2 = tempGO.GetComponent<Transform>();
-							tempTransform2.position = tempTransform.position;
+							mapElement = (GameObject)Instantiate(Resources.Load("MapElements/darkStick0"));
+							mapStick = mapElement.GetComponent<Transform>();
+							mapStick.position = tempTransform.position;
 						} else if(DB.levelDB[currentMap].whichLevel[loopItz].prereqLoc == 1) {
 							tempTransform.position = mapIcons[DB.levelDB[currentMap].whichLevel[loopItz].prereq].position + new Vector3(0, DB.levelDB[currentMap].mapScale, 0);
-							tempGO = (GameObject)Instantiate(Resources.Load("MapElements/darkStick1"));
-							tempTransform2 = tempGO.GetComponent<Transform>();
-							tempTransform2.position = tempTransform.position;
+							mapElement = (GameObject)Instantiate(Resources.Load("MapElements/darkStick1"));
+							mapStick = mapElement.GetComponent<Transform>();
+							mapStick.position = tempTransform.position;
 						} else if(DB.levelDB[currentMap].whichLevel[loopItz].prereqLoc == 2) {
 							tempTransform.position = mapIcons[DB.levelDB[currentMap].whichLevel[loopItz].prereq].position + new Vector3(-DB.levelDB[currentMap].mapScale, 0, 0);
-							tempGO = (GameObject)Instantiate(Resources.Load("MapElements/darkStick2"));
-							tempTransform2 = tempGO.GetComponent<Transform>();
-							tempTransform2.position = tempTransform.position;
+							mapElement = (GameObject)Instantiate(Resources.Load("MapElements/darkStick2"));
+							mapStick = mapElement.GetComponent<Transform>();
+							mapStick.position = tempTransform.position;
 						} else if(DB.levelDB[currentMap].whichLevel[loopItz].prereqLoc == 3) {
 							tempTransform.position = mapIcons[DB.levelDB[currentMap].whichLevel[loopItz].prereq].position + new Vector3(DB.levelDB[currentMap].mapScale, 0, 0);
-							tempGO = (GameObject)Instantiate(Resources.Load("MapElements/darkStick3"));
-							tempTransform2 = tempGO.GetComponent<Transform>();
-							tempTransform2.position = tempTransform.position;
+							mapElement = (GameObject)Instantiate(Resources.Load("MapElements/darkStick3"));
+							mapStick = mapElement.GetComponent<Transform>();
+							mapStick.position = tempTransform.position;
 						}
-						tempTransform2.parent = mapGeo;
+						mapStick.parent = mapGeo;
 					} else  {
-						tempGO = (GameObject)Instantiate(Resources.Load("MapElements/Lock"));
+						mapElement = (GameObject)Instantiate(Resources.Load("MapElements/Lock"));
 						
-						tempTransform = tempGO.GetComponent<Transform>();
+						tempTransform = mapElement.GetComponent<Transform>();
 						tempTransform.parent = mapGeo;
 					
 						if(DB.levelDB[currentMap].whichLevel[loopItz].prereqLoc == 0) {
 							tempTransform.position = mapIcons[DB.levelDB[currentMap].whichLevel[loopItz].prereq].position + new Vector3(0, -DB.levelDB[currentMap].mapScale, 0);
-							tempGO = (GameObject)Instantiate(Resources.Load("MapElements/lightStick0"));
-							tempTransform2 = tempGO.GetComponent<Transform>();
-							tempTransform2.position = tempTransform.position;
+							mapElement = (GameObject)Instantiate(Resources.Load("MapElements/lightStick0"));
+							mapStick = mapElement.GetComponent<Transform>();
+							mapStick.position = tempTransform.position;
 						} else if(DB.levelDB[currentMap].whichLevel[loopItz].prereqLoc == 1) {
 							tempTransform.position = mapIcons[DB.levelDB[currentMap].whichLevel[loopItz].prereq].position + new Vector3(0, DB.levelDB[currentMap].mapScale, 0);
-							tempGO = (GameObject)Instantiate(Resources.Load("MapElements/lightStick1"));
-							tempTransform2 = tempGO.GetComponent<Transform>();
-							tempTransform2.position = tempTransform.position;
+							mapElement = (GameObject)Instantiate(Resources.Load("MapElements/lightStick1"));
+							mapStick = mapElement.GetComponent<Transform>();
+							mapStick.position = tempTransform.position;
 						} else if(DB.levelDB[currentMap].whichLevel[loopItz].prereqLoc == 2) {
 							tempTransform.position = mapIcons[DB.levelDB[currentMap].whichLevel[loopItz].prereq].position + new Vector3(-DB.levelDB[currentMap].mapScale, 0, 0);
-							tempGO = (GameObject)Instantiate(Resources.Load("MapElements/lightStick2"));
-							tempTransform2 = tempGO.GetComponent<Transform>();
-							tempTransform2.position = tempTransform.position;
+							mapElement = (GameObject)Instantiate(Resources.Load("MapElements/lightStick2"));
+							mapStick = mapElement.GetComponent<Transform>();
+							mapStick.position = tempTransform.position;
 						} else if(DB.levelDB[currentMap].whichLevel[loopItz].prereqLoc == 3) {
 							tempTransform.position = mapIcons[DB.levelDB[currentMap].whichLevel[loopItz].prereq].position + new Vector3(DB.levelDB[currentMap].mapScale, 0, 0);
-							tempGO = (GameObject)Instantiate(Resources.Load("MapElements/lightStick3"));
-							tempTransform2 = tempGO.GetComponent<Transform>();
-							tempTransform2.position = tempTransform.position;
+							mapElement = (GameObject)Instantiate(Resources.Load("MapElements/lightStick3"));
+							mapStick = mapElement.GetComponent<Transform>();
+							mapStick.position = tempTransform.position;
 						}
-						tempTransform2.parent = mapGeo;
+						mapStick.parent = mapGeo;
 					}
 					
 					// Stages with no prereq also store their icon in mapIcons. Chained stages read
@@ -659,7 +659,7 @@ public partial class MenuBrain : MonoBehaviour {
 					// GET FIRST GAP
 					for(junkSlot = 0; junkSlot < mapJunk.Length; junkSlot++) {
 						if(mapJunk[junkSlot] == null) {
-							mapJunk[junkSlot] = tempTransform2;
+							mapJunk[junkSlot] = mapStick;
 							junkSlot = mapJunk.Length;
 						}
 					}
