@@ -69,7 +69,7 @@ public partial class PartyMember : MonoBehaviour
 			/// </summary>
 			private IEnumerator<WaitForSeconds> performSpecial()
 			{
-				if (owner.characterClass == 1)
+				if (owner.characterClass == CharClass.CLERIC)
 				{
 					if (owner.abilities[whichSpecial] == 1)
 					{
@@ -225,7 +225,7 @@ public partial class PartyMember : MonoBehaviour
 						owner.returnToNormal();
 					}
 				}
-				else if (owner.characterClass == 2)
+				else if (owner.characterClass == CharClass.FIGHTER)
 				{
 					if (owner.abilities[whichSpecial] == 1)
 					{
@@ -447,7 +447,7 @@ public partial class PartyMember : MonoBehaviour
 						owner.internalTimeCounter = 1f;
 					}
 				}
-				else if (owner.characterClass == 3)
+				else if (owner.characterClass == CharClass.ROGUE)
 				{
 					if (owner.abilities[whichSpecial] == 1)
 					{
@@ -576,7 +576,7 @@ public partial class PartyMember : MonoBehaviour
 						}
 					}
 				}
-				else if (owner.characterClass == 4)
+				else if (owner.characterClass == CharClass.MAGE)
 				{
 					if (owner.abilities[whichSpecial] == 1)
 					{
@@ -811,7 +811,7 @@ public partial class PartyMember : MonoBehaviour
 						owner.returnToNormal();
 					}
 				}
-				else if (owner.characterClass == 5)
+				else if (owner.characterClass == CharClass.RATMAN)
 				{
 					if (owner.abilities[whichSpecial] == 1)
 					{
@@ -1082,7 +1082,7 @@ public partial class PartyMember : MonoBehaviour
 						}
 					}
 				}
-				else if (owner.characterClass == 6)
+				else if (owner.characterClass == CharClass.BARD)
 				{
 					if (owner.abilities[whichSpecial] == 1)
 					{
@@ -1256,7 +1256,7 @@ public partial class PartyMember : MonoBehaviour
 						owner.returnToNormal();
 					}
 				}
-				else if (owner.characterClass == 7)
+				else if (owner.characterClass == CharClass.RANGER)
 				{
 					if (owner.abilities[whichSpecial] == 1)
 					{
@@ -1693,7 +1693,7 @@ public partial class PartyMember : MonoBehaviour
 						owner.returnToNormal();
 					}
 				}
-				else if (owner.characterClass == 9)
+				else if (owner.characterClass == CharClass.NECROMANCER)
 				{
 					if (owner.abilities[whichSpecial] == 1)
 					{
@@ -1829,7 +1829,7 @@ public partial class PartyMember : MonoBehaviour
 						}
 					}
 				}
-				else if (owner.characterClass == 10)
+				else if (owner.characterClass == CharClass.PALADIN)
 				{
 					if (owner.abilities[whichSpecial] == 1)
 					{
