@@ -766,7 +766,7 @@ public partial class PartyMember : MonoBehaviour
                             motherBrain.actionBarAnimation.Play("tap3");
                         }
                         motherBrain.flashIcon[i] = true;
-                        StartCoroutine_Auto(handleCooldowns2(i));
+                        StartCoroutine_Auto(clearIconFlash(i));
                     }
                 }
             }
@@ -777,12 +777,12 @@ public partial class PartyMember : MonoBehaviour
     /// Clears the icon flash after 0.25 s. If specials get disabled in the meantime, the flag is
     /// left as it is.
     /// </summary>
-    public virtual IEnumerator handleCooldowns2(int tempVal)
+    public virtual IEnumerator clearIconFlash(int slot)
     {
         yield return new WaitForSeconds(0.25f);
         if (!motherBrain.disableSpecials)
         {
-            motherBrain.flashIcon[tempVal] = false;
+            motherBrain.flashIcon[slot] = false;
         }
         yield break;
     }

@@ -717,22 +717,22 @@ public partial class PartyMember : MonoBehaviour
 		myAnimation.Stop("attack");
 		myAnimation.Play("attack");
 		yield return new WaitForSeconds(meleeOffset / 1.75f);
-		Vector3 tempVector = new Vector3();
-		tempVector = (whoHitMe.myTransform.position - myTransform.position).normalized;
+		Vector3 hitDirection = new Vector3();
+		hitDirection = (whoHitMe.myTransform.position - myTransform.position).normalized;
 		if (critChance > 0)
 		{
 			if (UnityEngine.Random.Range(0, 100) <= critChance)
 			{
-				whoHitMe.takeDamage((int)(power * 2), tempVector * impactForce, this);
+				whoHitMe.takeDamage((int)(power * 2), hitDirection * impactForce, this);
 			}
 			else
 			{
-				whoHitMe.takeDamage((int)(power), tempVector * impactForce, this);
+				whoHitMe.takeDamage((int)(power), hitDirection * impactForce, this);
 			}
 		}
 		else
 		{
-			whoHitMe.takeDamage((int)(power), tempVector * impactForce, this);
+			whoHitMe.takeDamage((int)(power), hitDirection * impactForce, this);
 		}
 		// This applies only if debuffs[3] is 3 or less, so it never shortens a longer one already
 		// in place.
@@ -760,9 +760,9 @@ public partial class PartyMember : MonoBehaviour
 	{
 		if (buffs[7] > 0 && auraTimer <= 0)
 		{
-			Vector3 tempVector;
+			Vector3 hitDirection;
 			auraTimer = 1;
-			tempVector = new Vector3();
+			hitDirection = new Vector3();
 			int i = 0;
 			mySounds[4].Play();
 			myEffects[8].activate(myTransform.position, null);
@@ -780,8 +780,8 @@ public partial class PartyMember : MonoBehaviour
 							{
 								if (motherBrain.enemyScripts[i].myRenderer.enabled)
 								{
-									tempVector = (motherBrain.enemyScripts[i].myTransform.position - myTransform.position).normalized;
-									motherBrain.enemyScripts[i].takeDamage((int)(power * motherBrain.buffMagnitudes[7]), tempVector * impactForce * 2, this);
+									hitDirection = (motherBrain.enemyScripts[i].myTransform.position - myTransform.position).normalized;
+									motherBrain.enemyScripts[i].takeDamage((int)(power * motherBrain.buffMagnitudes[7]), hitDirection * impactForce * 2, this);
 								}
 							}
 						}

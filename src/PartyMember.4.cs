@@ -381,8 +381,8 @@ public partial class PartyMember : MonoBehaviour {
     }
   }
   
-  public virtual void returnDamageValue(float tempVal) {
-    returnedDamage = tempVal;
+  public virtual void returnDamageValue(float damage) {
+    returnedDamage = damage;
   }
   
   public virtual void muteSoundEffects() {

@@ -14,13 +14,13 @@ public partial class PartyMember : MonoBehaviour
 	/// </summary>
 	public virtual IEnumerator processAction()
 	{
-		bool tempBool;
+		bool plainSwing;
 		int i;
 		midAction = true;
 		actionTimer = 0;
-		// tempBool stays true only for a plain or hasted swing. Every buffed opening clears it,
+		// plainSwing stays true only for a plain or hasted swing. Every buffed opening clears it,
 		// and the branches below use it to tell a buffed hit from a plain one.
-		tempBool = true;
+		plainSwing = true;
 		if (((buffs[1]) > 0) || ((buffs[11]) > 0))
 		{
 			// Charged and shield-rush attacks ignore hit reactions. Each finishing branch sets
@@ -32,7 +32,7 @@ public partial class PartyMember : MonoBehaviour
 		{
 			myAnimation.Play("shieldRush");
 			yield return new WaitForSeconds(0.066f);
-			tempBool = false;
+			plainSwing = false;
 		}
 		else
 		{
@@ -42,7 +42,7 @@ public partial class PartyMember : MonoBehaviour
 				{
 					myAnimation.Play("reckless");
 					yield return new WaitForSeconds(0.366f);
-					tempBool = false;
+					plainSwing = false;
 				}
 				else
 				{
@@ -50,7 +50,7 @@ public partial class PartyMember : MonoBehaviour
 					{
 						myAnimation.Play("attack");
 						yield return new WaitForSeconds(meleeOffset);
-						tempBool = false;
+						plainSwing = false;
 						// Class 8 uses AIState 3 to mark a pending multi-hit finisher. The branch
 						// at the first finisher below needs this state.
 						AIState = 3;
@@ -59,7 +59,7 @@ public partial class PartyMember : MonoBehaviour
 					{
 						myAnimation.Play("sneakAttack");
 						yield return new WaitForSeconds(0.366f);
-						tempBool = false;
+						plainSwing = false;
 					}
 					
 				}
@@ -99,7 +99,7 @@ public partial class PartyMember : MonoBehaviour
 		
 		// Class 7 stays midAction through its second, delayed half-hit further down. Buffed
 		// openings also stay midAction until their finisher ends.
-		if (((characterClass) != 7) && tempBool)
+		if (((characterClass) != 7) && plainSwing)
 		{
 			midAction = false;
 		}
@@ -117,7 +117,7 @@ public partial class PartyMember : MonoBehaviour
 		// then one hit at 1.4 power. That is about 3.5 × power before crits, for example 35 damage
 		// at power 10. At a timeScale of 0.05, each 0.008 s scaled wait lasts about 0.16 s in real
 		// time.
-		if (((buffs[1]) > 0) && !tempBool && myTarget && myTargetEnemyScript && ((AIState) == 3) && ((characterClass) == 8) && ((health) > 0))
+		if (((buffs[1]) > 0) && !plainSwing && myTarget && myTargetEnemyScript && ((AIState) == 3) && ((characterClass) == 8) && ((health) > 0))
 		{
 			// The buff is cleared before the first yield, so a second call cannot run the finisher
 			// again.
@@ -202,14 +202,14 @@ public partial class PartyMember : MonoBehaviour
 		{
 			// The class 8 charged opening ran but the target or its script is gone, or the AI
 			// state changed. The state is cleared without any hit.
-			if (((buffs[1]) > 0) && !tempBool && ((AIState) == 3) && ((characterClass) == 8) && !((health) <= 0))
+			if (((buffs[1]) > 0) && !plainSwing && ((AIState) == 3) && ((characterClass) == 8) && !((health) <= 0))
 			{
 				AIState = 2;
 				noHitReact = false;
 			}
 			else
 			{
-				if (myTarget && myTargetEnemyScript && ((AIState) == 2) && ((buffs[11]) > 0) && !tempBool && ((health) > 0))
+				if (myTarget && myTargetEnemyScript && ((AIState) == 2) && ((buffs[11]) > 0) && !plainSwing && ((health) > 0))
 				{
 					// Shield rush impact. The damage scales with buffMagnitudes[11], the buff is
 					// used up, and passives[2] also resets the first two special cooldowns.
@@ -237,7 +237,7 @@ public partial class PartyMember : MonoBehaviour
 				}
 				else
 				{
-					if (myTarget && myTargetEnemyScript && ((AIState) == 2) && ((buffs[1]) > 0) && !tempBool && ((characterClass) == 7) && ((health) > 0))
+					if (myTarget && myTargetEnemyScript && ((AIState) == 2) && ((buffs[1]) > 0) && !plainSwing && ((characterClass) == 7) && ((health) > 0))
 					{
 						// Class 7 reckless strike. It always costs the caster a quarter of its
 						// current health, for example 25 out of 100, with knockback pushed back
@@ -281,7 +281,7 @@ public partial class PartyMember : MonoBehaviour
 					{
 						// Generic charged strike for any other class that has buffs[1].
 						// passives[3] == 1 adds 40% on top of buffMagnitudes[1].
-						if (myTarget && myTargetEnemyScript && ((AIState) == 2) && ((buffs[1]) > 0) && !tempBool && ((health) > 0))
+						if (myTarget && myTargetEnemyScript && ((AIState) == 2) && ((buffs[1]) > 0) && !plainSwing && ((health) > 0))
 						{
 							mySounds[8].Play();
 							Time.timeScale = 0.1f;
@@ -306,7 +306,7 @@ public partial class PartyMember : MonoBehaviour
 						}
 						else
 						{
-							if (myTarget && myTargetEnemyScript && ((AIState) == 2) && ((buffs[9]) > 0) && !tempBool && ((health) > 0))
+							if (myTarget && myTargetEnemyScript && ((AIState) == 2) && ((buffs[9]) > 0) && !plainSwing && ((health) > 0))
 							{
 								mySounds[8].Play();
 								Time.timeScale = 0.1f;
@@ -334,7 +334,7 @@ public partial class PartyMember : MonoBehaviour
 								// Poison hit. It deals one normal hit, then sets debuff 2 to its
 								// full duration and marks it as the most recent debuff for
 								// tinting. The follow-up sound plays 0.2 s later.
-								if (myTarget && myTargetEnemyScript && ((AIState) == 2) && ((buffs[8]) > 0) && !tempBool && ((health) > 0))
+								if (myTarget && myTargetEnemyScript && ((AIState) == 2) && ((buffs[8]) > 0) && !plainSwing && ((health) > 0))
 								{
 									mySounds[1].pitch = UnityEngine.Random.Range(0.85f, 1.15f);
 									mySounds[1].Play();
@@ -353,7 +353,7 @@ public partial class PartyMember : MonoBehaviour
 									// meleeOffset share of the clip. For example, a meleeOffset of
 									// 0.3 on a 0.6 s clip gives 0.8 × 0.5 = 0.4 normalized time.
 									// The check also needs the attack layer at full weight.
-									if (myTarget && myTargetEnemyScript && ((AIState) == 2) && ((basicAction.weight) == 1) && ((basicAction.normalizedTime) >= ((0.8f) * (meleeOffset) / (basicAction.length))) && tempBool && ((health) > 0))
+									if (myTarget && myTargetEnemyScript && ((AIState) == 2) && ((basicAction.weight) == 1) && ((basicAction.normalizedTime) >= ((0.8f) * (meleeOffset) / (basicAction.length))) && plainSwing && ((health) > 0))
 									{
 										if (((characterClass) == 7))
 										{
@@ -403,11 +403,11 @@ public partial class PartyMember : MonoBehaviour
 											
 										}
 										
-										// tempBool is always true here, so comparing with
+										// plainSwing is always true here, so comparing with
 										// likeABoss limits the proc to targets where likeABoss is
 										// false. Range(1, 101) returns 1 to 100, so <= 5 gives a
 										// 5% chance.
-										if (((characterClass) == 3) && ((passives[2]) != 0) && ((UnityEngine.Random.Range(1, 101)) <= 5) && ((myTargetEnemyScript.likeABoss) != tempBool))
+										if (((characterClass) == 3) && ((passives[2]) != 0) && ((UnityEngine.Random.Range(1, 101)) <= 5) && ((myTargetEnemyScript.likeABoss) != plainSwing))
 										{
 											// Sets debuff 1 to 3 s only if it is not already
 											// longer. The effect plays whether or not the debuff
@@ -422,7 +422,7 @@ public partial class PartyMember : MonoBehaviour
 											myEffects[6].activate(myTarget.position + new Vector3(0, 0, -0.05f), myTarget);
 										}
 										
-										if (((characterClass) == 8) && ((passives[0]) == 1) && ((UnityEngine.Random.Range(1, 101)) <= 5) && ((myTargetEnemyScript.likeABoss) != tempBool))
+										if (((characterClass) == 8) && ((passives[0]) == 1) && ((UnityEngine.Random.Range(1, 101)) <= 5) && ((myTargetEnemyScript.likeABoss) != plainSwing))
 										{
 											if (!((myTargetEnemyScript.debuffs[3]) > 3f))
 											{
