@@ -238,7 +238,7 @@ public partial class PartyMember : MonoBehaviour
                 // Class 4 with passives[2] teleports instead of walking. The position jumps only
                 // once the teleport animation reaches normalizedTime 1. Until then the hero stays
                 // in place while the animation plays.
-                if (characterClass == 4 && passives[2] != 0)
+                if (characterClass == CharClass.MAGE && passives[2] != 0)
                 {
                     // Sound and start effects fire only while the teleport clip isn't already
                     // fully weighted, so they aren't retriggered every frame.
@@ -419,11 +419,11 @@ public partial class PartyMember : MonoBehaviour
                             updateHealthBar(1);
                         }
                     }
-                    if (!(actionTimer < primaryActionCooldown) && characterClass == 1)
+                    if (!(actionTimer < primaryActionCooldown) && characterClass == CharClass.CLERIC)
                     {
                         StartCoroutine_Auto(castHeal(myTarget));
                     }
-                    else if (!(actionTimer < primaryActionCooldown) && characterClass == 6)
+                    else if (!(actionTimer < primaryActionCooldown) && characterClass == CharClass.BARD)
                     {
                         StartCoroutine_Auto(castBardBuff(myTarget));
                     }
@@ -464,7 +464,7 @@ public partial class PartyMember : MonoBehaviour
                     }
                     if (!(actionTimer < primaryActionCooldown))
                     {
-                        if (characterClass == 9)
+                        if (characterClass == CharClass.NECROMANCER)
                         {
                             StartCoroutine_Auto(shootArrow(myTarget));
                             // Class 9 shares its target with its pet, but only if the pet is idle,

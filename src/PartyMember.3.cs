@@ -23,7 +23,7 @@ public partial class PartyMember : MonoBehaviour
 		{
 			// The reflected hit uses the raw incoming amount, because it runs before any armour or
 			// multiplier is applied here.
-			if (characterClass == 2 && passives[3] == -1 && buffs[0] > 0)
+			if (characterClass == CharClass.FIGHTER && passives[3] == -1 && buffs[0] > 0)
 			{
 				whoHitMe.takeDamage(damageAmount, new Vector3(0, 0, 0), this);
 			}
@@ -146,7 +146,7 @@ public partial class PartyMember : MonoBehaviour
 				myRenderer.material.color = hitColor;
 				myAnimation.Stop("hitReact");
 			}
-			if (characterClass == 5)
+			if (characterClass == CharClass.RATMAN)
 			{
 				// Range(1, 101) draws 1 to 100, so this is a 10% chance. The fear point is picked
 				// inside the arena bounds with a small margin from each edge.
@@ -166,7 +166,7 @@ public partial class PartyMember : MonoBehaviour
 			health -= damageAmount;
 			// Range(0, 100) <= 20 passes 21 of 100 values. The check on myEffects[5].enabled keeps
 			// a second copy from starting while one is already running.
-			if (characterClass == 4 && passives[1] == 1 && UnityEngine.Random.Range(0, 100) <= 20 && !myEffects[5].enabled)
+			if (characterClass == CharClass.MAGE && passives[1] == 1 && UnityEngine.Random.Range(0, 100) <= 20 && !myEffects[5].enabled)
 			{
 				activateColors();
 				myRenderer.material.color = new Color(0.9f, 0.4f, 0.4f);

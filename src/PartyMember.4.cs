@@ -401,11 +401,11 @@ public partial class PartyMember : MonoBehaviour {
     myRenderer = (Renderer)myTransform.Find("geometry").GetComponent(typeof(Renderer));
     // Class 9 has a second geometry renderer that must get the same texture; for any other class
     // it stays null and is skipped below.
-    if (characterClass == 9) myRenderer2 = (Renderer)myTransform.Find("geometry2").GetComponent(typeof(Renderer));  // Grab the empty from the buttoned up squire model, if needed.
+    if (characterClass == CharClass.NECROMANCER) myRenderer2 = (Renderer)myTransform.Find("geometry2").GetComponent(typeof(Renderer));  // Grab the empty from the buttoned up squire model, if needed.
     
     mainHandBone = myTransform.Find("arm_l/weapon");
-    if (characterClass == 2) offHandBone = myTransform.Find("shield");
-    else if (characterClass == 7) offHandBone = myTransform.Find("arm_r/weapon2");
+    if (characterClass == CharClass.FIGHTER) offHandBone = myTransform.Find("shield");
+    else if (characterClass == CharClass.RANGER) offHandBone = myTransform.Find("arm_r/weapon2");
     
     if (myWeapon) {
       myWeapon.parent = mainHandBone;

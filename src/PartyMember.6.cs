@@ -38,7 +38,7 @@ public partial class PartyMember : MonoBehaviour
 		{
 			if (((buffs[1]) > 0) || ((buffs[8]) > 0) || ((buffs[9]) > 0))
 			{
-				if (((characterClass) == 7))
+				if (((characterClass) == CharClass.RANGER))
 				{
 					myAnimation.Play("reckless");
 					yield return new WaitForSeconds(0.366f);
@@ -99,7 +99,7 @@ public partial class PartyMember : MonoBehaviour
 		
 		// Class 7 stays midAction through its second, delayed half-hit further down. Buffed
 		// openings also stay midAction until their finisher ends.
-		if (((characterClass) != 7) && plainSwing)
+		if (((characterClass) != CharClass.RANGER) && plainSwing)
 		{
 			midAction = false;
 		}
@@ -237,7 +237,7 @@ public partial class PartyMember : MonoBehaviour
 				}
 				else
 				{
-					if (myTarget && myTargetEnemyScript && ((AIState) == 2) && ((buffs[1]) > 0) && !plainSwing && ((characterClass) == 7) && ((health) > 0))
+					if (myTarget && myTargetEnemyScript && ((AIState) == 2) && ((buffs[1]) > 0) && !plainSwing && ((characterClass) == CharClass.RANGER) && ((health) > 0))
 					{
 						// Class 7 reckless strike. It always costs the caster a quarter of its
 						// current health, for example 25 out of 100, with knockback pushed back
@@ -355,7 +355,7 @@ public partial class PartyMember : MonoBehaviour
 									// The check also needs the attack layer at full weight.
 									if (myTarget && myTargetEnemyScript && ((AIState) == 2) && ((basicAction.weight) == 1) && ((basicAction.normalizedTime) >= ((0.8f) * (meleeOffset) / (basicAction.length))) && plainSwing && ((health) > 0))
 									{
-										if (((characterClass) == 7))
+										if (((characterClass) == CharClass.RANGER))
 										{
 											bardCoefficient = 0.5f;
 											if (((critChance) > 0))
@@ -407,7 +407,7 @@ public partial class PartyMember : MonoBehaviour
 										// likeABoss limits the proc to targets where likeABoss is
 										// false. Range(1, 101) returns 1 to 100, so <= 5 gives a
 										// 5% chance.
-										if (((characterClass) == 3) && ((passives[2]) != 0) && ((UnityEngine.Random.Range(1, 101)) <= 5) && ((myTargetEnemyScript.likeABoss) != plainSwing))
+										if (((characterClass) == CharClass.ROGUE) && ((passives[2]) != 0) && ((UnityEngine.Random.Range(1, 101)) <= 5) && ((myTargetEnemyScript.likeABoss) != plainSwing))
 										{
 											// Sets debuff 1 to 3 s only if it is not already
 											// longer. The effect plays whether or not the debuff
@@ -435,7 +435,7 @@ public partial class PartyMember : MonoBehaviour
 										// Class 2 applies debuff 6 or debuff 7 depending on the
 										// sign of passives[1]. When the value is 0, neither is
 										// applied.
-										if (((characterClass) == 2))
+										if (((characterClass) == CharClass.FIGHTER))
 										{
 											if (((passives[1]) == -1))
 											{
@@ -456,7 +456,7 @@ public partial class PartyMember : MonoBehaviour
 										i = UnityEngine.Random.Range(0, totalMeleeSounds);
 										mySounds[i].pitch = UnityEngine.Random.Range(0.95f, 1.05f);
 										mySounds[i].Play();
-										if (((characterClass) == 7))
+										if (((characterClass) == CharClass.RANGER))
 										{
 											if (((buffs[17]) > 0))
 											{
@@ -506,7 +506,7 @@ public partial class PartyMember : MonoBehaviour
 										// the enemy's aoeRadiusBonus. Each living, visible enemy
 										// in it takes 1.25 × power. Subtracting 0.3 s from
 										// actionTimer shortens the wait before the next attack.
-										if (((characterClass) == 10) && !((buffs[29]) <= 0))
+										if (((characterClass) == CharClass.PALADIN) && !((buffs[29]) <= 0))
 										{
 											if (myTarget)
 											{
