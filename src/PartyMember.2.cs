@@ -235,7 +235,7 @@ public partial class PartyMember : MonoBehaviour
             {
                 moveVector = movementTarget - myTransform.position;
                 moveVector = moveVector.normalized;
-                // Class 4 with passives[2] teleports instead of walking. The position jumps only
+                // A mage with passives[2] teleports instead of walking. The position jumps only
                 // once the teleport animation reaches normalizedTime 1. Until then the hero stays
                 // in place while the animation plays.
                 if (characterClass == CharClass.MAGE && passives[2] != 0)
@@ -385,7 +385,7 @@ public partial class PartyMember : MonoBehaviour
                 || (AIType == 1 && AIState == 2 && myTarget != null)))
             {
                 // Support types (AIType 1) need no enemy script because their target can be an
-                // ally. Class 1 heals and class 6 casts a bard buff once actionTimer reaches
+                // ally. A cleric heals and a bard casts its buff once actionTimer reaches
                 // primaryActionCooldown. The cast coroutines are expected to reset actionTimer.
                 if (AIType == 1)
                 {
@@ -467,7 +467,7 @@ public partial class PartyMember : MonoBehaviour
                         if (characterClass == CharClass.NECROMANCER)
                         {
                             StartCoroutine_Auto(shootArrow(myTarget));
-                            // Class 9 shares its target with its pet, but only if the pet is idle,
+                            // A necromancer shares its target with its pet, but only if the pet is idle,
                             // so the pet's own choice isn't overridden.
                             if (petScript != null && petScript.myTarget == null)
                             {

@@ -399,7 +399,7 @@ public partial class PartyMember : MonoBehaviour {
     myTransform = this.transform;
     myAnimation = this.animation;
     myRenderer = (Renderer)myTransform.Find("geometry").GetComponent(typeof(Renderer));
-    // Class 9 has a second geometry renderer that must get the same texture; for any other class
+    // A necromancer has a second geometry renderer that must get the same texture; for any other class
     // it stays null and is skipped below.
     if (characterClass == CharClass.NECROMANCER) myRenderer2 = (Renderer)myTransform.Find("geometry2").GetComponent(typeof(Renderer));  // Grab the empty from the buttoned up squire model, if needed.
     

@@ -97,7 +97,7 @@ public partial class PartyMember : MonoBehaviour
 			
 		}
 		
-		// Class 7 stays midAction through its second, delayed half-hit further down. Buffed
+		// A ranger stays midAction through its second, delayed half-hit further down. Buffed
 		// openings also stay midAction until their finisher ends.
 		if (((characterClass) != CharClass.RANGER) && plainSwing)
 		{
@@ -239,7 +239,7 @@ public partial class PartyMember : MonoBehaviour
 				{
 					if (myTarget && myTargetEnemyScript && ((AIState) == 2) && ((buffs[1]) > 0) && !plainSwing && ((characterClass) == CharClass.RANGER) && ((health) > 0))
 					{
-						// Class 7 reckless strike. It always costs the caster a quarter of its
+						// Ranger reckless strike. It always costs the caster a quarter of its
 						// current health, for example 25 out of 100, with knockback pushed back
 						// toward the caster. The damage to the enemy depends on passives[3]: 4 ×
 						// power plus a long slow, 6 × power (5 × 1.2), or 5 × power.
@@ -362,7 +362,7 @@ public partial class PartyMember : MonoBehaviour
 											{
 												// Range(0, 100) returns 0 to 99 and the test uses
 												// <=, so a critChance of 10 crits on 11 of 100
-												// rolls. Class 7 hits at half power and a crit
+												// rolls. A ranger hits at half power and a crit
 												// restores full power. Other classes hit at full
 												// power and a crit doubles it.
 												if (UnityEngine.Random.Range(0, 100) <= critChance)
@@ -432,7 +432,7 @@ public partial class PartyMember : MonoBehaviour
 											
 										}
 										
-										// Class 2 applies debuff 6 or debuff 7 depending on the
+										// A fighter applies debuff 6 or debuff 7 depending on the
 										// sign of passives[1]. When the value is 0, neither is
 										// applied.
 										if (((characterClass) == CharClass.FIGHTER))
@@ -460,7 +460,7 @@ public partial class PartyMember : MonoBehaviour
 										{
 											if (((buffs[17]) > 0))
 											{
-												// Class 7 second strike. It waits one more swing,
+												// Ranger second strike. It waits one more swing,
 												// scaled by haste like the first wait, and only then
 												// clears midAction.
 												yield return new WaitForSeconds((meleeOffset) / (motherBrain.buffMagnitudes[17]));
@@ -501,7 +501,7 @@ public partial class PartyMember : MonoBehaviour
 											
 										}
 										
-										// Class 10 with buffs[29] splashes around the target. The
+										// A paladin with buffs[29] splashes around the target. The
 										// area is a box of 2 in x and 1.5 in z, each widened by
 										// the enemy's aoeRadiusBonus. Each living, visible enemy
 										// in it takes 1.25 × power. Subtracting 0.3 s from
