@@ -717,8 +717,7 @@ public partial class PartyMember : MonoBehaviour
 		myAnimation.Stop("attack");
 		myAnimation.Play("attack");
 		yield return new WaitForSeconds(meleeOffset / 1.75f);
-		Vector3 hitDirection = new Vector3();
-		hitDirection = (whoHitMe.myTransform.position - myTransform.position).normalized;
+		Vector3 hitDirection = (whoHitMe.myTransform.position - myTransform.position).normalized;
 		if (critChance > 0)
 		{
 			if (UnityEngine.Random.Range(0, 100) <= critChance)

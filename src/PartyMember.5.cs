@@ -41,7 +41,7 @@ public partial class PartyMember : MonoBehaviour
 				{
 					default:
 					{
-						owner.tempAllyScript = ((PartyMember)((Component)buffTarget).GetComponent("PartyMember"));
+						owner.tempAllyScript = (PartyMember)buffTarget.GetComponent("PartyMember");
 						// When the target is not a PartyMember, the member drops back to idle and
 						// clears its target. A dead ally still gets the wait, and is rejected when
 						// case 2 runs.
@@ -66,7 +66,7 @@ public partial class PartyMember : MonoBehaviour
 					}
 					case 2:
 					{
-						owner.tempAllyScript = ((PartyMember)((Component)buffTarget).GetComponent("PartyMember"));
+						owner.tempAllyScript = (PartyMember)buffTarget.GetComponent("PartyMember");
 						// The ally is looked up again after the 0.23 second wait, and the buff
 						// lands only if this member is still in state 2 and the ally is still
 						// alive.
