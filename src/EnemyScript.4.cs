@@ -203,11 +203,11 @@ public partial class EnemyScript : MonoBehaviour
 		}
 		return damageAmount;
 	}
-	public virtual IEnumerator die() { return new av(this).GetEnumerator(); }
-	public virtual IEnumerator oozeBossSplit() { return new ax(this).GetEnumerator(); }
-	public virtual IEnumerator goblinBossDeath() { return new bd(this).GetEnumerator(); }
-	public virtual IEnumerator lichBossDeath() { return new bb(this).GetEnumerator(); }
-	public virtual IEnumerator spiderBossDeath() { return new az(this).GetEnumerator(); }
+	public virtual IEnumerator die() { return new DieRoutine(this).GetEnumerator(); }
+	public virtual IEnumerator oozeBossSplit() { return new OozeBossSplitRoutine(this).GetEnumerator(); }
+	public virtual IEnumerator goblinBossDeath() { return new GoblinBossDeathRoutine(this).GetEnumerator(); }
+	public virtual IEnumerator lichBossDeath() { return new LichBossDeathRoutine(this).GetEnumerator(); }
+	public virtual IEnumerator spiderBossDeath() { return new SpiderBossDeathRoutine(this).GetEnumerator(); }
 	/// <summary>
 	/// The bar runs 0.72 units wide, from 0.36 to -0.36. The anchored end follows the facing. For
 	/// example, at half health facing right, greenHealthB sits at 0.36 - 0.5 * 0.72 = 0. flip = 1

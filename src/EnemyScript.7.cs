@@ -5,31 +5,31 @@ using UnityEngine;
 
 public partial class EnemyScript : MonoBehaviour
 {
-	internal sealed partial class av : Boo.Lang.GenericGenerator<WaitForSeconds>
+	internal sealed partial class DieRoutine : Boo.Lang.GenericGenerator<WaitForSeconds>
 	{
-		internal EnemyScript gp;
+		internal EnemyScript owner;
 
-		public av(EnemyScript self_)
+		public DieRoutine(EnemyScript self_)
 		{
-			gp = self_;
+			owner = self_;
 		}
 
 		public override IEnumerator<WaitForSeconds> GetEnumerator()
 		{
-			return new aw(gp);
+			return new DieEnumerator(owner);
 		}
 
-		internal sealed partial class aw : Boo.Lang.GenericGeneratorEnumerator<WaitForSeconds>, IEnumerator
+		internal sealed partial class DieEnumerator : Boo.Lang.GenericGeneratorEnumerator<WaitForSeconds>, IEnumerator
 		{
-			internal int gq, gs, gu, gw, gy, ha, hc, he, hg, hi, hk, hm, ho, hq, hs;
+			internal int raisedY1, loweredY1, raisedY2, loweredY2, raisedY3, loweredY3, raisedY4, loweredY4, raisedY5, loweredY5, raisedY6, loweredY6, raisedY7, loweredY7, parkedX;
 
-			internal Vector3 gr, gt, gv, gx, gz, hb, hd, hf, hh, hj, hl, hn, hp, hr, ht;
+			internal Vector3 raisedPosition1, loweredPosition1, raisedPosition2, loweredPosition2, raisedPosition3, loweredPosition3, raisedPosition4, loweredPosition4, raisedPosition5, loweredPosition5, raisedPosition6, loweredPosition6, raisedPosition7, loweredPosition7, parkedPosition;
 
-			internal EnemyScript hu;
+			internal EnemyScript owner;
 
-			public aw(EnemyScript self_)
+			public DieEnumerator(EnemyScript self_)
 			{
-				hu = self_;
+				owner = self_;
 			}
 
 			/// <summary>
@@ -44,39 +44,39 @@ public partial class EnemyScript : MonoBehaviour
 					default:
 						// Kills are counted only in arena mode. The count goes up once, on the
 						// first step, so a sequence that is restarted would count the kill again.
-						if (hu.motherBrain.arenaMode)
+						if (owner.motherBrain.arenaMode)
 						{
-							hu.motherBrain.totalKills = hu.motherBrain.totalKills + 1;
-							hu.motherBrain.updateScore();
+							owner.motherBrain.totalKills = owner.motherBrain.totalKills + 1;
+							owner.motherBrain.updateScore();
 						}
-						hu.i = 0;
-						while (hu.i < hu.debuffs.Length)
+						owner.i = 0;
+						while (owner.i < owner.debuffs.Length)
 						{
-							hu.debuffs[hu.i] = 0f;
-							hu.i++;
+							owner.debuffs[owner.i] = 0f;
+							owner.i++;
 						}
-						hu.meleeOccupants[0] = null;
-						hu.meleeOccupants[1] = null;
-						hu.meleeOccupants[2] = null;
-						hu.meleeOccupants[3] = null;
-						hu.meleeOccupants[4] = null;
-						hu.meleeOccupants[5] = null;
-						hu.attackers = 0;
-						hu.myTransform.gameObject.layer = 11;
-						hu.myAnimation.Stop();
-						hu.myAnimation.Play("hideHealth");
-						hu.myAnimation.Play("death");
+						owner.meleeOccupants[0] = null;
+						owner.meleeOccupants[1] = null;
+						owner.meleeOccupants[2] = null;
+						owner.meleeOccupants[3] = null;
+						owner.meleeOccupants[4] = null;
+						owner.meleeOccupants[5] = null;
+						owner.attackers = 0;
+						owner.myTransform.gameObject.layer = 11;
+						owner.myAnimation.Stop();
+						owner.myAnimation.Play("hideHealth");
+						owner.myAnimation.Play("death");
 						// The live-enemy count drops at the very start for normal enemies. The
 						// bosses below drop it only after their sequence plays out.
-						hu.motherBrain.activeEnemies--;
+						owner.motherBrain.activeEnemies--;
 						// Only melee enemies hold a slot on their target. A ranged enemy's
 						// meleeSlot is not passed to purgePosition.
-						if (hu.myTargetScript != null && hu.isMelee)
+						if (owner.myTargetScript != null && owner.isMelee)
 						{
-							hu.myTargetScript.purgePosition(hu.meleeSlot);
+							owner.myTargetScript.purgePosition(owner.meleeSlot);
 						}
-						hu.myTargetScript = null;
-						hu.myTarget = null;
+						owner.myTargetScript = null;
+						owner.myTarget = null;
 						// The death animation gets 2 seconds before the blinking begins.
 						return Yield(2, new WaitForSeconds(2f));
 					case 1:
@@ -85,96 +85,96 @@ public partial class EnemyScript : MonoBehaviour
 						// States 2 to 15 toggle the height between 100 and 0, which makes the body
 						// blink. That is 14 moves 0.06 s apart, about 0.84 s in all. An even count
 						// is needed so the body ends at y = 0 before it is parked.
-						gq = 100;
-						gr = hu.myTransform.position;
-						gr.y = gq;
-						hu.myTransform.position = gr;
+						raisedY1 = 100;
+						raisedPosition1 = owner.myTransform.position;
+						raisedPosition1.y = raisedY1;
+						owner.myTransform.position = raisedPosition1;
 						return Yield(3, new WaitForSeconds(0.06f));
 					case 3:
-						gs = 0;
-						gt = hu.myTransform.position;
-						gt.y = gs;
-						hu.myTransform.position = gt;
+						loweredY1 = 0;
+						loweredPosition1 = owner.myTransform.position;
+						loweredPosition1.y = loweredY1;
+						owner.myTransform.position = loweredPosition1;
 						return Yield(4, new WaitForSeconds(0.06f));
 					case 4:
-						gu = 100;
-						gv = hu.myTransform.position;
-						gv.y = gu;
-						hu.myTransform.position = gv;
+						raisedY2 = 100;
+						raisedPosition2 = owner.myTransform.position;
+						raisedPosition2.y = raisedY2;
+						owner.myTransform.position = raisedPosition2;
 						return Yield(5, new WaitForSeconds(0.06f));
 					case 5:
-						gw = 0;
-						gx = hu.myTransform.position;
-						gx.y = gw;
-						hu.myTransform.position = gx;
+						loweredY2 = 0;
+						loweredPosition2 = owner.myTransform.position;
+						loweredPosition2.y = loweredY2;
+						owner.myTransform.position = loweredPosition2;
 						return Yield(6, new WaitForSeconds(0.06f));
 					case 6:
-						gy = 100;
-						gz = hu.myTransform.position;
-						gz.y = gy;
-						hu.myTransform.position = gz;
+						raisedY3 = 100;
+						raisedPosition3 = owner.myTransform.position;
+						raisedPosition3.y = raisedY3;
+						owner.myTransform.position = raisedPosition3;
 						return Yield(7, new WaitForSeconds(0.06f));
 					case 7:
-						ha = 0;
-						hb = hu.myTransform.position;
-						hb.y = ha;
-						hu.myTransform.position = hb;
+						loweredY3 = 0;
+						loweredPosition3 = owner.myTransform.position;
+						loweredPosition3.y = loweredY3;
+						owner.myTransform.position = loweredPosition3;
 						return Yield(8, new WaitForSeconds(0.06f));
 					case 8:
-						hc = 100;
-						hd = hu.myTransform.position;
-						hd.y = hc;
-						hu.myTransform.position = hd;
+						raisedY4 = 100;
+						raisedPosition4 = owner.myTransform.position;
+						raisedPosition4.y = raisedY4;
+						owner.myTransform.position = raisedPosition4;
 						return Yield(9, new WaitForSeconds(0.06f));
 					case 9:
-						he = 0;
-						hf = hu.myTransform.position;
-						hf.y = he;
-						hu.myTransform.position = hf;
+						loweredY4 = 0;
+						loweredPosition4 = owner.myTransform.position;
+						loweredPosition4.y = loweredY4;
+						owner.myTransform.position = loweredPosition4;
 						return Yield(10, new WaitForSeconds(0.06f));
 					case 10:
-						hg = 100;
-						hh = hu.myTransform.position;
-						hh.y = hg;
-						hu.myTransform.position = hh;
+						raisedY5 = 100;
+						raisedPosition5 = owner.myTransform.position;
+						raisedPosition5.y = raisedY5;
+						owner.myTransform.position = raisedPosition5;
 						return Yield(11, new WaitForSeconds(0.06f));
 					case 11:
-						hi = 0;
-						hj = hu.myTransform.position;
-						hj.y = hi;
-						hu.myTransform.position = hj;
+						loweredY5 = 0;
+						loweredPosition5 = owner.myTransform.position;
+						loweredPosition5.y = loweredY5;
+						owner.myTransform.position = loweredPosition5;
 						return Yield(12, new WaitForSeconds(0.06f));
 					case 12:
-						hk = 100;
-						hl = hu.myTransform.position;
-						hl.y = hk;
-						hu.myTransform.position = hl;
+						raisedY6 = 100;
+						raisedPosition6 = owner.myTransform.position;
+						raisedPosition6.y = raisedY6;
+						owner.myTransform.position = raisedPosition6;
 						return Yield(13, new WaitForSeconds(0.06f));
 					case 13:
-						hm = 0;
-						hn = hu.myTransform.position;
-						hn.y = hm;
-						hu.myTransform.position = hn;
+						loweredY6 = 0;
+						loweredPosition6 = owner.myTransform.position;
+						loweredPosition6.y = loweredY6;
+						owner.myTransform.position = loweredPosition6;
 						return Yield(14, new WaitForSeconds(0.06f));
 					case 14:
-						ho = 100;
-						hp = hu.myTransform.position;
-						hp.y = ho;
-						hu.myTransform.position = hp;
+						raisedY7 = 100;
+						raisedPosition7 = owner.myTransform.position;
+						raisedPosition7.y = raisedY7;
+						owner.myTransform.position = raisedPosition7;
 						return Yield(15, new WaitForSeconds(0.06f));
 					case 15:
-						hq = 0;
-						hr = hu.myTransform.position;
-						hr.y = hq;
-						hu.myTransform.position = hr;
+						loweredY7 = 0;
+						loweredPosition7 = owner.myTransform.position;
+						loweredPosition7.y = loweredY7;
+						owner.myTransform.position = loweredPosition7;
 						return Yield(16, new WaitForSeconds(0.06f));
 					case 16:
 						// Setting x to 10 moves the body out of play instead of destroying it. The
 						// object and its state stay in place for reuse.
-						hs = 10;
-						ht = hu.myTransform.position;
-						ht.x = hs;
-						hu.myTransform.position = ht;
+						parkedX = 10;
+						parkedPosition = owner.myTransform.position;
+						parkedPosition.x = parkedX;
+						owner.myTransform.position = parkedPosition;
 						YieldDefault(1);
 						return false;
 				}
@@ -183,26 +183,26 @@ public partial class EnemyScript : MonoBehaviour
 	}
 
 	[Serializable]
-	internal sealed class ax : Boo.Lang.GenericGenerator<WaitForSeconds>
+	internal sealed class OozeBossSplitRoutine : Boo.Lang.GenericGenerator<WaitForSeconds>
 	{
 		internal EnemyScript owner;
 
-		public ax(EnemyScript self_)
+		public OozeBossSplitRoutine(EnemyScript self_)
 		{
 			owner = self_;
 		}
 
 		public override IEnumerator<WaitForSeconds> GetEnumerator()
 		{
-			return new ay(owner);
+			return new OozeBossSplitEnumerator(owner);
 		}
 
 		[Serializable]
-		internal sealed class ay : Boo.Lang.GenericGeneratorEnumerator<WaitForSeconds>, IEnumerator
+		internal sealed class OozeBossSplitEnumerator : Boo.Lang.GenericGeneratorEnumerator<WaitForSeconds>, IEnumerator
 		{
 			internal EnemyScript owner;
 
-			public ay(EnemyScript self_)
+			public OozeBossSplitEnumerator(EnemyScript self_)
 			{
 				owner = self_;
 			}
@@ -317,30 +317,30 @@ public partial class EnemyScript : MonoBehaviour
 	}
 
 	[Serializable]
-	internal sealed class az : Boo.Lang.GenericGenerator<WaitForSeconds>
+	internal sealed class SpiderBossDeathRoutine : Boo.Lang.GenericGenerator<WaitForSeconds>
 	{
 		internal EnemyScript owner;
 
-		public az(EnemyScript self_)
+		public SpiderBossDeathRoutine(EnemyScript self_)
 		{
 			owner = self_;
 		}
 
 		public override IEnumerator<WaitForSeconds> GetEnumerator()
 		{
-			return new ba(owner);
+			return new SpiderBossDeathEnumerator(owner);
 		}
 
 		[Serializable]
-		internal sealed class ba : Boo.Lang.GenericGeneratorEnumerator<WaitForSeconds>, IEnumerator
+		internal sealed class SpiderBossDeathEnumerator : Boo.Lang.GenericGeneratorEnumerator<WaitForSeconds>, IEnumerator
 		{
-			internal int offsetX;
+			internal int parkedX;
 
-			internal Vector3 position;
+			internal Vector3 parkedPosition;
 
 			internal EnemyScript owner;
 
-			public ba(EnemyScript self_)
+			public SpiderBossDeathEnumerator(EnemyScript self_)
 			{
 				owner = self_;
 			}
@@ -439,10 +439,10 @@ public partial class EnemyScript : MonoBehaviour
 						owner.myEffects[2].activate(owner.myTransform.position, null);
 						owner.mySounds[5].Play();
 						owner.mySounds[7].Play();
-						offsetX = 10;
-						position = owner.myTransform.position;
-						position.x = offsetX;
-						owner.myTransform.position = position;
+						parkedX = 10;
+						parkedPosition = owner.myTransform.position;
+						parkedPosition.x = parkedX;
+						owner.myTransform.position = parkedPosition;
 						return Yield(13, new WaitForSeconds(0.2f));
 					case 13:
 						// The live-enemy count drops only after the final explosion has had 0.2 s
@@ -456,30 +456,30 @@ public partial class EnemyScript : MonoBehaviour
 	}
 
 	[Serializable]
-	internal sealed class bb : Boo.Lang.GenericGenerator<WaitForSeconds>
+	internal sealed class LichBossDeathRoutine : Boo.Lang.GenericGenerator<WaitForSeconds>
 	{
 		internal EnemyScript owner;
 
-		public bb(EnemyScript self_)
+		public LichBossDeathRoutine(EnemyScript self_)
 		{
 			owner = self_;
 		}
 
 		public override IEnumerator<WaitForSeconds> GetEnumerator()
 		{
-			return new bc(owner);
+			return new LichBossDeathEnumerator(owner);
 		}
 
 		[Serializable]
-		internal sealed class bc : Boo.Lang.GenericGeneratorEnumerator<WaitForSeconds>, IEnumerator
+		internal sealed class LichBossDeathEnumerator : Boo.Lang.GenericGeneratorEnumerator<WaitForSeconds>, IEnumerator
 		{
-			internal int offsetX;
+			internal int parkedX;
 
-			internal Vector3 position;
+			internal Vector3 parkedPosition;
 
 			internal EnemyScript owner;
 
-			public bc(EnemyScript self_)
+			public LichBossDeathEnumerator(EnemyScript self_)
 			{
 				owner = self_;
 			}
@@ -629,10 +629,10 @@ public partial class EnemyScript : MonoBehaviour
 						owner.mySounds[10].Play();
 						owner.mySounds[6].Play();
 						// Moving to x = 10 parks the boss out of play.
-						offsetX = 10;
-						position = owner.myTransform.position;
-						position.x = offsetX;
-						owner.myTransform.position = position;
+						parkedX = 10;
+						parkedPosition = owner.myTransform.position;
+						parkedPosition.x = parkedX;
+						owner.myTransform.position = parkedPosition;
 						return Yield(24, new WaitForSeconds(0.3f));
 					case 24:
 						// The live-enemy count is lowered last, so anything that waits for zero
@@ -646,32 +646,32 @@ public partial class EnemyScript : MonoBehaviour
 	}
 
 	[Serializable]
-	internal sealed partial class bd : Boo.Lang.GenericGenerator<WaitForSeconds>
+	internal sealed partial class GoblinBossDeathRoutine : Boo.Lang.GenericGenerator<WaitForSeconds>
 	{
-		internal EnemyScript ig;
+		internal EnemyScript owner;
 
-		public bd(EnemyScript self_)
+		public GoblinBossDeathRoutine(EnemyScript self_)
 		{
-			ig = self_;
+			owner = self_;
 		}
 
 		public override IEnumerator<WaitForSeconds> GetEnumerator()
 		{
-			return new be(ig);
+			return new GoblinBossDeathEnumerator(owner);
 		}
 
 		[Serializable]
-		internal sealed partial class be : Boo.Lang.GenericGeneratorEnumerator<WaitForSeconds>, IEnumerator
+		internal sealed partial class GoblinBossDeathEnumerator : Boo.Lang.GenericGeneratorEnumerator<WaitForSeconds>, IEnumerator
 		{
-			internal int ih;
+			internal int parkedX;
 
-			internal Vector3 ii;
+			internal Vector3 parkedPosition;
 
-			internal EnemyScript ij;
+			internal EnemyScript owner;
 
-			public be(EnemyScript self_)
+			public GoblinBossDeathEnumerator(EnemyScript self_)
 			{
-				ij = self_;
+				owner = self_;
 			}
 		}
 	}

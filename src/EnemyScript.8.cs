@@ -2,8 +2,8 @@ using UnityEngine;
 using System.Collections;
 
 public partial class EnemyScript : MonoBehaviour {
-	internal sealed partial class bd : Boo.Lang.GenericGenerator<UnityEngine.WaitForSeconds> {
-		internal sealed partial class be : Boo.Lang.GenericGeneratorEnumerator<UnityEngine.WaitForSeconds>, System.Collections.IEnumerator {
+	internal sealed partial class GoblinBossDeathRoutine : Boo.Lang.GenericGenerator<UnityEngine.WaitForSeconds> {
+		internal sealed partial class GoblinBossDeathEnumerator : Boo.Lang.GenericGeneratorEnumerator<UnityEngine.WaitForSeconds>, System.Collections.IEnumerator {
 			/// <summary>
 			/// Death sequence stepped as a state machine: each state runs one step, then waits 0.2
 			/// s before the next. State 1 is terminal, so the sequence runs once.
@@ -13,106 +13,106 @@ public partial class EnemyScript : MonoBehaviour {
 				case 1:
 					return false;
 				case 2:
-					ij.flash();
+					owner.flash();
 					return Yield(3, new WaitForSeconds(0.2f));
 				case 3:
-					ij.flash();
-					ij.motherBrain.cameraShaker.Stop("shake");
-					ij.motherBrain.cameraShaker.Play("shake");
+					owner.flash();
+					owner.motherBrain.cameraShaker.Stop("shake");
+					owner.motherBrain.cameraShaker.Play("shake");
 					return Yield(4, new WaitForSeconds(0.2f));
 				case 4:
-					ij.flash();
+					owner.flash();
 					return Yield(5, new WaitForSeconds(0.2f));
 				case 5:
-					ij.flash();
-					ij.motherBrain.cameraShaker.Stop("shake");
-					ij.motherBrain.cameraShaker.Play("shake");
+					owner.flash();
+					owner.motherBrain.cameraShaker.Stop("shake");
+					owner.motherBrain.cameraShaker.Play("shake");
 					// The full-screen flash, shake and sound 7 fire together here and again in
 					// states 9 and 12, marking the beats of the death.
-					ij.motherBrain.fullScreenFlash.activate(new Vector3(0f, 4.2f, (0f - 7f)), null);
-					ij.mySounds[7].Play();
+					owner.motherBrain.fullScreenFlash.activate(new Vector3(0f, 4.2f, (0f - 7f)), null);
+					owner.mySounds[7].Play();
 					return Yield(6, new WaitForSeconds(0.2f));
 				case 6:
-					ij.flash();
+					owner.flash();
 					return Yield(7, new WaitForSeconds(0.2f));
 				case 7:
-					ij.flash();
+					owner.flash();
 					return Yield(8, new WaitForSeconds(0.2f));
 				case 8:
-					ij.flash();
-					ij.motherBrain.cameraShaker.Stop("shake");
-					ij.motherBrain.cameraShaker.Play("shake");
+					owner.flash();
+					owner.motherBrain.cameraShaker.Stop("shake");
+					owner.motherBrain.cameraShaker.Play("shake");
 					return Yield(9, new WaitForSeconds(0.2f));
 				case 9:
-					ij.flash();
-					ij.motherBrain.cameraShaker.Stop("shake");
-					ij.motherBrain.cameraShaker.Play("shake");
-					ij.motherBrain.fullScreenFlash.activate(new Vector3(0f, 4.2f, (0f - 7f)), null);
-					ij.mySounds[7].Play();
+					owner.flash();
+					owner.motherBrain.cameraShaker.Stop("shake");
+					owner.motherBrain.cameraShaker.Play("shake");
+					owner.motherBrain.fullScreenFlash.activate(new Vector3(0f, 4.2f, (0f - 7f)), null);
+					owner.mySounds[7].Play();
 					return Yield(10, new WaitForSeconds(0.2f));
 				case 10:
-					ij.flash();
+					owner.flash();
 					return Yield(11, new WaitForSeconds(0.2f));
 				case 11:
-					ij.flash();
+					owner.flash();
 					return Yield(12, new WaitForSeconds(0.2f));
 				case 12:
 					// State 12 is the climax. It omits flash(), so the unit's own flashing ends
 					// with state 11.
-					ij.motherBrain.cameraShaker.Stop("shake");
-					ij.motherBrain.cameraShaker.Play("shake");
-					ij.motherBrain.fullScreenFlash.activate(new Vector3(0f, 4.2f, (0f - 7f)), null);
+					owner.motherBrain.cameraShaker.Stop("shake");
+					owner.motherBrain.cameraShaker.Play("shake");
+					owner.motherBrain.fullScreenFlash.activate(new Vector3(0f, 4.2f, (0f - 7f)), null);
 					// Sound 8 was started in the first state, so it plays as a loop-like bed under
 					// the whole sequence until stopped here.
-					ij.mySounds[8].Stop();
-					ij.myEffects[1].activate(ij.myTransform.position, null);
-					ij.myEffects[2].activate(ij.myTransform.position, null);
-					ij.mySounds[6].Play();
+					owner.mySounds[8].Stop();
+					owner.myEffects[1].activate(owner.myTransform.position, null);
+					owner.myEffects[2].activate(owner.myTransform.position, null);
+					owner.mySounds[6].Play();
 					// Moves the body to x = 10, keeping y and z. The position struct is copied,
 					// edited and written back because a Transform's position cannot be set per
 					// component.
-					ih = 10;
-					ii = ij.myTransform.position;
-					ii.x = ih;
-					ij.myTransform.position = ii;
+					parkedX = 10;
+					parkedPosition = owner.myTransform.position;
+					parkedPosition.x = parkedX;
+					owner.myTransform.position = parkedPosition;
 					return Yield(13, new WaitForSeconds(0.2f));
 				case 13:
 					// The active-enemy count drops only after the final 0.2 s wait, about 2.6 s
 					// after the death began (13 waits of 0.2 s). Code that counts survivors sees
 					// this enemy as alive until then.
-					ij.motherBrain.activeEnemies--;
+					owner.motherBrain.activeEnemies--;
 					YieldDefault(1);
 					return false;
 				case 0:
 				default:
-					ij.mySounds[5].Play();
-					ij.mySounds[8].Play();
-					ij.motherBrain.fullScreenFlash.activate(new Vector3(0f, 4.2f, (0f - 7f)), null);
-					ij.motherBrain.cameraShaker.Stop("shake");
-					ij.motherBrain.cameraShaker.Play("shake");
-					ij.flash();
+					owner.mySounds[5].Play();
+					owner.mySounds[8].Play();
+					owner.motherBrain.fullScreenFlash.activate(new Vector3(0f, 4.2f, (0f - 7f)), null);
+					owner.motherBrain.cameraShaker.Stop("shake");
+					owner.motherBrain.cameraShaker.Play("shake");
+					owner.flash();
 					// Clearing debuffs, all six melee slots and the attacker count releases
 					// anything still bound to this enemy before the long animation plays.
-					for (ij.i = 0; ij.i < ij.debuffs.Length; ij.i++) {
-						ij.debuffs[ij.i] = 0;
+					for (owner.i = 0; owner.i < owner.debuffs.Length; owner.i++) {
+						owner.debuffs[owner.i] = 0;
 					}
-					ij.meleeOccupants[0] = null;
-					ij.meleeOccupants[1] = null;
-					ij.meleeOccupants[2] = null;
-					ij.meleeOccupants[3] = null;
-					ij.meleeOccupants[4] = null;
-					ij.meleeOccupants[5] = null;
-					ij.attackers = 0;
+					owner.meleeOccupants[0] = null;
+					owner.meleeOccupants[1] = null;
+					owner.meleeOccupants[2] = null;
+					owner.meleeOccupants[3] = null;
+					owner.meleeOccupants[4] = null;
+					owner.meleeOccupants[5] = null;
+					owner.attackers = 0;
 					// Moving the object to layer 11 changes which layer-based queries still see
 					// the dying unit.
-					ij.myTransform.gameObject.layer = 11;
-					ij.myAnimation.Stop();
-					ij.myAnimation.Play("hideHealth");
-					ij.myAnimation.Play("death");
+					owner.myTransform.gameObject.layer = 11;
+					owner.myAnimation.Stop();
+					owner.myAnimation.Play("hideHealth");
+					owner.myAnimation.Play("death");
 					// Frees the slot this enemy held on its target. It is skipped when there is no
 					// target script, so meleeSlot is only read with a live target.
-					if (ij.myTargetScript != null) {
-						ij.myTargetScript.purgePosition(ij.meleeSlot);
+					if (owner.myTargetScript != null) {
+						owner.myTargetScript.purgePosition(owner.meleeSlot);
 					}
 					return Yield(2, new WaitForSeconds(0.2f));
 				}
