@@ -121,23 +121,23 @@ public partial class EnemyScript : MonoBehaviour {
 	}
 
 	[System.Serializable]
-	internal sealed class bf : Boo.Lang.GenericGenerator<UnityEngine.WaitForSeconds> {
+	internal sealed class CompleteLichSpawnRoutine : Boo.Lang.GenericGenerator<UnityEngine.WaitForSeconds> {
 		internal EnemyScript owner;
 
-		public bf(EnemyScript self_)
+		public CompleteLichSpawnRoutine(EnemyScript self_)
 			: base() {
 			owner = self_;
 		}
 
 		public override System.Collections.Generic.IEnumerator<UnityEngine.WaitForSeconds> GetEnumerator() {
-			return new bg(owner);
+			return new CompleteLichSpawnEnumerator(owner);
 		}
 
 		[System.Serializable]
-		internal sealed class bg : Boo.Lang.GenericGeneratorEnumerator<UnityEngine.WaitForSeconds>, System.Collections.IEnumerator {
+		internal sealed class CompleteLichSpawnEnumerator : Boo.Lang.GenericGeneratorEnumerator<UnityEngine.WaitForSeconds>, System.Collections.IEnumerator {
 			internal EnemyScript owner;
 
-			public bg(EnemyScript self_)
+			public CompleteLichSpawnEnumerator(EnemyScript self_)
 				: base() {
 				owner = self_;
 			}
@@ -168,25 +168,25 @@ public partial class EnemyScript : MonoBehaviour {
 	}
 
 	[System.Serializable]
-	internal sealed class bh : Boo.Lang.GenericGenerator<UnityEngine.WaitForSeconds> {
+	internal sealed class MeleeAttackRoutine : Boo.Lang.GenericGenerator<UnityEngine.WaitForSeconds> {
 		internal EnemyScript owner;
 
-		public bh(EnemyScript self_)
+		public MeleeAttackRoutine(EnemyScript self_)
 			: base() {
 			owner = self_;
 		}
 
 		public override System.Collections.Generic.IEnumerator<UnityEngine.WaitForSeconds> GetEnumerator() {
-			return new bi(owner);
+			return new MeleeAttackEnumerator(owner);
 		}
 
 		[System.Serializable]
-		internal sealed class bi : Boo.Lang.GenericGeneratorEnumerator<UnityEngine.WaitForSeconds>, System.Collections.IEnumerator {
+		internal sealed class MeleeAttackEnumerator : Boo.Lang.GenericGeneratorEnumerator<UnityEngine.WaitForSeconds>, System.Collections.IEnumerator {
 			internal int soundIndex;
 			internal Vector3 direction;
 			internal EnemyScript owner;
 
-			public bi(EnemyScript self_)
+			public MeleeAttackEnumerator(EnemyScript self_)
 				: base() {
 				owner = self_;
 			}
@@ -231,24 +231,24 @@ public partial class EnemyScript : MonoBehaviour {
 	}
 
 	[System.Serializable]
-	internal sealed class bj : Boo.Lang.GenericGenerator<UnityEngine.WaitForSeconds> {
+	internal sealed class OmegaPunchRoutine : Boo.Lang.GenericGenerator<UnityEngine.WaitForSeconds> {
 		internal EnemyScript owner;
 
-		public bj(EnemyScript self_)
+		public OmegaPunchRoutine(EnemyScript self_)
 			: base() {
 			owner = self_;
 		}
 
 		public override System.Collections.Generic.IEnumerator<UnityEngine.WaitForSeconds> GetEnumerator() {
-			return new bk(owner);
+			return new OmegaPunchEnumerator(owner);
 		}
 
 		[System.Serializable]
-		internal sealed class bk : Boo.Lang.GenericGeneratorEnumerator<UnityEngine.WaitForSeconds>, System.Collections.IEnumerator {
+		internal sealed class OmegaPunchEnumerator : Boo.Lang.GenericGeneratorEnumerator<UnityEngine.WaitForSeconds>, System.Collections.IEnumerator {
 			internal Vector3 direction;
 			internal EnemyScript owner;
 
-			public bk(EnemyScript self_)
+			public OmegaPunchEnumerator(EnemyScript self_)
 				: base() {
 				owner = self_;
 			}
@@ -302,25 +302,25 @@ public partial class EnemyScript : MonoBehaviour {
 	}
 
 	[System.Serializable]
-	internal sealed class bl : Boo.Lang.GenericGenerator<UnityEngine.WaitForSeconds> {
+	internal sealed class EnragedMeleeAttackRoutine : Boo.Lang.GenericGenerator<UnityEngine.WaitForSeconds> {
 		internal EnemyScript owner;
 
-		public bl(EnemyScript self_)
+		public EnragedMeleeAttackRoutine(EnemyScript self_)
 			: base() {
 			owner = self_;
 		}
 
 		public override System.Collections.Generic.IEnumerator<UnityEngine.WaitForSeconds> GetEnumerator() {
-			return new bm(owner);
+			return new EnragedMeleeAttackEnumerator(owner);
 		}
 
 		[System.Serializable]
-		internal sealed class bm : Boo.Lang.GenericGeneratorEnumerator<UnityEngine.WaitForSeconds>, System.Collections.IEnumerator {
+		internal sealed class EnragedMeleeAttackEnumerator : Boo.Lang.GenericGeneratorEnumerator<UnityEngine.WaitForSeconds>, System.Collections.IEnumerator {
 			internal int soundIndex;
 			internal Vector3 direction;
 			internal EnemyScript owner;
 
-			public bm(EnemyScript self_)
+			public EnragedMeleeAttackEnumerator(EnemyScript self_)
 				: base() {
 				owner = self_;
 			}
@@ -355,23 +355,23 @@ public partial class EnemyScript : MonoBehaviour {
 	}
 
 	[System.Serializable]
-	internal sealed class bn : Boo.Lang.GenericGenerator<UnityEngine.WaitForSeconds> {
+	internal sealed class RangedAttackRoutine : Boo.Lang.GenericGenerator<UnityEngine.WaitForSeconds> {
 		internal EnemyScript owner;
 
-		public bn(EnemyScript self_)
+		public RangedAttackRoutine(EnemyScript self_)
 			: base() {
 			owner = self_;
 		}
 
 		public override System.Collections.Generic.IEnumerator<UnityEngine.WaitForSeconds> GetEnumerator() {
-			return new bo(owner);
+			return new RangedAttackEnumerator(owner);
 		}
 
 		[System.Serializable]
-		internal sealed class bo : Boo.Lang.GenericGeneratorEnumerator<UnityEngine.WaitForSeconds>, System.Collections.IEnumerator {
+		internal sealed class RangedAttackEnumerator : Boo.Lang.GenericGeneratorEnumerator<UnityEngine.WaitForSeconds>, System.Collections.IEnumerator {
 			internal EnemyScript owner;
 
-			public bo(EnemyScript self_)
+			public RangedAttackEnumerator(EnemyScript self_)
 				: base() {
 				owner = self_;
 			}
@@ -400,23 +400,23 @@ public partial class EnemyScript : MonoBehaviour {
 	}
 
 	[System.Serializable]
-	internal sealed class bp : Boo.Lang.GenericGenerator<UnityEngine.WaitForSeconds> {
+	internal sealed class CastHealRoutine : Boo.Lang.GenericGenerator<UnityEngine.WaitForSeconds> {
 		internal EnemyScript owner;
 
-		public bp(EnemyScript self_)
+		public CastHealRoutine(EnemyScript self_)
 			: base() {
 			owner = self_;
 		}
 
 		public override System.Collections.Generic.IEnumerator<UnityEngine.WaitForSeconds> GetEnumerator() {
-			return new bq(owner);
+			return new CastHealEnumerator(owner);
 		}
 
 		[System.Serializable]
-		internal sealed class bq : Boo.Lang.GenericGeneratorEnumerator<UnityEngine.WaitForSeconds>, System.Collections.IEnumerator {
+		internal sealed class CastHealEnumerator : Boo.Lang.GenericGeneratorEnumerator<UnityEngine.WaitForSeconds>, System.Collections.IEnumerator {
 			internal EnemyScript owner;
 
-			public bq(EnemyScript self_)
+			public CastHealEnumerator(EnemyScript self_)
 				: base() {
 				owner = self_;
 			}
