@@ -358,7 +358,7 @@ public class EffectScript : MonoBehaviour
 				tempEnemyScript.targetHighestArmorPlayer();
 			}
 		}
-		if (myBoss.characterClass == 4 && myBoss.passives[0] == 1)
+		if (myBoss.characterClass == CharClass.MAGE && myBoss.passives[0] == 1)
 		{
 			i = 0;
 			for (; i < myBoss.motherBrain.enemyScripts.Length; i++)

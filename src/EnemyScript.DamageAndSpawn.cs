@@ -62,7 +62,7 @@ public partial class EnemyScript : MonoBehaviour
 			if(whoHitMe.lifeDraining != 0) {
 				whoHitMe.drainLife(damageAmount * whoHitMe.lifeDraining);
 			}
-			if(whoHitMe.characterClass == 7 && whoHitMe.passives[1] == -1 && whoHitMe.buffs[15] > 0) {
+			if(whoHitMe.characterClass == CharClass.RANGER && whoHitMe.passives[1] == -1 && whoHitMe.buffs[15] > 0) {
 				whoHitMe.drainLife(damageAmount * 0.75f);
 			}
 			// The attacker is told the final amount before health changes, even when the hit is
@@ -98,7 +98,7 @@ public partial class EnemyScript : MonoBehaviour
 					// A killing blow slides three times farther than a normal hit.
 					slideVector = impactForce * 3;
 				}
-				if(whoHitMe.characterClass == 7 && whoHitMe.passives[2] != 0) {
+				if(whoHitMe.characterClass == CharClass.RANGER && whoHitMe.passives[2] != 0) {
 					whoHitMe.adrenalineRush();
 				}
 				whoHitMe.browniePoints += 20;
@@ -126,7 +126,7 @@ public partial class EnemyScript : MonoBehaviour
 				}
 			}
 			else {
-				if(whoHitMe.characterClass == 7) {
+				if(whoHitMe.characterClass == CharClass.RANGER) {
 					whoHitMe.browniePoints += 2;
 				}else{
 					whoHitMe.browniePoints += 4;
@@ -164,7 +164,7 @@ public partial class EnemyScript : MonoBehaviour
 	public virtual int hypotheticalDamage(int damageAmount, PartyMember whoHitMe) {
 		tempDamage = damageAmount;
 		if(whoHitMe.buffs[14] > 0) {
-			if(whoHitMe.characterClass == 7)
+			if(whoHitMe.characterClass == CharClass.RANGER)
 				damageAmount = (int)(damageAmount + whoHitMe.bardBuffPower * 0.5f);
 			else
 				damageAmount += whoHitMe.bardBuffPower;
