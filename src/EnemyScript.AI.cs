@@ -398,8 +398,8 @@ public virtual void AI ()
 				for( i = 0; i < 4; i++ )
 					if( motherBrain.playerScripts[i] != null && motherBrain.playerScripts[i].health > 0 && Vector3.Distance( bombVector, motherBrain.playerScripts[i].myTransform.position ) <= 1.25f )
 					{
-						Vector3 meleeAttackVector = ( motherBrain.playerScripts[i].myTransform.position - bombVector ).normalized;
-						motherBrain.playerScripts[i].takeDamage( (int)( power * 1.5f ), meleeAttackVector * 4, this );
+						Vector3 pushVector = ( motherBrain.playerScripts[i].myTransform.position - bombVector ).normalized;
+						motherBrain.playerScripts[i].takeDamage( (int)( power * 1.5f ), pushVector * 4, this );
 					}
 				// Resetting to the cooldown range drops the timer back below 90 and leaves flight
 				// mode.
@@ -634,9 +634,9 @@ public virtual void AI ()
 					for( i = 0; i < 4; i++ )
 						if( motherBrain.playerScripts[i] != null && motherBrain.playerScripts[i].health > 0 && Vector3.Distance( myTransform.position, motherBrain.playerScripts[i].myTransform.position ) <= 1.2f )
 						{
-							Vector3 meleeAttackVector = ( motherBrain.playerScripts[i].myTransform.position - myTransform.position ).normalized;
+							Vector3 pushVector = ( motherBrain.playerScripts[i].myTransform.position - myTransform.position ).normalized;
 							// Each tick deals 0.2 × power with knockback 5 to players within 1.2.
-							motherBrain.playerScripts[i].takeDamage( (int)( power * 0.2f ), meleeAttackVector * 5, this );
+							motherBrain.playerScripts[i].takeDamage( (int)( power * 0.2f ), pushVector * 5, this );
 							// Only the first totalMeleeSounds entries of mySounds are melee hits,
 							// and one of them is picked with a slight pitch variation.
 							int soundIndex = Random.Range( 0, totalMeleeSounds );
@@ -855,9 +855,9 @@ public virtual void AI ()
 							for( ; i < 4; i++ )
 								if( motherBrain.playerScripts[i] != null && motherBrain.playerScripts[i].health > 0 && Vector3.Distance( myTransform.position, motherBrain.playerScripts[i].myTransform.position ) <= 1.3f )
 								{
-									Vector3 meleeAttackVector = ( motherBrain.playerScripts[i].myTransform.position - myTransform.position ).normalized;
+									Vector3 pushVector = ( motherBrain.playerScripts[i].myTransform.position - myTransform.position ).normalized;
 									// The landing deals 1.5 × power with knockback 8.
-									motherBrain.playerScripts[i].takeDamage( (int)( power * 1.5f ), meleeAttackVector * 8, this );
+									motherBrain.playerScripts[i].takeDamage( (int)( power * 1.5f ), pushVector * 8, this );
 								}
 						}
 					motherBrain.cameraShaker.Play( "shake" );

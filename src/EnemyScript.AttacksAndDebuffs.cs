@@ -25,8 +25,8 @@ public partial class EnemyScript : MonoBehaviour
         {
             mySounds[10].Play();
             motherBrain.cameraShaker.Play("shake");
-            Vector3 tempVector = (myTarget.position - myTransform.position).normalized;
-            myTargetScript.takeDamage((int) (power*2), (Vector3) ((tempVector*impactForce)*33), this);
+            Vector3 direction = (myTarget.position - myTransform.position).normalized;
+            myTargetScript.takeDamage((int) (power*2), (Vector3) ((direction*impactForce)*33), this);
             // A target that was fighting this enemy loses its lock and melee slot, so after the
             // knockback it must pick a new target instead of walking back.
             if ((myTargetScript.myTarget == myTransform))
@@ -62,8 +62,8 @@ public partial class EnemyScript : MonoBehaviour
             int randomMeleeSound = UnityEngine.Random.Range((int) 0, (int) totalMeleeSounds);
             mySounds[randomMeleeSound].pitch = UnityEngine.Random.Range((float) 0.9f, (float) 1.1f);
             mySounds[randomMeleeSound].Play();
-            Vector3 tempVector = (myTarget.position - myTransform.position).normalized;
-            myTargetScript.takeDamage((int) (power*3), (Vector3) (tempVector*impactForce), this);
+            Vector3 direction = (myTarget.position - myTransform.position).normalized;
+            myTargetScript.takeDamage((int) (power*3), (Vector3) (direction*impactForce), this);
             myEffects[0].activate((Vector3) (myTarget.position + new Vector3(0, 0, -0.05f)), (Transform) null);
         }
     }
@@ -231,18 +231,18 @@ public partial class EnemyScript : MonoBehaviour
         // bar updates.
         if ((motherBrain.playerScripts[stunTarget].myTransform.position.x > myTransform.position.x && myTransform.localScale.x != -1))
         {
-            int tempInt = -1;
-            Vector3 tempVector = myTransform.localScale;
-            tempVector.x = tempInt;
-            myTransform.localScale = tempVector;
+            int facing = -1;
+            Vector3 scale = myTransform.localScale;
+            scale.x = facing;
+            myTransform.localScale = scale;
             updateHealthBar(1);
         }
         if ((motherBrain.playerScripts[stunTarget].myTransform.position.x <= myTransform.position.x && myTransform.localScale.x != 1))
         {
-            int tempInt1 = 1;
-            Vector3 tempVector1 = myTransform.localScale;
-            tempVector1.x = tempInt1;
-            myTransform.localScale = tempVector1;
+            int facing = 1;
+            Vector3 scale = myTransform.localScale;
+            scale.x = facing;
+            myTransform.localScale = scale;
             updateHealthBar(1);
         }
         actionTimer = 0;
@@ -403,16 +403,16 @@ public partial class EnemyScript : MonoBehaviour
         {
             if (myTransform.position.x < myTarget.position.x && myTransform.localScale.x != -1)
             {
-                Vector3 tempScale = myTransform.localScale;
-                tempScale.x = -1;
-                myTransform.localScale = tempScale;
+                Vector3 scale = myTransform.localScale;
+                scale.x = -1;
+                myTransform.localScale = scale;
                 updateHealthBar(1);
             }
             else if (myTransform.position.x >= myTarget.position.x && myTransform.localScale.x != 1)
             {
-                Vector3 tempScale1 = myTransform.localScale;
-                tempScale1.x = 1;
-                myTransform.localScale = tempScale1;
+                Vector3 scale = myTransform.localScale;
+                scale.x = 1;
+                myTransform.localScale = scale;
                 updateHealthBar(1);
             }
             actionTimer = 0;

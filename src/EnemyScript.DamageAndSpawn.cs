@@ -20,43 +20,43 @@ public partial class EnemyScript : MonoBehaviour
 			// The unmodified damage is kept so every percentage bonus below scales the base hit,
 			// not the running total. For example, base 100 with bonuses of 0.2 and 0.1 gives 100 +
 			// 20 + 10 = 130, not 132. Each step truncates to int.
-			tempDamage = damageAmount;
+			baseDamage = damageAmount;
 			// This flat bonus is added before the percentage bonuses, and it is not itself scaled
-			// by them because they use tempDamage.
+			// by them because they use baseDamage.
 			if(whoHitMe.buffs[14] > 0) {
 				damageAmount = (int)(damageAmount + whoHitMe.bardBuffPower * whoHitMe.bardCoefficient);
 			}
 			if(whoHitMe.buffs[15] > 0) {
 				if(whoHitMe.passives[0] == 1) {
-					damageAmount = (int)(damageAmount + tempDamage * (motherBrain.buffMagnitudes[15] + 0.15f));
+					damageAmount = (int)(damageAmount + baseDamage * (motherBrain.buffMagnitudes[15] + 0.15f));
 				}
 				else if(whoHitMe.passives[0] == -1) {
-					damageAmount = (int)(damageAmount + tempDamage * (motherBrain.buffMagnitudes[15] - 0.2f));
+					damageAmount = (int)(damageAmount + baseDamage * (motherBrain.buffMagnitudes[15] - 0.2f));
 				}
 				else {
-					damageAmount = (int)(damageAmount + tempDamage * motherBrain.buffMagnitudes[15]);
+					damageAmount = (int)(damageAmount + baseDamage * motherBrain.buffMagnitudes[15]);
 				}
 			}
 			if(whoHitMe.buffs[4] > 0) {
-				damageAmount = (int)(damageAmount + tempDamage * motherBrain.buffMagnitudes[4]);
+				damageAmount = (int)(damageAmount + baseDamage * motherBrain.buffMagnitudes[4]);
 			}
 			if(whoHitMe.buffs[21] > 0) {
-				damageAmount = (int)(damageAmount + tempDamage * motherBrain.buffMagnitudes[21]);
+				damageAmount = (int)(damageAmount + baseDamage * motherBrain.buffMagnitudes[21]);
 			}
 			if(whoHitMe.buffs[27] > 0) {
-				damageAmount = (int)(damageAmount + tempDamage * motherBrain.buffMagnitudes[27]);
+				damageAmount = (int)(damageAmount + baseDamage * motherBrain.buffMagnitudes[27]);
 			}
 			if(debuffs[13] > 0) {
-				damageAmount = (int)(damageAmount + tempDamage * motherBrain.debuffMagnitudes[13]);
+				damageAmount = (int)(damageAmount + baseDamage * motherBrain.debuffMagnitudes[13]);
 			}
 			if(debuffs[2] > 0) {
-				damageAmount = (int)(damageAmount + tempDamage * motherBrain.debuffMagnitudes[2]);
+				damageAmount = (int)(damageAmount + baseDamage * motherBrain.debuffMagnitudes[2]);
 			}
 			if(debuffs[6] > 0) {
-				damageAmount = (int)(damageAmount + tempDamage * motherBrain.debuffMagnitudes[6]);
+				damageAmount = (int)(damageAmount + baseDamage * motherBrain.debuffMagnitudes[6]);
 			}
 			if(whoHitMe.buffs[13] > 0) {
-				damageAmount = (int)(damageAmount + tempDamage * motherBrain.buffMagnitudes[13]);
+				damageAmount = (int)(damageAmount + baseDamage * motherBrain.buffMagnitudes[13]);
 			}
 			// Life drain uses the fully boosted damage, so it must stay after every bonus step.
 			if(whoHitMe.lifeDraining != 0) {
@@ -162,7 +162,7 @@ public partial class EnemyScript : MonoBehaviour
 	/// change, life drain, animation or knockback.
 	/// </summary>
 	public virtual int hypotheticalDamage(int damageAmount, PartyMember whoHitMe) {
-		tempDamage = damageAmount;
+		baseDamage = damageAmount;
 		if(whoHitMe.buffs[14] > 0) {
 			if(whoHitMe.characterClass == CharClass.RANGER)
 				damageAmount = (int)(damageAmount + whoHitMe.bardBuffPower * 0.5f);
@@ -171,35 +171,35 @@ public partial class EnemyScript : MonoBehaviour
 		}
 		if(whoHitMe.buffs[15] > 0) {
 			if(whoHitMe.passives[0] == 1) {
-				damageAmount = (int)(damageAmount + tempDamage * (motherBrain.buffMagnitudes[15] + 0.15f));
+				damageAmount = (int)(damageAmount + baseDamage * (motherBrain.buffMagnitudes[15] + 0.15f));
 			}
 			else if(whoHitMe.passives[0] == -1) {
-				damageAmount = (int)(damageAmount + tempDamage * (motherBrain.buffMagnitudes[15] - 0.2f));
+				damageAmount = (int)(damageAmount + baseDamage * (motherBrain.buffMagnitudes[15] - 0.2f));
 			}
 			else {
-				damageAmount = (int)(damageAmount + tempDamage * motherBrain.buffMagnitudes[15]);
+				damageAmount = (int)(damageAmount + baseDamage * motherBrain.buffMagnitudes[15]);
 			}
 		}
 		if(whoHitMe.buffs[4] > 0) {
-			damageAmount = (int)(damageAmount + tempDamage * motherBrain.buffMagnitudes[4]);
+			damageAmount = (int)(damageAmount + baseDamage * motherBrain.buffMagnitudes[4]);
 		}
 		if(whoHitMe.buffs[21] > 0) {
-			damageAmount = (int)(damageAmount + tempDamage * motherBrain.buffMagnitudes[21]);
+			damageAmount = (int)(damageAmount + baseDamage * motherBrain.buffMagnitudes[21]);
 		}
 		if(whoHitMe.buffs[27] > 0) {
-			damageAmount = (int)(damageAmount + tempDamage * motherBrain.buffMagnitudes[27]);
+			damageAmount = (int)(damageAmount + baseDamage * motherBrain.buffMagnitudes[27]);
 		}
 		if(debuffs[13] > 0) {
-			damageAmount = (int)(damageAmount + tempDamage * motherBrain.debuffMagnitudes[13]);
+			damageAmount = (int)(damageAmount + baseDamage * motherBrain.debuffMagnitudes[13]);
 		}
 		if(debuffs[2] > 0) {
-			damageAmount = (int)(damageAmount + tempDamage * motherBrain.debuffMagnitudes[2]);
+			damageAmount = (int)(damageAmount + baseDamage * motherBrain.debuffMagnitudes[2]);
 		}
 		if(debuffs[6] > 0) {
-			damageAmount = (int)(damageAmount + tempDamage * motherBrain.debuffMagnitudes[6]);
+			damageAmount = (int)(damageAmount + baseDamage * motherBrain.debuffMagnitudes[6]);
 		}
 		if(whoHitMe.buffs[13] > 0) {
-			damageAmount = (int)(damageAmount + tempDamage * motherBrain.buffMagnitudes[13]);
+			damageAmount = (int)(damageAmount + baseDamage * motherBrain.buffMagnitudes[13]);
 		}
 		return damageAmount;
 	}
@@ -642,8 +642,8 @@ public partial class EnemyScript : MonoBehaviour
 				int randomMeleeSound = UnityEngine.Random.Range(0,totalMeleeSounds);
 				mySounds[randomMeleeSound].pitch = UnityEngine.Random.Range(0.9f,1.1f);
 				mySounds[randomMeleeSound].Play();
-				Vector3 tempVector = (myTarget.position - myTransform.position).normalized;
-				myTargetScript.takeDamage(power,tempVector * impactForce,this);
+				Vector3 direction = (myTarget.position - myTransform.position).normalized;
+				myTargetScript.takeDamage(power,direction * impactForce,this);
 				// This is checked again because takeDamage can run logic that may remove the
 				// target.
 				if(myTarget)

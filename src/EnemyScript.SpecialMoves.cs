@@ -208,9 +208,9 @@ public partial class EnemyScript : MonoBehaviour {
 			// The hit radius is 1.9 units, measured from the impact effect's position.
 			if (Vector3.Distance(myEffects[6].myTransform.position, motherBrain.playerScripts[i].myTransform.position) > 1.9f) continue;
 			
-			Vector3 tempVector = (motherBrain.playerScripts[i].myTransform.position - myEffects[6].myTransform.position).normalized;
+			Vector3 pushVector = (motherBrain.playerScripts[i].myTransform.position - myEffects[6].myTransform.position).normalized;
 			
-			motherBrain.playerScripts[i].takeDamage(power, tempVector*10, this);
+			motherBrain.playerScripts[i].takeDamage(power, pushVector*10, this);
 		}
 	}
 	public virtual System.Collections.IEnumerator dropMeteor2() {
@@ -230,9 +230,9 @@ public partial class EnemyScript : MonoBehaviour {
 			if (motherBrain.playerScripts[i] == null || motherBrain.playerScripts[i].health <= 0) continue;
 			if (Vector3.Distance(myEffects[9].myTransform.position, motherBrain.playerScripts[i].myTransform.position) > 1.9f) continue;
 			
-			Vector3 tempVector = (motherBrain.playerScripts[i].myTransform.position - myEffects[9].myTransform.position).normalized;
+			Vector3 pushVector = (motherBrain.playerScripts[i].myTransform.position - myEffects[9].myTransform.position).normalized;
 			
-			motherBrain.playerScripts[i].takeDamage(power, tempVector*10, this);
+			motherBrain.playerScripts[i].takeDamage(power, pushVector*10, this);
 		}
 	}
 	
@@ -251,9 +251,9 @@ public partial class EnemyScript : MonoBehaviour {
 			if (motherBrain.playerScripts[i] == null || motherBrain.playerScripts[i].health <= 0) continue;
 			if (Vector3.Distance(myEffects[5].myTransform.position, motherBrain.playerScripts[i].myTransform.position) > 1.9f) continue;
 			
-			Vector3 tempVector = (motherBrain.playerScripts[i].myTransform.position - myEffects[5].myTransform.position).normalized;
+			Vector3 pushVector = (motherBrain.playerScripts[i].myTransform.position - myEffects[5].myTransform.position).normalized;
 			
-			motherBrain.playerScripts[i].takeDamage(power, tempVector*10, this);
+			motherBrain.playerScripts[i].takeDamage(power, pushVector*10, this);
 		}
 	}
 	public virtual System.Collections.IEnumerator dropBoulder2() {
@@ -269,9 +269,9 @@ public partial class EnemyScript : MonoBehaviour {
 			if (motherBrain.playerScripts[i] == null || motherBrain.playerScripts[i].health <= 0) continue;
 			if (Vector3.Distance(myEffects[6].myTransform.position, motherBrain.playerScripts[i].myTransform.position) > 1.9f) continue;
 			
-			Vector3 tempVector = (motherBrain.playerScripts[i].myTransform.position - myEffects[6].myTransform.position).normalized;
+			Vector3 pushVector = (motherBrain.playerScripts[i].myTransform.position - myEffects[6].myTransform.position).normalized;
 			
-			motherBrain.playerScripts[i].takeDamage(power, tempVector*10, this);
+			motherBrain.playerScripts[i].takeDamage(power, pushVector*10, this);
 		}
 	}
 	public virtual System.Collections.IEnumerator earthquake() {
@@ -375,9 +375,9 @@ public partial class EnemyScript : MonoBehaviour {
 					if (motherBrain.playerScripts[i] == null || motherBrain.playerScripts[i].health <= 0) continue;
 					if (Vector3.Distance(myTransform.position, motherBrain.playerScripts[i].myTransform.position) > 2.4f) continue;
 
-					Vector3 tempVector = (motherBrain.playerScripts[i].myTransform.position - myTransform.position).normalized;
+					Vector3 pushVector = (motherBrain.playerScripts[i].myTransform.position - myTransform.position).normalized;
 
-					motherBrain.playerScripts[i].takeDamage(power, tempVector*10, this);
+					motherBrain.playerScripts[i].takeDamage(power, pushVector*10, this);
 				}
 				
 				// The body stays vulnerable only after the revive burst has landed.

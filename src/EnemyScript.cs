@@ -60,7 +60,7 @@ public partial class EnemyScript : MonoBehaviour
 	private AnimationState idle;
 	public bool invincible;
 	public int specialDeath;
-	private Transform tempInstance;
+	private Transform effectInstance;
 	private int i;
 	public Vector3 fearLocation;
 	public float fearTimer;
@@ -78,7 +78,7 @@ public partial class EnemyScript : MonoBehaviour
 	public bool redAnim;
 	public bool greenAnim;
 	public bool blueAnim;
-	private int tempDamage;
+	private int baseDamage;
 	public Vector3[] meleePositions;
 	public PartyMember[] meleeOccupants;
 	public float meleeOffset;
@@ -153,8 +153,8 @@ public partial class EnemyScript : MonoBehaviour
 		// many slots as there are prefabs, or the assignment goes out of range.
 		for (i = 0; i < Extensions.get_length(myEffectsPrefabs); i++)
 		{
-			tempInstance = (Transform)Instantiate(myEffectsPrefabs[i]);
-			myEffects[i] = (EffectScript)tempInstance.GetComponent("EffectScript");
+			effectInstance = (Transform)Instantiate(myEffectsPrefabs[i]);
+			myEffects[i] = (EffectScript)effectInstance.GetComponent("EffectScript");
 			myEffects[i].myEnemyBoss = this;
 		}
 		muteSoundEffects();
