@@ -90,17 +90,17 @@ public partial class EnemyScript : MonoBehaviour {
         // runs and the current facing is kept.
         if (myTransform.position.x < motherBrain.playerScripts[whichPlayerScript].myTransform.position.x) {
             if (myTransform.localScale.x != -1) {
-                var updatePosition = myTransform.localScale;
-                updatePosition.x = -1;
-                myTransform.localScale = updatePosition;
+                var scale = myTransform.localScale;
+                scale.x = -1;
+                myTransform.localScale = scale;
                 // The health bar is refreshed only when the facing actually flips.
                 updateHealthBar(1);
             }
         } else if (myTransform.position.x > motherBrain.playerScripts[whichPlayerScript].myTransform.position.x) {
             if (myTransform.localScale.x != 1) {
-                var updatePosition = myTransform.localScale;
-                updatePosition.x = 1;
-                myTransform.localScale = updatePosition;
+                var scale = myTransform.localScale;
+                scale.x = 1;
+                myTransform.localScale = scale;
                 updateHealthBar(1);
             }
         }
@@ -159,19 +159,19 @@ public partial class EnemyScript : MonoBehaviour {
 
         // The spawns and the state reset happen only if the enemy is still alive after the wait.
         if (health > 0) {
-            var temp = false;
-            temp = motherBrain.enemyScripts[6].spawn();
+            var spawned = false;
+            spawned = motherBrain.enemyScripts[6].spawn();
             // activeEnemies counts only spawns that report success, so failed spawns do not
             // inflate it.
-            if (temp == true) motherBrain.activeEnemies++;
-            temp = motherBrain.enemyScripts[12].spawn();
-            if (temp == true) motherBrain.activeEnemies++;
+            if (spawned == true) motherBrain.activeEnemies++;
+            spawned = motherBrain.enemyScripts[12].spawn();
+            if (spawned == true) motherBrain.activeEnemies++;
             AIState = 0;
             myAnimation.Play("idle");
             specialMoves[0].timer = Random.Range(specialMoves[0].cooldownMin, specialMoves[0].cooldownMax);
         }
     }
-    IEnumerator triggerHeal() {
+    IEnumerator triggerSpiderAdds() {
         specialMoves[1].timer = Random.Range(specialMoves[1].cooldownMin, specialMoves[1].cooldownMax);
         yield return new WaitForSeconds(0.1f);
 
@@ -186,15 +186,15 @@ public partial class EnemyScript : MonoBehaviour {
         yield return new WaitForSeconds(0.95f);
 
         if (health > 0) {
-            var temp = false;
-            temp = motherBrain.enemyScripts[6].spawn();
-            if (temp == true) motherBrain.activeEnemies++;
-            temp = motherBrain.enemyScripts[7].spawn();
-            if (temp == true) motherBrain.activeEnemies++;
-            temp = motherBrain.enemyScripts[12].spawn();
-            if (temp == true) motherBrain.activeEnemies++;
-            temp = motherBrain.enemyScripts[13].spawn();
-            if (temp == true) motherBrain.activeEnemies++;
+            var spawned = false;
+            spawned = motherBrain.enemyScripts[6].spawn();
+            if (spawned == true) motherBrain.activeEnemies++;
+            spawned = motherBrain.enemyScripts[7].spawn();
+            if (spawned == true) motherBrain.activeEnemies++;
+            spawned = motherBrain.enemyScripts[12].spawn();
+            if (spawned == true) motherBrain.activeEnemies++;
+            spawned = motherBrain.enemyScripts[13].spawn();
+            if (spawned == true) motherBrain.activeEnemies++;
             AIState = 0;
             myAnimation.Play("idle");
         }
