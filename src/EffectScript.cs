@@ -34,7 +34,7 @@ public class EffectScript : MonoBehaviour
 	public float moveTime;
 	public float loopTimer;
 	public Transform lookAt;
-	public Camera cameraCamera;
+	public Camera mainCamera;
 	public Transform aimAssist;
 	public PartyMember myBoss;
 	public EnemyScript myEnemyBoss;
@@ -52,8 +52,8 @@ public class EffectScript : MonoBehaviour
 
 	private bool flamePatch;
 	private Vector3 tempVector;
-	private EnemyScript tempEnemyScript;
-	private PartyMember tempPlayerScript;
+	private EnemyScript targetEnemyScript;
+	private PartyMember targetPlayerScript;
 	private int i;
 	
 	/// <summary>
@@ -89,7 +89,7 @@ public class EffectScript : MonoBehaviour
 		}
 		if (lookAt != null)
 		{
-			cameraCamera = Camera.main;
+			mainCamera = Camera.main;
 			aimAssist = (Transform) GameObject.Find("AimingHelper").GetComponent(typeof(Transform));
 		}
 		if (hasAnimation)
@@ -153,7 +153,7 @@ public class EffectScript : MonoBehaviour
 		}
 		if (lookAt != null)
 		{
-			tempVector = cameraCamera.WorldToScreenPoint(myParent.position) - cameraCamera.WorldToScreenPoint(myTransform.position);
+			tempVector = mainCamera.WorldToScreenPoint(myParent.position) - mainCamera.WorldToScreenPoint(myTransform.position);
 			// The screen-space delta is moved into the XZ plane so the rotation from the right
 			// axis turns about Y. That Y angle becomes the roll of lookAt.
 			tempVector = new Vector3(tempVector.x, (float) 0, tempVector.y);
@@ -265,10 +265,10 @@ public class EffectScript : MonoBehaviour
 		}
 		if (useScaleMod && myParent != null && myBoss != null)
 		{
-			tempEnemyScript = (EnemyScript) myParent.GetComponent("EnemyScript");
+			targetEnemyScript = (EnemyScript) myParent.GetComponent("EnemyScript");
 			// Scales the effect uniformly by the target enemy's conflagScaleFactor, so the parent
 			// must have an EnemyScript.
-			myTransform.localScale = new Vector3(tempEnemyScript.conflagScaleFactor, tempEnemyScript.conflagScaleFactor, tempEnemyScript.conflagScaleFactor);
+			myTransform.localScale = new Vector3(targetEnemyScript.conflagScaleFactor, targetEnemyScript.conflagScaleFactor, targetEnemyScript.conflagScaleFactor);
 		}
 		if (myRenderer != null)
 		{
@@ -279,7 +279,7 @@ public class EffectScript : MonoBehaviour
 		}
 		if (lookAt != null)
 		{
-			tempVector = cameraCamera.WorldToScreenPoint(myParent.position) - cameraCamera.WorldToScreenPoint(myTransform.position);
+			tempVector = mainCamera.WorldToScreenPoint(myParent.position) - mainCamera.WorldToScreenPoint(myTransform.position);
 			tempVector = new Vector3(tempVector.x, (float) 0, tempVector.y);
 			aimAssist.position = myTransform.position;
 			aimAssist.rotation = Quaternion.FromToRotation(Vector3.right, tempVector);
@@ -296,8 +296,8 @@ public class EffectScript : MonoBehaviour
 	public virtual void damageEnemy()
 	{
 		float finalDamage = default(float);
-		tempEnemyScript = (EnemyScript) myParent.GetComponent("EnemyScript");
-		if (!(tempEnemyScript.health <= 0))
+		targetEnemyScript = (EnemyScript) myParent.GetComponent("EnemyScript");
+		if (!(targetEnemyScript.health <= 0))
 		{
 			tempVector = (myParent.position - myBoss.myTransform.position).normalized;
 			finalDamage = myBoss.power;
@@ -322,40 +322,40 @@ public class EffectScript : MonoBehaviour
 				// critChance of 25 succeeds on 26 of those 100 values.
 				if (myBoss.critChance > 0 && UnityEngine.Random.Range(0, 100) <= myBoss.critChance && canCrit)
 				{
-					tempEnemyScript.takeDamage((int) (finalDamage * 2), tempVector * impactForce, myBoss);
+					targetEnemyScript.takeDamage((int) (finalDamage * 2), tempVector * impactForce, myBoss);
 				}
 				else
 				{
-					tempEnemyScript.takeDamage((int) finalDamage, tempVector * impactForce, myBoss);
+					targetEnemyScript.takeDamage((int) finalDamage, tempVector * impactForce, myBoss);
 				}
 			}
 			if (applyDebuff != -1)
 			{
 				// Debuff 1 is never applied to likeABoss enemies.
-				if (!(applyDebuff == 1 && tempEnemyScript.likeABoss))
+				if (!(applyDebuff == 1 && targetEnemyScript.likeABoss))
 				{
-					tempEnemyScript.debuffs[applyDebuff] = myBoss.motherBrain.debuffDurations[applyDebuff];
-					tempEnemyScript.debuffColor = debuffColor;
-					tempEnemyScript.mostRecentDebuff = applyDebuff;
+					targetEnemyScript.debuffs[applyDebuff] = myBoss.motherBrain.debuffDurations[applyDebuff];
+					targetEnemyScript.debuffColor = debuffColor;
+					targetEnemyScript.mostRecentDebuff = applyDebuff;
 					if (applyDebuff == 0)
 					{
 						// Poison strength is fixed at application time from the attacker's power
 						// and damage multiplier against this target.
-						tempEnemyScript.poisonMagnitude = myBoss.motherBrain.debuffMagnitudes[applyDebuff] * myBoss.power * myBoss.calculateDamageMultiplier(tempEnemyScript);
+						targetEnemyScript.poisonMagnitude = myBoss.motherBrain.debuffMagnitudes[applyDebuff] * myBoss.power * myBoss.calculateDamageMultiplier(targetEnemyScript);
 					}
 					else if (applyDebuff == 16)
 					{
-						tempEnemyScript.rangerDotMagnitude = 0.5f * myBoss.power * myBoss.calculateDamageMultiplier(tempEnemyScript);
+						targetEnemyScript.rangerDotMagnitude = 0.5f * myBoss.power * myBoss.calculateDamageMultiplier(targetEnemyScript);
 					}
 				}
 			}
 			if (canMortalStrike && myBoss.passives[0] == -1)
 			{
-				tempEnemyScript.debuffs[17] = myBoss.motherBrain.debuffDurations[17];
+				targetEnemyScript.debuffs[17] = myBoss.motherBrain.debuffDurations[17];
 			}
 			if (canMisdirect && myBoss.passives[1] == -1)
 			{
-				tempEnemyScript.targetHighestArmorPlayer();
+				targetEnemyScript.targetHighestArmorPlayer();
 			}
 		}
 		if (myBoss.characterClass == CharClass.MAGE && myBoss.passives[0] == 1)
@@ -389,20 +389,20 @@ public class EffectScript : MonoBehaviour
 			if (flamePatch)
 			{
 				myBoss.buffs[7] = 10f;
-				myBoss.flamePatch = tempEnemyScript.myTransform.position;
+				myBoss.flamePatch = targetEnemyScript.myTransform.position;
 				flamePatch = false;
-				myBoss.myEffects[11].activate(tempEnemyScript.myTransform.position + new Vector3((float) 0, (float) 0, -0.4f), null);
-				myBoss.myEffects[12].activate(tempEnemyScript.myTransform.position + new Vector3((float) 0, (float) 0, 0.4f), null);
-				myBoss.myEffects[13].activate(tempEnemyScript.myTransform.position, null);
+				myBoss.myEffects[11].activate(targetEnemyScript.myTransform.position + new Vector3((float) 0, (float) 0, -0.4f), null);
+				myBoss.myEffects[12].activate(targetEnemyScript.myTransform.position + new Vector3((float) 0, (float) 0, 0.4f), null);
+				myBoss.myEffects[13].activate(targetEnemyScript.myTransform.position, null);
 			}
 			else
 			{
 				myBoss.buffs[6] = 10f;
-				myBoss.flamePatch2 = tempEnemyScript.myTransform.position;
+				myBoss.flamePatch2 = targetEnemyScript.myTransform.position;
 				flamePatch = true;
-				myBoss.myEffects[15].activate(tempEnemyScript.myTransform.position + new Vector3((float) 0, (float) 0, -0.4f), null);
-				myBoss.myEffects[16].activate(tempEnemyScript.myTransform.position + new Vector3((float) 0, (float) 0, 0.4f), null);
-				myBoss.myEffects[17].activate(tempEnemyScript.myTransform.position, null);
+				myBoss.myEffects[15].activate(targetEnemyScript.myTransform.position + new Vector3((float) 0, (float) 0, -0.4f), null);
+				myBoss.myEffects[16].activate(targetEnemyScript.myTransform.position + new Vector3((float) 0, (float) 0, 0.4f), null);
+				myBoss.myEffects[17].activate(targetEnemyScript.myTransform.position, null);
 			}
 			myBoss.mySounds[13].Play();
 			if (myBoss.motherBrain.DB.soundEnabled)
@@ -447,7 +447,7 @@ public class EffectScript : MonoBehaviour
 			// Apollo damage is held back and dealt by the coroutine after the hit-stop, with the
 			// damage and direction computed above. The coroutine keeps running even though the
 			// component was just disabled.
-			StartCoroutine(onApolloImpact(tempEnemyScript, finalDamage, tempVector));
+			StartCoroutine(onApolloImpact(targetEnemyScript, finalDamage, tempVector));
 		}
 		else if (dramaticImpact)
 		{
@@ -457,14 +457,14 @@ public class EffectScript : MonoBehaviour
 
 	public virtual void damagePlayer()
 	{
-		tempPlayerScript = (PartyMember) myParent.GetComponent("PartyMember");
-		if (!(tempPlayerScript.health <= 0))
+		targetPlayerScript = (PartyMember) myParent.GetComponent("PartyMember");
+		if (!(targetPlayerScript.health <= 0))
 		{
 			tempVector = (myParent.position - myTransform.position).normalized;
-			tempPlayerScript.takeDamage((int) (myEnemyBoss.power * projectileDamageMod), tempVector * impactForce, myEnemyBoss);
+			targetPlayerScript.takeDamage((int) (myEnemyBoss.power * projectileDamageMod), tempVector * impactForce, myEnemyBoss);
 			if (applyDebuff != -1)
 			{
-				tempPlayerScript.buffs[applyDebuff] = myEnemyBoss.motherBrain.buffDurations[applyDebuff];
+				targetPlayerScript.buffs[applyDebuff] = myEnemyBoss.motherBrain.buffDurations[applyDebuff];
 			}
 		}
 		// Ordinary enemies choose among totalMeleeSounds clips. likeABoss enemies always play the
@@ -497,10 +497,10 @@ public class EffectScript : MonoBehaviour
 
 	public virtual void healPlayer()
 	{
-		tempPlayerScript = (PartyMember) myParent.GetComponent("PartyMember");
-		if (!(tempPlayerScript.health <= 0))
+		targetPlayerScript = (PartyMember) myParent.GetComponent("PartyMember");
+		if (!(targetPlayerScript.health <= 0))
 		{
-			tempPlayerScript.heal((int) (healAmount * projectileDamageMod), myBoss);
+			targetPlayerScript.heal((int) (healAmount * projectileDamageMod), myBoss);
 		}
 		if (impactSound >= 0)
 		{
