@@ -6,15 +6,15 @@ public class HandScript : MonoBehaviour {
 
 	public Transform myTransform;
 
-	public AnimationState myClip;
+	public AnimationState tapClip;
 
-	public AnimationState myClip2;
+	public AnimationState releaseClip;
 
 	public Vector3 startPosition;
 
 	public Vector3 endPosition;
 
-	private Vector3 tempVector;
+	private Vector3 direction;
 
 	public int handState;
 
@@ -23,8 +23,8 @@ public class HandScript : MonoBehaviour {
 	public virtual void Awake() {
 		myAnimation = animation;
 		myTransform = transform;
-		myClip = myAnimation["tap"];
-		myClip2 = myAnimation["release"];
+		tapClip = myAnimation["tap"];
+		releaseClip = myAnimation["release"];
 	}
 
 	public virtual void Update() {
@@ -36,17 +36,17 @@ public class HandScript : MonoBehaviour {
 				handState = 1;
 				myAnimation.Stop();
 				myAnimation.Play("tap");
-			} else if (handState == 1 && myClip.normalizedTime >= 1) {
-				tempVector = (endPosition - myTransform.position).normalized;
+			} else if (handState == 1 && tapClip.normalizedTime >= 1) {
+				direction = (endPosition - myTransform.position).normalized;
 				// Moves at 3.5 units per second, independent of frame rate. The arrival radius of
 				// 0.15 must stay above one frame's step, or the hand can overshoot and jitter.
-				myTransform.position = myTransform.position + tempVector * Time.deltaTime * 3.5f;
+				myTransform.position = myTransform.position + direction * Time.deltaTime * 3.5f;
 			}
 			if (Vector3.Distance(myTransform.position, endPosition) < 0.15f && handState == 1) {
 				myAnimation.Play("release");
 				handState = 2;
 			}
-			if (handState == 2 && myClip2.normalizedTime >= 1) {
+			if (handState == 2 && releaseClip.normalizedTime >= 1) {
 				handState = 1;
 				// Each loop restarts from snapTarget's current position, so the hint follows a
 				// moving target.
@@ -57,7 +57,7 @@ public class HandScript : MonoBehaviour {
 			}
 			if (handState == (-1)) {
 				myAnimation.Play("tap");
-				if (myClip.normalizedTime >= 1) {
+				if (tapClip.normalizedTime >= 1) {
 					myAnimation.Stop("tap");
 					myAnimation.Play("tap");
 				}
