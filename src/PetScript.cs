@@ -261,11 +261,11 @@ public virtual IEnumerator attack () {
 		myOwner.myEffects[2].activate(myTarget.position + new Vector3(0, 0, -0.1f), null);
 		
 		// Integer Random.Range excludes its maximum, so sounds 4, 5 or 6 play.
-		var playNum = Random.Range(4, 7);
+		var soundIndex = Random.Range(4, 7);
 		
-		myOwner.mySounds[playNum].pitch = Random.Range(0.9f, 1.1f);
+		myOwner.mySounds[soundIndex].pitch = Random.Range(0.9f, 1.1f);
 		
-		myOwner.mySounds[playNum].Play();
+		myOwner.mySounds[soundIndex].Play();
 		
 		// passives[3] == 1 adds debuff 18 and a single hit; -1 switches to an area hit; any other
 		// value gives a single hit.
