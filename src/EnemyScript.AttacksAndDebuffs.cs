@@ -18,7 +18,7 @@ public partial class EnemyScript : MonoBehaviour
         myAnimation.Stop("attack");
         myAnimation.Play("attack");
         actionTimer = 0;
-        yield return new WaitForSeconds((float) meleeOffset);
+        yield return new WaitForSeconds(meleeOffset);
         // The conditions are checked again after the wait because the target may have died or the
         // enemy been stunned or killed during meleeOffset.
         if ((myTarget && myTargetScript && AIState == 0 && (health > 0) && basicAction.weight == 1 && basicAction.speed != 0))
@@ -26,7 +26,7 @@ public partial class EnemyScript : MonoBehaviour
             mySounds[10].Play();
             motherBrain.cameraShaker.Play("shake");
             Vector3 direction = (myTarget.position - myTransform.position).normalized;
-            myTargetScript.takeDamage((int) (power*2), (Vector3) ((direction*impactForce)*33), this);
+            myTargetScript.takeDamage(power*2, (direction*impactForce)*33, this);
             // A target that was fighting this enemy loses its lock and melee slot, so after the
             // knockback it must pick a new target instead of walking back.
             if ((myTargetScript.myTarget == myTransform))
@@ -36,10 +36,10 @@ public partial class EnemyScript : MonoBehaviour
                 myTargetScript.myTargetEnemyScript = null;
                 myTargetScript.AIState = 0;
             }
-            myEffects[4].activate((Vector3) (myTarget.position + new Vector3(0, 0, -0.05f)), (Transform) null);
+            myEffects[4].activate(myTarget.position + new Vector3(0, 0, -0.05f), (Transform) null);
             // Only a landed punch restarts special move 1's cooldown; a cancelled swing leaves the
             // timer as it was.
-            specialMoves[1].timer = UnityEngine.Random.Range((float) specialMoves[1].cooldownMin, (float) specialMoves[1].cooldownMax);
+            specialMoves[1].timer = UnityEngine.Random.Range(specialMoves[1].cooldownMin, specialMoves[1].cooldownMax);
         }
         yield return new WaitForSeconds((float) 0.5);
         // A new target is picked whether or not the punch landed, and AIState 4 is set after the
@@ -52,19 +52,19 @@ public partial class EnemyScript : MonoBehaviour
         myAnimation.Stop("attack");
         myAnimation.Play("attack");
         actionTimer = 0;
-        yield return new WaitForSeconds((float) meleeOffset);
+        yield return new WaitForSeconds(meleeOffset);
         // Enraged attacks need AIState 3, not 0, so leaving the enraged state during the windup
         // cancels the hit.
         if ((myTarget && AIState == 3 && (health > 0) && basicAction.weight == 1 && basicAction.speed != 0))
         {
             // Melee sounds are the first totalMeleeSounds entries of mySounds; the pitch is varied
             // between 0.9 and 1.1 so repeated hits don't sound identical.
-            int randomMeleeSound = UnityEngine.Random.Range((int) 0, (int) totalMeleeSounds);
-            mySounds[randomMeleeSound].pitch = UnityEngine.Random.Range((float) 0.9f, (float) 1.1f);
+            int randomMeleeSound = UnityEngine.Random.Range(0, totalMeleeSounds);
+            mySounds[randomMeleeSound].pitch = UnityEngine.Random.Range(0.9f, 1.1f);
             mySounds[randomMeleeSound].Play();
             Vector3 direction = (myTarget.position - myTransform.position).normalized;
-            myTargetScript.takeDamage((int) (power*3), (Vector3) (direction*impactForce), this);
-            myEffects[0].activate((Vector3) (myTarget.position + new Vector3(0, 0, -0.05f)), (Transform) null);
+            myTargetScript.takeDamage(power*3, direction*impactForce, this);
+            myEffects[0].activate(myTarget.position + new Vector3(0, 0, -0.05f), (Transform) null);
         }
     }
     public virtual IEnumerator rangedAttack()
@@ -72,10 +72,10 @@ public partial class EnemyScript : MonoBehaviour
         myAnimation.Stop("attack");
         myAnimation.Play("attack");
         actionTimer = 0;
-        yield return new WaitForSeconds((float) meleeOffset);
+        yield return new WaitForSeconds(meleeOffset);
         // The projectile spawns half a unit in front of the enemy; localScale.x is 1 when facing
         // left and -1 when facing right, so -x*0.5 gives -0.5 or +0.5.
-        if ((myTarget && AIState == 0 && (health > 0) && basicAction.weight == 1 && basicAction.speed != 0)) myEffects[0].activate((Vector3) (myTransform.position + new Vector3((float) ((-myTransform.localScale.x)*0.5f), 0, 0)), myTarget);
+        if ((myTarget && AIState == 0 && (health > 0) && basicAction.weight == 1 && basicAction.speed != 0)) myEffects[0].activate(myTransform.position + new Vector3((-myTransform.localScale.x)*0.5f, 0, 0), myTarget);
     }
     public virtual IEnumerator castHeal()
     {
@@ -86,8 +86,8 @@ public partial class EnemyScript : MonoBehaviour
         actionTimer = 0;
         colorSpeed = 1.5f;
         activateColors();
-        myRenderer.material.color = (Color) new Color((float) 0.8f, (float) 0.8f, (float) 0.8f);
-        yield return new WaitForSeconds((float) meleeOffset);
+        myRenderer.material.color = new Color(0.8f, 0.8f, 0.8f);
+        yield return new WaitForSeconds(meleeOffset);
         // Both the caster and the heal target must still be alive after the windup.
         if ((myHealTarget && AIState == 0 && (myHealTarget.health > 0) && basicAction.weight == 1 && health > 0 && basicAction.speed != 0))
         {
@@ -135,7 +135,7 @@ public partial class EnemyScript : MonoBehaviour
         // entries at 0 or below are inactive.
         for (i = 0; i < Extensions.get_length((System.Array) debuffs); i++) if ((debuffs[i] > 0))
         {
-            debuffs[i] = (float) (debuffs[i] - Time.deltaTime);
+            debuffs[i] = debuffs[i] - Time.deltaTime;
             if (i == 0)
             {
                 // Damage-over-time can never kill: health is floored at 0.1, so the last point
@@ -251,17 +251,17 @@ public partial class EnemyScript : MonoBehaviour
         yield return new WaitForSeconds(0.2f);
         activateColors();
         colorSpeed = 1.0f;
-        myRenderer.material.color = new Color((float) 0.1f, (float) 0.1f, (float) 0.1f);
+        myRenderer.material.color = new Color(0.1f, 0.1f, 0.1f);
         mySounds[0].Play();
         yield return new WaitForSeconds((float) 0.35);
         mySounds[2].Play();
         // Effects 2 and 3 are shared with discharge, which enlarges them to 1.4, so stun resets
         // them to 1 every time.
-        myEffects[2].myTransform.localScale = (Vector3) ((Vector3) (new Vector3(1, 1, 1)));
-        myEffects[3].myTransform.localScale = (Vector3) ((Vector3) (new Vector3(1, 1, 1)));
-        myEffects[2].activate((Vector3) (motherBrain.playerScripts[stunTarget].myTransform.position),(Transform) null);
-        myEffects[3].activate((Vector3) (motherBrain.playerScripts[stunTarget].myTransform.position), (Transform) null);
-        motherBrain.playerScripts[stunTarget].takeDamage((int) ((float) (power*0.75f)),new Vector3(0, 0,0), this);
+        myEffects[2].myTransform.localScale = new Vector3(1, 1, 1);
+        myEffects[3].myTransform.localScale = new Vector3(1, 1, 1);
+        myEffects[2].activate(motherBrain.playerScripts[stunTarget].myTransform.position,(Transform) null);
+        myEffects[3].activate(motherBrain.playerScripts[stunTarget].myTransform.position, (Transform) null);
+        motherBrain.playerScripts[stunTarget].takeDamage((int) (power*0.75f),new Vector3(0, 0,0), this);
         // Buff 25 is set to 5 on the player, overwriting any time that was left rather than adding
         // to it.
         motherBrain.playerScripts[stunTarget].buffs[25] = 5;
