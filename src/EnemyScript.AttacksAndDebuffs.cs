@@ -100,9 +100,9 @@ public partial class EnemyScript : MonoBehaviour
     {
         colorSpeed = 0.7f;
         activateColors();
-        Color tempColor = myRenderer.material.color;
-        tempColor.g = 0.5f;
-        myRenderer.material.color = tempColor;
+        Color healColor = myRenderer.material.color;
+        healColor.g = 0.5f;
+        myRenderer.material.color = healColor;
         // The healer's debuff 14 and the receiver's debuff 17 each scale the amount. Both can
         // apply: with magnitudes 0.5 and 0.5, a heal of 100 becomes 25. Each cast to int
         // truncates.

@@ -14,9 +14,9 @@ public partial class EnemyScript : MonoBehaviour
 			myAnimation.Play("hitReact");
 			colorSpeed = 2.0f;
 			activateColors();
-			Color tempColor = myRenderer.material.color;
-			tempColor.r = 0.6f;
-			myRenderer.material.color = tempColor;
+			Color hitColor = myRenderer.material.color;
+			hitColor.r = 0.6f;
+			myRenderer.material.color = hitColor;
 			// The unmodified damage is kept so every percentage bonus below scales the base hit,
 			// not the running total. For example, base 100 with bonuses of 0.2 and 0.1 gives 100 +
 			// 20 + 10 = 130, not 132. Each step truncates to int.
