@@ -521,9 +521,8 @@ public partial class EnemyScript : MonoBehaviour {
 	public virtual void summonSkeletonAdds() {
 		//add skeletons:
 		bool goodSpawn = true;
-		bool spawnResult = false;
 		
-		spawnResult = motherBrain.enemyScripts[6].spawn();
+		bool spawnResult = motherBrain.enemyScripts[6].spawn();
 		if (spawnResult == goodSpawn) ++motherBrain.activeEnemies;
 		
 		spawnResult = motherBrain.enemyScripts[7].spawn();
@@ -550,8 +549,7 @@ public partial class EnemyScript : MonoBehaviour {
 		
 		//add goblins:
 		if (health > 0) {
-			bool spawnResult = false;
-			spawnResult = motherBrain.enemyScripts[6].spawn();
+			bool spawnResult = motherBrain.enemyScripts[6].spawn();
 			if (spawnResult == goodSpawn) ++motherBrain.activeEnemies;
 			
 			spawnResult = motherBrain.enemyScripts[12].spawn();
@@ -579,8 +577,7 @@ public partial class EnemyScript : MonoBehaviour {
 		
 		//add spiders:
 		if (health > 0) {
-			bool spawnResult = false;
-			spawnResult = motherBrain.enemyScripts[6].spawn();
+			bool spawnResult = motherBrain.enemyScripts[6].spawn();
 			if (spawnResult == goodSpawn) ++motherBrain.activeEnemies;
 			
 			spawnResult = motherBrain.enemyScripts[7].spawn();

@@ -159,8 +159,7 @@ public partial class EnemyScript : MonoBehaviour {
 
         // The spawns and the state reset happen only if the enemy is still alive after the wait.
         if (health > 0) {
-            var spawned = false;
-            spawned = motherBrain.enemyScripts[6].spawn();
+            var spawned = motherBrain.enemyScripts[6].spawn();
             // activeEnemies counts only spawns that report success, so failed spawns do not
             // inflate it.
             if (spawned == true) motherBrain.activeEnemies++;
@@ -186,8 +185,7 @@ public partial class EnemyScript : MonoBehaviour {
         yield return new WaitForSeconds(0.95f);
 
         if (health > 0) {
-            var spawned = false;
-            spawned = motherBrain.enemyScripts[6].spawn();
+            var spawned = motherBrain.enemyScripts[6].spawn();
             if (spawned == true) motherBrain.activeEnemies++;
             spawned = motherBrain.enemyScripts[7].spawn();
             if (spawned == true) motherBrain.activeEnemies++;
