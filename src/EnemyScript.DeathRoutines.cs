@@ -291,7 +291,7 @@ public partial class EnemyScript : MonoBehaviour
 								}
 								else
 								{
-									owner.motherBrain.enemyScripts[owner.i].bombVector.x = UnityEngine.Random.Range(0f - owner.motherBrain.edge, -1.2f);
+									owner.motherBrain.enemyScripts[owner.i].bombVector.x = UnityEngine.Random.Range(-owner.motherBrain.edge, -1.2f);
 								}
 								// Speed is distance over 0.4, so every minion lands in 0.4 s
 								// whatever the range. For example, a 6-unit throw flies at 15

@@ -29,7 +29,7 @@ public partial class EnemyScript : MonoBehaviour {
 					owner.motherBrain.cameraShaker.Play("shake");
 					// The full-screen flash, shake and sound 7 fire together here and again in
 					// states 9 and 12, marking the beats of the death.
-					owner.motherBrain.fullScreenFlash.activate(new Vector3(0f, 4.2f, (0f - 7f)), null);
+					owner.motherBrain.fullScreenFlash.activate(new Vector3(0f, 4.2f, -7f), null);
 					owner.mySounds[7].Play();
 					return Yield(6, new WaitForSeconds(0.2f));
 				case 6:
@@ -47,7 +47,7 @@ public partial class EnemyScript : MonoBehaviour {
 					owner.flash();
 					owner.motherBrain.cameraShaker.Stop("shake");
 					owner.motherBrain.cameraShaker.Play("shake");
-					owner.motherBrain.fullScreenFlash.activate(new Vector3(0f, 4.2f, (0f - 7f)), null);
+					owner.motherBrain.fullScreenFlash.activate(new Vector3(0f, 4.2f, -7f), null);
 					owner.mySounds[7].Play();
 					return Yield(10, new WaitForSeconds(0.2f));
 				case 10:
@@ -61,7 +61,7 @@ public partial class EnemyScript : MonoBehaviour {
 					// with state 11.
 					owner.motherBrain.cameraShaker.Stop("shake");
 					owner.motherBrain.cameraShaker.Play("shake");
-					owner.motherBrain.fullScreenFlash.activate(new Vector3(0f, 4.2f, (0f - 7f)), null);
+					owner.motherBrain.fullScreenFlash.activate(new Vector3(0f, 4.2f, -7f), null);
 					// Sound 8 was started in the first state, so it plays as a loop-like bed under
 					// the whole sequence until stopped here.
 					owner.mySounds[8].Stop();
@@ -87,7 +87,7 @@ public partial class EnemyScript : MonoBehaviour {
 				default:
 					owner.mySounds[5].Play();
 					owner.mySounds[8].Play();
-					owner.motherBrain.fullScreenFlash.activate(new Vector3(0f, 4.2f, (0f - 7f)), null);
+					owner.motherBrain.fullScreenFlash.activate(new Vector3(0f, 4.2f, -7f), null);
 					owner.motherBrain.cameraShaker.Stop("shake");
 					owner.motherBrain.cameraShaker.Play("shake");
 					owner.flash();
@@ -384,7 +384,7 @@ public partial class EnemyScript : MonoBehaviour {
 					if ((bool)owner.myTarget && owner.AIState == 0 && owner.health > 0 && owner.basicAction.weight == 1 && owner.basicAction.speed != 0f) {
 						// The projectile spawns half the unit's width to the negative-x side, at x
 						// - localScale.x * 0.5, and is handed the target to follow.
-						owner.myEffects[0].activate(owner.myTransform.position + new Vector3((0f - owner.myTransform.localScale.x) * 0.5f, 0f, 0f), owner.myTarget);
+						owner.myEffects[0].activate(owner.myTransform.position + new Vector3(-owner.myTransform.localScale.x * 0.5f, 0f, 0f), owner.myTarget);
 					}
 					YieldDefault(1);
 					return false;
