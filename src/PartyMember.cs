@@ -45,7 +45,7 @@ public partial class PartyMember : MonoBehaviour
 	
 	public int AIState;
 	
-	private Transform tempInstance;
+	private Transform effectInstance;
 	
 	//Animation variables.
 	public AnimationState run;
